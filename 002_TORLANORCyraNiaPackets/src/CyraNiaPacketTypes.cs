@@ -46,6 +46,16 @@ namespace TORLANOR.CyraNia.Packets
         /// These two use the top byte values, away from the sequential codes.
         /// </summary>
         DownloadImage = 0xFE,
-        GetAllInformation = 0xff
+        GetAllInformation = 0xff,
+
+        /// <summary>
+        /// The names the program requests under, each the packet whose reply it awaits.
+        /// </summary>
+        Request_Channel_RAM_Area = ConfigurationDeviceReport,
+        SAFTconfigType = ConfigurationDeviceReport,
+        Request_Image_Report = ImageInformationReport,
+        Request_Instrument_Core_Config = V2InstrumentCore,
+        Request_Checklist = V2Checklist,
+        Request_Part_Of_128K_Of_Ram = GetAllInformation
     }
 }

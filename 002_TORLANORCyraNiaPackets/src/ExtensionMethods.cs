@@ -86,5 +86,22 @@ namespace TORLANOR.CyraNia.Packets
             answer += (byte)answerLowPart;
             return answer;
         }
+        /// <summary>
+        /// Write a time as the saved readings hold it: six BCD bytes, year (after 2000), month,
+        /// day, hour, minute, second. No time, or a year outside 2001-2099, is left as zeros, which
+        /// reads back as no time.
+        /// </summary>
+        internal static void CopyToBCDYearFirst(DateTime? value, byte[] array, int offset)
+        {
+            if (!value.HasValue || value.Value.Year <= 2000 || value.Value.Year > 2099)
+                return;
+            DateTime time = value.Value;
+            array[offset] = ((byte)(time.Year - 2000)).ToBCD();
+            array[offset + 1] = ((byte)time.Month).ToBCD();
+            array[offset + 2] = ((byte)time.Day).ToBCD();
+            array[offset + 3] = ((byte)time.Hour).ToBCD();
+            array[offset + 4] = ((byte)time.Minute).ToBCD();
+            array[offset + 5] = ((byte)time.Second).ToBCD();
+        }
     }
 }

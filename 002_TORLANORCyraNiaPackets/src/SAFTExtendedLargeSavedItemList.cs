@@ -211,6 +211,22 @@ namespace TORLANOR.CyraNia.Packets
                 ChecklistNumber = (byte)((value[12 + offset] & 0xfc) >> 2);
                 RemedialNumber = value[13 + offset];
             }
+
+            /// <summary>
+            /// The inverse of FromBytes: the 14-byte record.
+            /// </summary>
+            internal byte[] ToBytes()
+            {
+                var record = new byte[14];
+                record[0] = UserID;
+                ExtensionMethods.CopyToBCDYearFirst(SavedAt, record, 1);
+                if (Reading != null)
+                    Reading.CopyToArray(record, 7);
+                record[11] = (byte)ItemID;
+                record[12] = (byte)(((ItemID >> 8) & 0x03) | (ChecklistNumber << 2));
+                record[13] = RemedialNumber;
+                return record;
+            }
         }
     }
 }

@@ -113,6 +113,20 @@ namespace TORLANOR.CyraNia.Packets
                 }
                 Reading = new SAFTTemperature(value, 8 + offset, ut);
             }
+
+            /// <summary>
+            /// The inverse of FromBytes: the 12-byte record.
+            /// </summary>
+            internal byte[] ToBytes()
+            {
+                var record = new byte[12];
+                record[0] = UserID;
+                record[1] = ItemID;
+                ExtensionMethods.CopyToBCDYearFirst(SavedAt, record, 2);
+                if (Reading != null)
+                    Reading.CopyToArray(record, 8);
+                return record;
+            }
         }
     }
 }

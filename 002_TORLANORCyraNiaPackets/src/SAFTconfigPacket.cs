@@ -23,7 +23,11 @@ namespace TORLANOR.CyraNia.Packets
         {
             Unknown,
             DMY,
-            MDY
+            MDY,
+            // Other names the program and its saved report data use for the same values.
+            UK = DMY,
+            US = MDY,
+            DayMonthYearNumeric = DMY
         }
 
         [Flags]
@@ -38,20 +42,32 @@ namespace TORLANOR.CyraNia.Packets
             ExtendedItemRange = 1 << 5,
             YesNoItems = 1 << 6,
             GenerateExceptionReport = 1 << 7,
+            RemedialsAndItemDelay = RemedialActions | DelayedItems,
         }
 
         public enum TimeFormat
         {
             Unknown,
             Hour12,
-            Hour24
+            Hour24,
+            // Other names the program and its saved report data use for the same values.
+            Mode12 = Hour12,
+            t12h = Hour12,
+            Mode24 = Hour24,
+            Hours24 = Hour24
         }
 
         public enum UnitsType
         {
             Unknown,
             DegreesC,
-            DegreesF
+            DegreesF,
+            // Other names the program and its saved report data use for the same values; OldSAFT
+            // is the units of report data that does not record them.
+            Celsius = DegreesC,
+            Fahrenheit = DegreesF,
+            Farenheit = DegreesF,
+            OldSAFT = Unknown
         }
 
         /// <summary>
@@ -61,7 +77,8 @@ namespace TORLANOR.CyraNia.Packets
         {
             Unknown,
             Retrieve,
-            Set
+            Set,
+            Configuration = Set
         }
 
         public byte BatteryLevel { get; set; }
