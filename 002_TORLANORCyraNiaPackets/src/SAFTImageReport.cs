@@ -74,11 +74,11 @@ namespace TORLANOR.CyraNia.Packets
             {
                 this.Length = 1019;
 
-                this.Offset = BitConverter.ToUInt16(buffer, 1);
+                this.Offset = BitConverter.ToUInt16(buffer, 2);
 
                 this.RawBytes = new byte[this.Length];
 
-                Array.Copy(source, 3, this.RawBytes, 0, this.Length);
+                Array.Copy(source, 4, this.RawBytes, 0, this.Length);
                 return;
             }
 
