@@ -48,6 +48,7 @@ namespace CyraNia.Synchronisation
             // the form.
             if (String.IsNullOrEmpty(setDeviceName))
             {
+                packet = e.Value;
                 // BeginInvoke moves the control updates onto the UI thread.
                 BeginInvoke(new Action(() =>
                 {
@@ -69,7 +70,7 @@ namespace CyraNia.Synchronisation
                     DeviceSerialNumber.Font = new Font(CurrentDeviceName.Font, FontStyle.Regular);
                 }));
             }
-            else if (String.CompareOrdinal(packet.DeviceName.Trim(trimChars), setDeviceName.Trim(trimChars)) == 0)
+            else if (String.CompareOrdinal(e.Value.DeviceName.Trim(trimChars), setDeviceName.Trim(trimChars)) == 0)
             {
                 // Closes only when the reported name equals the requested one ordinally after
                 // trimming.
@@ -119,6 +120,8 @@ namespace CyraNia.Synchronisation
                 packet.DeviceName = NewDeviceName.Text;
                 // A non-empty setDeviceName switches the handler to confirming the rename.
                 setDeviceName = packet.DeviceName;
+                // The configuration goes back with the new name, then is read back to confirm it.
+                thePort.UpdateDeviceWith(packet);
                 thePort.RequestPacket(CyraNiaPacketTypes.SAFTconfigType, 0, 0, 0, 0);
                 // Clearing packet makes further clicks do nothing.
                 packet = null;
@@ -224,6 +227,8 @@ namespace CyraNia.Synchronisation
             tableLayoutPanel1.SetColumnSpan(NewDeviceName, 2);
             NewDeviceName.Enabled = false;
             NewDeviceName.Location = new Point(104, 60);
+            // The device keeps 16 characters of its name; a longer one would never read back.
+            NewDeviceName.MaxLength = 16;
             NewDeviceName.Name = "NewDeviceName";
             NewDeviceName.Size = new Size(198, 20);
             NewDeviceName.TabIndex = 7;
