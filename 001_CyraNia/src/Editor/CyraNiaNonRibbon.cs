@@ -265,14 +265,14 @@ namespace CyraNia.Editor
                 return;
             }
 
-            if (Settings.Default.RecentFiles == null)
-                Settings.Default.RecentFiles = new System.Collections.Specialized.StringCollection();
+            if (Properties.Settings.Default.RecentFiles == null)
+                Properties.Settings.Default.RecentFiles = new System.Collections.Specialized.StringCollection();
 
             // A filename is added to the recent list and to the shell's recent documents only the
             // first time. Empty filenames (imports) are never recorded.
-            if (!string.IsNullOrEmpty(filename) && !Settings.Default.RecentFiles.Contains(filename))
+            if (!string.IsNullOrEmpty(filename) && !Properties.Settings.Default.RecentFiles.Contains(filename))
             {
-                Settings.Default.RecentFiles.Add(filename);
+                Properties.Settings.Default.RecentFiles.Add(filename);
                 NativeMethods.SHAddToRecentDocs(NativeMethods.ShellAddToRecentDocsFlags.Path, filename);
             }
 
@@ -598,13 +598,13 @@ namespace CyraNia.Editor
                                     {
                                         notesForm.ShowDialog();
                                     }
-                                    if (Settings.Default.RecentFiles == null)
-                                        Settings.Default.RecentFiles =
+                                    if (Properties.Settings.Default.RecentFiles == null)
+                                        Properties.Settings.Default.RecentFiles =
                                             new System.Collections.Specialized.StringCollection();
 
-                                    if (!Settings.Default.RecentFiles.Contains(ofd.FileName))
+                                    if (!Properties.Settings.Default.RecentFiles.Contains(ofd.FileName))
                                     {
-                                        Settings.Default.RecentFiles.Add(ofd.FileName);
+                                        Properties.Settings.Default.RecentFiles.Add(ofd.FileName);
                                         NativeMethods.SHAddToRecentDocs(NativeMethods.ShellAddToRecentDocsFlags.Path,
                                             ofd.FileName);
                                     }
@@ -848,7 +848,7 @@ namespace CyraNia.Editor
             {
                 // Offers every open checklist tab that has no unsaved edits, has a filename and
                 // still exists on disk.
-                IList<string> checklists = bar1.Items
+                List<string> checklists = bar1.Items
                     .OfType<DockContainerItem>()
                     .Select(dci => dci.Control.Controls[0])
                     .OfType<CyraNiaFileChild>()

@@ -28,14 +28,14 @@ namespace CyraNia.Export
         if (!reader.Tampered)
         {
           //Get the names tree
-          PdfDictionary names = (PdfDictionary)PdfReader.GetPdfObject(reader.Catalog.Get(PdfName.NAMES));
+          PdfDictionary names = (PdfDictionary)PdfReader.GetPdfObject(reader.Catalog.Get(PdfName.Names));
           if (names != null)
           {
-            PdfDictionary embeddedFilesDictionary = (PdfDictionary)PdfReader.GetPdfObject(names.Get(PdfName.EMBEDDEDFILES));
+            PdfDictionary embeddedFilesDictionary = (PdfDictionary)PdfReader.GetPdfObject(names.Get(PdfName.Embeddedfiles));
             if (embeddedFilesDictionary != null)
             {
               //Get the file names
-              PdfArray filelist = embeddedFilesDictionary.GetAsArray(PdfName.NAMES);
+              PdfArray filelist = embeddedFilesDictionary.GetAsArray(PdfName.Names);
               if (filelist != null)
               {
                 //Size/2 will be the number of attachments
@@ -49,7 +49,7 @@ namespace CyraNia.Export
                   PdfDictionary refs = names2.GetAsDict(PdfName.EF);
                   foreach (PdfName n in refs.Keys)
                   {
-                    PRStream stream = (PRStream)PdfReader.GetPdfObject(refs.GetAsIndirectObject(n));
+                    PrStream stream = (PrStream)PdfReader.GetPdfObject(refs.GetAsIndirectObject(n));
                     // The file name is read from the file specification under the same key as the
                     // stream in EF, so the extension check applies to that stream's name.
                     String name = ((PdfString)names2.GetAsString(n)).ToString();
@@ -122,7 +122,7 @@ namespace CyraNia.Export
         case 1:
           // The key is the property name taken through nameof, so renaming that property changes
           // the key that is looked up in saved files.
-          int numberRead = TryParseInt(savedPacket[nameof(AppConfigFile.Config.NumberOfSavedReadings)]);
+          int numberRead = TryParseInt(savedPacket["NumberOfSavedReadings"]);
           // Only an exact 0 starts the key scan. A count of -1 from unparsable text skips the
           // scan, and then the reading loop runs zero times.
           if (numberRead == 0)
@@ -368,7 +368,7 @@ namespace CyraNia.Export
         // Unlike versions 1 and 2, reading rows are looked up only when their key exists, the
         // saved-item list is created if it is null, and bool properties are read.
         case 3:
-          numberRead = TryParseInt(savedPacket[nameof(AppConfigFile.Config.NumberOfSavedReadings)]);
+          numberRead = TryParseInt(savedPacket["NumberOfSavedReadings"]);
           if (numberRead == 0)
           {
             //Not included before version 2.0 so find out how many there actually are
@@ -652,7 +652,7 @@ namespace CyraNia.Export
         // row is added to MapOfSavedItems without a duplicate check, so that list must already be
         // non-null.
         case 2:
-          numberRead = TryParseInt(savedPacket[nameof(AppConfigFile.Config.NumberOfSavedReadings)]);
+          numberRead = TryParseInt(savedPacket["NumberOfSavedReadings"]);
           if (numberRead == 0)
           {
             //Not included before version 2.0 so find out how many there actually are

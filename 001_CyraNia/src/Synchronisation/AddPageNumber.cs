@@ -51,7 +51,7 @@ namespace CyraNia.Synchronisation
             var textBase = bf.GetWidthPoint(text, 8);
             var pageSize = document.PageSize;
 
-            cb.SetRGBColorFill(100, 100, 100);
+            cb.SetRgbColorFill(100, 100, 100);
 
             cb.BeginText();
             cb.SetFontAndSize(bf, 8);

@@ -823,8 +823,8 @@ namespace CyraNia.Synchronisation {
          this.CheckLists[ ChecklistPosition.One ].DateTimeColumnPosition = value.DateColumnPosition;
          this.InstrumentName = value.DeviceName;
          this.InstrumentFirmwareVersion = value.DeviceVersion;
-         this.DateFormat = value.FormatOfDate;
-         this.TimeFormat = value.FormatOfTime;
+         this.DateFormat = ( SAFTconfigPacket.DateFormat )value.FormatOfDate;
+         this.TimeFormat = ( SAFTconfigPacket.TimeFormat )value.FormatOfTime;
          this.CheckLists[ ChecklistPosition.One ].GenerateExceptionReport = value.GenerateExceptionReport;
          this.CheckLists[ ChecklistPosition.One ].GlobalItemDelay = value.ItemDelay;
          this.CheckLists[ ChecklistPosition.One ].HighLimitColumnPosition = value.HighLimitColumnPosition;
