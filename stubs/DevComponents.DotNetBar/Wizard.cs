@@ -337,7 +337,7 @@ namespace DevComponents.DotNetBar
             if (selectedPage == null)
                 return;
             var captionFont = HeaderCaptionFont ?? Font;
-            var captionHeight = captionFont.Height;
+            var captionHeight = captionFont.Height + 2;
             TextRenderer.DrawText(e.Graphics, selectedPage.PageTitle, captionFont,
                 new Rectangle(10, 8, textRight - 10, captionHeight), ForeColor, TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
             var descriptionLeft = 10 + HeaderDescriptionIndent;
