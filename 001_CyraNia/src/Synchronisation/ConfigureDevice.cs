@@ -71,14 +71,16 @@ namespace CyraNia.Synchronisation
 
         private void ShowDeviceValues(string name, Version firmware, SAFTconfigPacket.UnitsType units, decimal trim, DateTime clock, decimal battery)
         {
-            string unitsText = units == SAFTconfigPacket.UnitsType.Fahrenheit ? "°F" : "°C";
+            bool inF = units == SAFTconfigPacket.UnitsType.Fahrenheit;
             CurrentDeviceName.Text = name.Trim(trimChars);
             FirmwareVersion.Text = firmware == null ? string.Empty : firmware.ToString();
-            Units.Text = unitsText;
+            Units.Text = inF ? "°F" : "°C";
+            // The trim is an offset held in the device's units, so a Fahrenheit one is only
+            // rescaled to show it in Celsius.
             SensorTrimLabel.Text = Resources.ConfigureDevice_ConfigureDeviceLoad_Sensor_Trim_C;
-            SensorTrim.Text = trim.ToString("0.0", CultureInfo.CurrentCulture) + Resources.ConfigureDevice_ConfigureDeviceLoad_ + unitsText;
+            SensorTrim.Text = (inF ? trim / 1.8m : trim).ToString("0.0", CultureInfo.CurrentCulture);
             Clock.Text = clock.ToString("G", CultureInfo.CurrentCulture);
-            Battery.Text = battery.ToString("0", CultureInfo.CurrentCulture) + "%";
+            Battery.Text = battery.ToString("0", CultureInfo.CurrentCulture) + Resources.ConfigureDevice_ConfigureDeviceLoad_;
             ChangeNameButton.Enabled = true;
         }
 

@@ -1339,7 +1339,8 @@ namespace CyraNia.Synchronisation
                ChecklistNumber = (byte)checklistNumber,
                DateColumnPosition = d.DateTimeColumnNo,
                GenerateExceptionReport = d.GenerateExceptionReport,
-               GlobalItemDelay = 0,
+               // The instrument counts the delay in tens of seconds.
+               GlobalItemDelay = (byte)(d.GlobalItemDelay.TotalSeconds / 10),
                HeaderLine =
                   {
                      [0] = d.HeaderLine1,
@@ -1349,11 +1350,11 @@ namespace CyraNia.Synchronisation
                   },
                HighLimitColumnPosition = d.HighLimitColumnNo
             };
-         // The delay flag is cleared on the first device item of each document item, using the
-         // indices held in dict.
+         // Each document item's delay flag goes on its first device item, using the indices held
+         // in dict.
          for (int i = 0; i < d.Items.Count; i++)
          {
-            item2.SetItemDelay(dict[i], false );
+            item2.SetItemDelay(dict[i], d.Items[i].ApplyGlobalDelayFlag);
          }
          if (outputList.Count > 0)
          {
@@ -1730,7 +1731,8 @@ namespace CyraNia.Synchronisation
 
          Log.Debug("Sent Headers");
          Log.Debug("New Image Hash: " + Convert.ToBase64String(hash));
-         Log.Debug("Old Image Hash: " + Convert.ToBase64String(md5HashAsReadAtStart));
+         // A send from the editor has read no hash from the device.
+         Log.Debug("Old Image Hash: " + Convert.ToBase64String(md5HashAsReadAtStart ?? new byte[0]));
          if (!Settings.ImageHash.ContainsKey(hash))
          {
             Settings.ImageHash[hash] = d.HeaderImage;
