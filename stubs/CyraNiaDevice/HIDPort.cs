@@ -88,8 +88,8 @@ namespace CyraNia.Synchronisation
             {
                 Path = Path.GetFullPath(path),
                 FriendlyName = state.ProductName,
-                VendorId = InstrumentVendorId,
-                ProductId = InstrumentProductId,
+                VendorId = (int)InstrumentVendorId,
+                ProductId = (int)InstrumentProductId,
                 Version = state.Protocol,
                 SerialNumber = state.SerialNumber
             });
