@@ -96,6 +96,10 @@ namespace CyraNia.Editor
             foreach (TimeZoneInfo item in timeZoneCombo.Items)
                 if ( item.Id == Settings.TimeZone.Id)
                     timeZoneCombo.SelectedItem = item;
+            // Mono leaves some zones, such as Etc/UTC, out of the system list; the saved or local
+            // zone is then added, so that Save Settings always has a zone to store.
+            if (timeZoneCombo.SelectedItem == null)
+                timeZoneCombo.SelectedIndex = timeZoneCombo.Items.Add(Settings.TimeZone);
 
             if (Settings.USDateFormat) {
                 USDateFormat.Checked = true;

@@ -1115,8 +1115,17 @@ namespace CyraNia.Synchronisation {
         /// off the UI thread, so those handlers marshal themselves.
         /// </summary>
         void InitEventListener() {
-            var query = new WqlEventQuery("__InstanceOperationEvent",
+            WqlEventQuery query;
+            try {
+                query = new WqlEventQuery("__InstanceOperationEvent",
                                           new TimeSpan(0, 0, 0, 1), "TargetInstance ISA 'Win32_USBControllerDevice' ");
+            }
+            catch (NotImplementedException exception) {
+                // Without WMI (Mono) the listener ends here. A device is still found at start by
+                // the Load check and CheckForDeviceArrivalOnStart, and by ForceUpdate.
+                Log.Warn(exception, "No WMI here, so device arrival and removal are not watched");
+                return;
+            }
             this.eventWatcher = new ManagementEventWatcher(query);
             // Fires for any change in a USB controller association, polled every second. The
             // handler runs on a WMI thread, not the UI thread.
