@@ -93,7 +93,10 @@ namespace CheckComboBoxTest
         protected override void Dispose(bool disposing)
         {
             if (disposing)
+            {
+                Application.RemoveMessageFilter(clickOutside);
                 popup.Dispose();
+            }
             base.Dispose(disposing);
         }
 
