@@ -36,6 +36,8 @@ namespace CyraNia.Synchronisation
             InitializeComponent();
 
             thePort = value;
+            // The reply is shown through BeginInvoke, which needs the window handle first.
+            CreateHandle();
             // Subscribe before requesting so the reply cannot arrive unhandled.
             thePort.ConfigurationPacketReceived += thePort_ConfigurationPacketReceived;
             thePort.RequestPacket(CyraNiaPacketTypes.SAFTconfigType, 0, 0, 0, 0);
