@@ -478,9 +478,10 @@ namespace CyraNia.Synchronisation
          var configurationPacketHandler =
             new EventHandler<DataEventArgs<SAFTLargeConfigPacket>>((s, e) =>
             {
-               configurationPacket = e.Value;
                RetrievedInfo.LoadDataFromPacket(e.Value);
                lastPacketReceived = DateTime.Now;
+               // Set last: the waits below read what the load has filled in.
+               configurationPacket = e.Value;
             });
          var remedialsPacketHandler =
             new EventHandler<DataEventArgs<SAFTRemedialActions>>(
@@ -605,7 +606,9 @@ namespace CyraNia.Synchronisation
 
             ReportProgress(30);
 
-            while (RetrievedInfo.MapOfSavedItems.Count < configurationPacket.NumberOfSavedReadings)
+            // The configuration has made a slot for every reading; a slot is filled when its reading
+            // arrives.
+            while (RetrievedInfo.MapOfSavedItems.Count(r => r.Reading != null) < configurationPacket.NumberOfSavedReadings)
             {
                var delta = DateTime.Now - lastPacketReceived;
                if (delta.TotalSeconds > 3)
@@ -618,8 +621,8 @@ namespace CyraNia.Synchronisation
 
             ReportProgress(35);
 
-            // Only temperature corrective actions are counted here.
-            while (RetrievedInfo.CheckLists[ChecklistPosition.One].TemperatureCorrectiveActions.Count < configurationPacket.NumberOfRemedialItems)
+            // Only temperature corrective actions are counted here, as they arrive.
+            while (RetrievedInfo.CheckLists[ChecklistPosition.One].TemperatureCorrectiveActions.Count(a => a != null) < configurationPacket.NumberOfRemedialItems)
             {
                var delta = DateTime.Now - lastPacketReceived;
                if (delta.TotalSeconds > 3)
@@ -1572,7 +1575,7 @@ namespace CyraNia.Synchronisation
                           GenerateExceptionReport = d.GenerateExceptionReport,
                           NumberOfItems = (uint)d.Items.Count,
                           NumberOfUsers = (uint) d.Users.Count,
-                          PCVersion = (Version) Assembly.GetEntryAssembly().GetName().Version,
+                          PCVersion = (Version) Assembly.GetExecutingAssembly().GetName().Version,
                           Units = d.UnitsInF
                                      ? SAFTconfigPacket.UnitsType.Farenheit
                                      : SAFTconfigPacket.UnitsType.Celsius,
