@@ -844,9 +844,9 @@ namespace CyraNia.Synchronisation
       /// <summary>
       /// Serialises the dictionary form of the retrieved data with DataContractSerializer.
       /// </summary>
-      private byte[] GetSerializableForm(ProcessSAFT value)
+      internal static byte[] GetSerializableForm(IProcessSAFT value, ChecklistPosition checklist)
       {
-         var d = GetDictionaryForm(value.RetrievedInfo);
+         var d = GetDictionaryForm(value, checklist);
          var serializer = new DataContractSerializer(d.GetType());
          using (var stream = new MemoryStream())
          {
@@ -856,20 +856,21 @@ namespace CyraNia.Synchronisation
       }
 
       /// <summary>
-      /// Flattens checklist one and the saved readings into strings under a "Version" of "1".
+      /// Flattens one checklist and its saved readings into strings under a "Version" of "1".
       /// Numbers and dates use the invariant culture, so the decimal separator is always '.'.
       /// </summary>
       [Localizable(false)]
-      private ConcurrentDictionary<string, string> GetDictionaryForm(IProcessSAFT value)
+      internal static ConcurrentDictionary<string, string> GetDictionaryForm(IProcessSAFT value, ChecklistPosition checklist)
       {
          var d = new ConcurrentDictionary<string, string>();
          d["Version"] = "1";
          var i = 0;
          // Each reading becomes "Reading<n>", numbered from 0 in map order. Its fields are high,
-         // low, reading, item, user, notes and time, joined by "|~|". For example:
-         // "C8|~|C0|~|C4.5|~|<item>|~|<user>|~|<notes>|~|<OA date>".
+         // low, reading, item, user, notes, time and remedial action, joined by "|~|". For example:
+         // "C8|~|C0|~|C4.5|~|<item>|~|<user>|~|<notes>|~|<OA date>|~|<remedial>".
          foreach (var item in value.MapOfSavedItems)
          {
+            if (item == null || item.ChecklistNumber != checklist) continue;
             var sb = new StringBuilder();
             sb.Append(MakeTemperatureString(item.HighLimit));
             sb.Append("|~|");
@@ -891,63 +892,72 @@ namespace CyraNia.Synchronisation
 
             // Times are stored as OLE Automation dates, so noon is a fraction of .5.
             sb.Append(item.TakenAt.ToOADate().ToString(CultureInfo.InvariantCulture));
+            sb.Append("|~|");
+
+            sb.Append(item.RemedialChosen);
 
             d["Reading" + i] = sb.ToString();
             ++i;
          }
-         d["Captured"] = Captured.ToOADate().ToString(CultureInfo.InvariantCulture);
-         d["HeaderLine1"] = value.Checklists[ChecklistPosition.One].HeaderLines[0];
-         d["HeaderLine2"] = value.Checklists[ChecklistPosition.One].HeaderLines[1];
-         d["HeaderLine3"] = value.Checklists[ChecklistPosition.One].HeaderLines[2];
-         d["HeaderLine4"] = value.Checklists[ChecklistPosition.One].HeaderLines[3];
+         d["Captured"] = value.Captured.ToOADate().ToString(CultureInfo.InvariantCulture);
+         d["HeaderLine1"] = value.Checklists[checklist].HeaderLines[0];
+         d["HeaderLine2"] = value.Checklists[checklist].HeaderLines[1];
+         d["HeaderLine3"] = value.Checklists[checklist].HeaderLines[2];
+         d["HeaderLine4"] = value.Checklists[checklist].HeaderLines[3];
          using (var ms = new MemoryStream())
          {
             d["Image"] = Convert.ToBase64String(value.HeaderImage);
          }
          d["BatteryLevel"] = value.BatteryLevelPercentage.ToString(CultureInfo.InvariantCulture);
-         d["CompanyName"] = value.Checklists[ChecklistPosition.One].Company.ToString(CultureInfo.InvariantCulture);
-         d["ConfigurationName"] = value.Checklists[ChecklistPosition.One].ChecklistName.ToString(CultureInfo.InvariantCulture);
-         d["DateColumnPosition"] = value.Checklists[ChecklistPosition.One].DateTimeColumnPosition.ToString();
+         d["CompanyName"] = value.Checklists[checklist].Company.ToString(CultureInfo.InvariantCulture);
+         d["ConfigurationName"] = value.Checklists[checklist].ChecklistName.ToString(CultureInfo.InvariantCulture);
+         d["DateColumnPosition"] = value.Checklists[checklist].DateTimeColumnPosition.ToString();
          d["DeviceName"] = value.InstrumentName.ToString(CultureInfo.InvariantCulture);
          d["DeviceVersion"] = value.InstrumentFirmwareVersion.ToString();
          d["FormatOfDate"] = value.DateFormat.ToString();
          d["FormatOfTime"] = value.TimeFormat.ToString();
-         d["GenerateExceptionReport"] = value.Checklists[ChecklistPosition.One].GenerateExceptionReport.ToString();
-         d["HighLimitColumnPosition"] = value.Checklists[ChecklistPosition.One].HighLimitColumnPosition.ToString();
-         d["ItemColumnPosition"] = value.Checklists[ChecklistPosition.One].ItemColumnPosition.ToString();
-         d["ItemDelay"] = value.Checklists[ChecklistPosition.One].GlobalItemDelay.ToString();
-         d["Location"] = value.Checklists[ChecklistPosition.One].Location.ToString(CultureInfo.InvariantCulture);
-         d["LowLimitColumnPosition"] = value.Checklists[ChecklistPosition.One].LowLimitColumnPosition.ToString();
+         d["GenerateExceptionReport"] = value.Checklists[checklist].GenerateExceptionReport.ToString();
+         d["HighLimitColumnPosition"] = value.Checklists[checklist].HighLimitColumnPosition.ToString();
+         d["ItemColumnPosition"] = value.Checklists[checklist].ItemColumnPosition.ToString();
+         d["ItemDelay"] = value.Checklists[checklist].GlobalItemDelay.ToString();
+         d["Location"] = value.Checklists[checklist].Location.ToString(CultureInfo.InvariantCulture);
+         d["LowLimitColumnPosition"] = value.Checklists[checklist].LowLimitColumnPosition.ToString();
          d["MD5Hash"] = value.MD5ImageHash.ToString();
-         d["NoteLimitColumnPosition"] = value.Checklists[ChecklistPosition.One].NoteColumnPosition.ToString();
+         d["NoteLimitColumnPosition"] = value.Checklists[checklist].NoteColumnPosition.ToString();
          d["NumberOfChecklists"] = value.NumberOfConfigurationsValid.ToString(CultureInfo.InvariantCulture);
          d["NumberOfHighAlarms"] = value.NumberOfHighAlarmsStored.ToString(CultureInfo.InvariantCulture);
-         d["NumberOfItems"] = value.Checklists[ChecklistPosition.One].NumberItemsValid.ToString(CultureInfo.InvariantCulture);
+         d["NumberOfItems"] = value.Checklists[checklist].NumberItemsValid.ToString(CultureInfo.InvariantCulture);
          d["NumberOfLowAlarms"] = value.NumberOfLowAlarmsStored.ToString(CultureInfo.InvariantCulture);
-         d["NumberOfRemedialItems"] = value.Checklists[ChecklistPosition.One].NumberTemperatureCorrectiveItemsValid.ToString(CultureInfo.InvariantCulture);
-         d["NumberOfYesNoRemedialItems"] = value.Checklists[ChecklistPosition.One].NumberYesNoCorrectiveItemsValid.ToString(CultureInfo.InvariantCulture);
-         d["NumberOfSavedReadings"] = value.MapOfSavedItems.Count.ToString(CultureInfo.InvariantCulture);
-         d["NumberOfUsers"] = value.Checklists[ChecklistPosition.One].NumberUsersValid.ToString(CultureInfo.InvariantCulture);
+         d["NumberOfRemedialItems"] = value.Checklists[checklist].NumberTemperatureCorrectiveItemsValid.ToString(CultureInfo.InvariantCulture);
+         d["NumberOfYesNoRemedialItems"] = value.Checklists[checklist].NumberYesNoCorrectiveItemsValid.ToString(CultureInfo.InvariantCulture);
+         d["NumberOfSavedReadings"] = i.ToString(CultureInfo.InvariantCulture);
+         d["NumberOfUsers"] = value.Checklists[checklist].NumberUsersValid.ToString(CultureInfo.InvariantCulture);
          d["PCVersion"] = value.PCSoftwareVersion.ToString();
          d["PCVersionBuild"] = value.PCSoftwareVersion.Build.ToString(CultureInfo.InvariantCulture);
          d["PCVersionMajor"] = value.PCSoftwareVersion.Major.ToString(CultureInfo.InvariantCulture);
          d["PCVersionMinor"] = value.PCSoftwareVersion.Minor.ToString(CultureInfo.InvariantCulture);
          d["PCVersionRevision"] = value.PCSoftwareVersion.Revision.ToString(CultureInfo.InvariantCulture);
-         d["ReadingColumnPosition"] = value.Checklists[ChecklistPosition.One].ReadingColumnPosition.ToString();
+         d["ReadingColumnPosition"] = value.Checklists[checklist].ReadingColumnPosition.ToString();
          d["RealTimeClock"] = value.RealTimeClock.ToOADate().ToString(CultureInfo.InvariantCulture);
-         d["SpareLimitColumnPosition"] = value.Checklists[ChecklistPosition.One].SpareColumnPosition.ToString();
+         d["SpareLimitColumnPosition"] = value.Checklists[checklist].SpareColumnPosition.ToString();
          d["Trim"] = value.InstrumentTrim.ToString(CultureInfo.InvariantCulture);
          d["Units"] = value.MeasurementUnits.ToString();
-         d["UserColumnPosition"] = value.Checklists[ChecklistPosition.One].UserColumnPosition.ToString();
+         d["UserColumnPosition"] = value.Checklists[checklist].UserColumnPosition.ToString();
+         d["FileNote"] = value.FileNote != null && value.FileNote.ContainsKey(checklist) ? value.FileNote[checklist] : string.Empty;
          return d;
       }
 
       /// <summary>
       /// The unit letter is prefixed to the value, so 4.5 °C gives "C4.5" and 40.1 °F gives
-      /// "F40.1". Error readings give the Error resource text.
+      /// "F40.1". Yes/no answers and items give YES, NO or YES/NO; error readings give the Error
+      /// resource text.
       /// </summary>
-      private string MakeTemperatureString(SAFTTemperature value)
+      private static string MakeTemperatureString(SAFTTemperature value)
       {
+         if (value.isYes || value.isNo || value.IsYesNo)
+         {
+            return value.ToString();
+         }
          if (value.IsError)
          {
             return Resources.Error;
