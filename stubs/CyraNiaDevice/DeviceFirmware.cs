@@ -1,6 +1,6 @@
-// Stands in for the CyraNia instrument (see HIDPort.cs in this folder): what the instrument does
-// with each report the program writes, and the reports it answers with, built with the packet
-// library's own classes from the instrument's state.
+// Stands in for the CyraNia instrument and the Windows HID stack (see HIDPort.cs in this folder):
+// what the instrument does with each report the program writes, and the reports it answers
+// with, built with the packet library's own classes from the instrument's state.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -202,8 +202,8 @@ namespace CyraNia.Synchronisation
         }
 
         /// <summary>
-        /// The configuration of a 0x0301 instrument, which holds checklist 1; on 0x0302 the name
-        /// and settings (the program reads this back and writes it to rename the instrument).
+        /// The name and settings, and on a 0x0301 instrument checklist 1 (a 0x0302 one takes its
+        /// checklists in their own packets). The program also writes back what it read, renamed.
         /// </summary>
         private void Configure(SAFTconfigPacket packet)
         {
@@ -211,6 +211,8 @@ namespace CyraNia.Synchronisation
             SetFormats(packet.Units, packet.FormatOfDate, packet.FormatOfTime, packet.RealTimeClock);
             Trim = packet.Trim;
             PCVersion = packet.PCVersion.ToString();
+            if (Protocol != 0x0301)
+                return;
             var checklist = Slot(1);
             checklist.Name = packet.ConfigurationName;
             checklist.Company = packet.CompanyName;
@@ -313,6 +315,14 @@ namespace CyraNia.Synchronisation
 
         private byte[] ConfigReport()
         {
+            return Frame(2, ConfigBlock());
+        }
+
+        /// <summary>
+        /// The configuration report, which also opens the large configuration report.
+        /// </summary>
+        private byte[] ConfigBlock()
+        {
             var checklist = Checklist(1);
             var packet = new SAFTconfigPacket
             {
@@ -349,7 +359,7 @@ namespace CyraNia.Synchronisation
             var report = packet.ToBytes();
             report[99] = BatteryLevel;
             report[122] |= (byte)Support;
-            return Frame(2, report);
+            return report;
         }
 
         private byte[] LargeConfigReport()
@@ -357,32 +367,6 @@ namespace CyraNia.Synchronisation
             var checklist = Checklist(1);
             var packet = new SAFTLargeConfigPacket
             {
-                DeviceName = DeviceName,
-                ConfigurationName = checklist.Name,
-                RealTimeClock = Clock,
-                Units = UnitsType,
-                Trim = Trim,
-                NumberOfUsers = (uint)checklist.Users.Count,
-                NumberOfItems = (uint)checklist.Items.Count,
-                PCVersion = new Version(PCVersion),
-                DeviceVersion = new Version(Protocol >> 8, Protocol & 0xFF, 0, 0),
-                NumberOfSavedReadings = (uint)Readings.Count,
-                NumberOfHighAlarms = (uint)Readings.Count(IsHigh),
-                NumberOfLowAlarms = (uint)Readings.Count(IsLow),
-                CompanyName = checklist.Company,
-                Location = checklist.Location,
-                FormatOfDate = DateFormat == "MDY" ? SAFTLargeConfigPacket.DateFormat.MDY : SAFTLargeConfigPacket.DateFormat.DMY,
-                FormatOfTime = TimeFormat == "24" ? SAFTLargeConfigPacket.TimeFormat.Hour24 : SAFTLargeConfigPacket.TimeFormat.Hour12,
-                MD5Hash = ImageHash,
-                ItemColumnPosition = DeviceColumns.At(checklist.Columns.Item),
-                UserColumnPosition = DeviceColumns.At(checklist.Columns.User),
-                DateColumnPosition = DeviceColumns.At(checklist.Columns.Date),
-                ReadingColumnPosition = DeviceColumns.At(checklist.Columns.Reading),
-                HighLimitColumnPosition = DeviceColumns.At(checklist.Columns.High),
-                LowLimitColumnPosition = DeviceColumns.At(checklist.Columns.Low),
-                NoteLimitColumnPosition = DeviceColumns.At(checklist.Columns.Note),
-                SpareLimitColumnPosition = DeviceColumns.At(checklist.Columns.Spare),
-                GenerateExceptionReport = checklist.ExceptionReport,
                 HeaderLine1 = checklist.HeaderLines.ElementAtOrDefault(0),
                 HeaderLine2 = checklist.HeaderLines.ElementAtOrDefault(1),
                 HeaderLine3 = checklist.HeaderLines.ElementAtOrDefault(2),
@@ -392,15 +376,14 @@ namespace CyraNia.Synchronisation
             for (int i = 0; i < Math.Min(25, checklist.Users.Count); i++)
                 if (checklist.Users[i].Length > 0)
                     packet.Users[i] = checklist.Users[i];
-            // The first 15 items go in this packet, the rest in large item packets.
+            // The first 15 items go in this report, the rest in large item reports.
             for (int i = 0; i < 15; i++)
                 packet.Items[i] = i < checklist.Items.Count ? Item(checklist.Items[i]) : new SAFTitemList.Item();
             var report = packet.ToBytes();
-            report[99] = BatteryLevel;
-            report[122] |= (byte)Support;
-            report[1006] = (byte)checklist.Remedials.Count;
-            report[1007] = 1;
-            report[1008] = (byte)(checklist.ItemDelaySeconds / 10);
+            // It opens with the configuration block, whose extended bytes sit at 1005.
+            var block = ConfigBlock();
+            Array.Copy(block, 0, report, 0, 123);
+            Array.Copy(block, 123, report, 1005, 4);
             return Frame(15, report);
         }
 
@@ -509,7 +492,7 @@ namespace CyraNia.Synchronisation
         /// A report as it crosses USB: its number, then the payload, cut or padded to the
         /// report's length by the program's own report reader.
         /// </summary>
-        internal static byte[] Frame(byte reportId, byte[] payload)
+        private static byte[] Frame(byte reportId, byte[] payload)
         {
             var report = new byte[1344];
             report[0] = reportId;

@@ -1,5 +1,6 @@
-// Stands in for the CyraNia instrument (see HIDPort.cs in this folder): what the instrument holds,
-// kept in its XML state file so a later run or a later step sees what the program wrote to it.
+// Stands in for the CyraNia instrument and the Windows HID stack (see HIDPort.cs in this folder):
+// what the instrument holds, kept in its XML state file so that a later run or a later step sees
+// what the program wrote to it.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
