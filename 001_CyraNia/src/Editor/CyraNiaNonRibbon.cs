@@ -586,7 +586,7 @@ namespace CyraNia.Editor
                                         CheckLists = new Dictionary<ChecklistPosition, IProcessSAFTChecklist>(1)
                                     };
                                     raw.CheckLists[ChecklistPosition.One] = new CyraNia.Synchronisation
-                                        .RetrievedCyraNiaChecklist(1);
+                                        .RetrievedCyraNiaChecklist(1, true);
 
                                     ImportFromPDF.Import(ofd.FileName, raw, new ReadInStats());
 

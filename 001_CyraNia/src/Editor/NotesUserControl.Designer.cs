@@ -62,7 +62,6 @@ namespace CyraNia.Editor
             this.readingsGrid.RowTemplate.Height = 40;
             this.readingsGrid.Size = new System.Drawing.Size(800, 400);
             this.readingsGrid.TabIndex = 0;
-            this.readingsGrid.CellParsing += new System.Windows.Forms.DataGridViewCellParsingEventHandler(this.readingsGrid_CellParsing);
             this.readingsGrid.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.readingsGrid_CellValueChanged);
             // 
             // takenAtColumn
@@ -105,6 +104,7 @@ namespace CyraNia.Editor
             this.notesColumn.FillWeight = 33F;
             this.notesColumn.HeaderText = "Remedial Action / Notes";
             this.notesColumn.Name = "notesColumn";
+            this.notesColumn.ValueType = typeof(string);
             // 
             // NotesUserControl
             // 

@@ -23,12 +23,16 @@ namespace CyraNia.Editor
         }
 
         /// <summary>
-        /// The readings shown. Setting it fills the grid with one row per saved reading and leaves
-        /// the view clean.
+        /// The readings shown, with any note still being typed. Setting it fills the grid with one
+        /// row per saved reading and leaves the view clean.
         /// </summary>
         public IProcessSAFT TheRawData
         {
-            get { return theRawData; }
+            get
+            {
+                readingsGrid.EndEdit();
+                return theRawData;
+            }
             set
             {
                 theRawData = value;
@@ -57,31 +61,20 @@ namespace CyraNia.Editor
         public bool IsDirty { get; set; }
 
         /// <summary>
-        /// Typed text becomes notes details carrying the reading's remedial action, so the cell
-        /// still draws the remedial action above the note.
-        /// </summary>
-        private void readingsGrid_CellParsing(object sender, DataGridViewCellParsingEventArgs e)
-        {
-            var item = readingsGrid.Rows[e.RowIndex].Tag as SavedItem;
-            if (e.ColumnIndex != notesColumn.Index || item == null)
-                return;
-            e.Value = new SavedItem.SavedItemNotesDetails(e.Value as string ?? string.Empty, item.RemedialChosen);
-            e.ParsingApplied = true;
-        }
-
-        /// <summary>
-        /// A changed note is stored on its reading.
+        /// A typed note arrives as text. It is stored on its reading, and the cell gets the
+        /// reading's notes details back so the remedial action is drawn above the note again.
         /// </summary>
         private void readingsGrid_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
             if (e.RowIndex < 0 || e.ColumnIndex != notesColumn.Index)
                 return;
+            var cell = readingsGrid.Rows[e.RowIndex].Cells[e.ColumnIndex];
             var item = readingsGrid.Rows[e.RowIndex].Tag as SavedItem;
-            var details = readingsGrid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value as SavedItem.SavedItemNotesDetails;
-            if (item == null || details == null || details.Notes == item.Notes)
+            if (item == null || cell.Value is SavedItem.SavedItemNotesDetails)
                 return;
-            item.NotesDetails = details;
+            item.NotesDetails = new SavedItem.SavedItemNotesDetails(cell.Value as string ?? string.Empty, item.RemedialChosen);
             IsDirty = true;
+            cell.Value = item.NotesDetails;
         }
 
         /// <summary>
@@ -92,7 +85,6 @@ namespace CyraNia.Editor
         {
             if (notes == null || notes.TheRawData == null)
                 return;
-            notes.readingsGrid.EndEdit();
             var rows = notes.TheRawData.MapOfSavedItems.Where(r => r != null).ToList();
             var next = 0;
             using (var document = new PrintDocument())

@@ -50,7 +50,6 @@ namespace CyraNia.Synchronisation
 
         private void saveButton_Click(object sender, EventArgs e)
         {
-            Validate();
             if (SaveNotes())
             {
                 DialogResult = DialogResult.OK;
