@@ -1,0 +1,96 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Xunit;
+
+namespace CyraNia.Tests.App
+{
+    /// <summary>
+    /// Starts CyraNia.exe the way a user does, each test with a HOME of its own, so that its
+    /// registry (file-backed under Mono, in HOME/.mono/registry) and its Documents start empty and
+    /// no other test's settings reach it. The starts used here end without a window.
+    /// </summary>
+    public class ProgramStartTests : IDisposable
+    {
+        private readonly string home = Path.Combine(Path.GetTempPath(), "cyrania-home-" + Guid.NewGuid().ToString("N"));
+
+        /// <summary>Where Mono keeps the values of HKCU\Software\TORLANOR Ltd\SAFT\Settings.</summary>
+        private string ValuesFile
+        {
+            get { return Path.Combine(home, ".mono", "registry", "CurrentUser", "software", "torlanor ltd", "saft", "settings", "values.xml"); }
+        }
+
+        [Fact]
+        public void FirstRunWritesTheStarterChecklistAndSelectsIt()
+        {
+            Start("resetpassword");
+
+            var selectedFile = Value("SelectedFile");
+            Assert.True(File.Exists(selectedFile), selectedFile);
+            Assert.Equal(bool.TrueString, Value("AutoCreatedDefaultFile"));
+            Document starter;
+            using (var reader = new StreamReader(selectedFile))
+                starter = (Document)Program.DocumentSerializer.Deserialize(reader);
+            Assert.NotEmpty(starter.Users);
+            Assert.Contains(starter.Items, i => i.HighLimit == decimal.MaxValue && i.LowLimit == decimal.MinValue);
+            Assert.Contains(starter.Items, i => i.HighLimit > i.LowLimit && i.HighLimit != decimal.MaxValue);
+        }
+
+        [Fact]
+        public void LaterRunLeavesTheUsersChoiceAndDoesNotRecreateTheStarter()
+        {
+            var chosen = Path.Combine(home, "mine.saft");
+            SetValues(Tuple.Create("SelectedFile", chosen), Tuple.Create("AutoCreatedDefaultFile", bool.TrueString));
+
+            Start("resetpassword");
+
+            Assert.Equal(chosen, Value("SelectedFile"));
+            Assert.False(File.Exists(Path.Combine(home, "CyraNia", "default.saft")));
+        }
+
+        [Fact]
+        public void ResetPasswordClearsTheAdvancedToolsPassword()
+        {
+            SetValues(Tuple.Create("AdvancedPassword", "secret"));
+
+            Start("resetpassword");
+
+            Assert.Equal(string.Empty, Value("AdvancedPassword"));
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(home))
+                Directory.Delete(home, true);
+        }
+
+        /// <summary>Runs CyraNia.exe with the arguments under Mono and waits for it to end.</summary>
+        private void Start(string arguments)
+        {
+            // CodeBase, not Location: the runner may shadow-copy the program away from its libraries.
+            var exe = new Uri(typeof(Settings).Assembly.CodeBase).LocalPath;
+            var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + arguments) { UseShellExecute = false };
+            info.EnvironmentVariables["HOME"] = home;
+            using (var process = Process.Start(info))
+            {
+                var ended = process.WaitForExit(60000);
+                if (!ended)
+                    process.Kill();
+                Assert.True(ended, "CyraNia " + arguments + " did not end by itself");
+            }
+        }
+
+        private string Value(string name)
+        {
+            return XElement.Load(ValuesFile).Elements("value").Where(v => (string)v.Attribute("name") == name).Select(v => v.Value).Single();
+        }
+
+        private void SetValues(params Tuple<string, string>[] values)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(ValuesFile));
+            new XElement("values", values.Select(v => new XElement("value", new XAttribute("name", v.Item1), new XAttribute("type", "string"), v.Item2))).Save(ValuesFile);
+        }
+    }
+}
