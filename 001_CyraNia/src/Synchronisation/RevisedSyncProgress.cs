@@ -73,6 +73,8 @@ namespace CyraNia.Synchronisation {
         private System.Windows.Forms.NotifyIcon theNotifyIcon;
         private System.Windows.Forms.ContextMenuStrip notifyToolStrip;
         private System.Windows.Forms.ToolStripMenuItem aboutCyraNiaToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem exportReadingsToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem configureDeviceToolStripMenuItem;
         private System.Windows.Forms.ToolStripSeparator toolStripMenuItem2;
         private System.Windows.Forms.ToolStripMenuItem exitToolStripMenuItem;
         private System.Windows.Forms.Timer CheckForDeviceArrivalOnStart;
@@ -1494,6 +1496,8 @@ namespace CyraNia.Synchronisation {
             this.theNotifyIcon = new System.Windows.Forms.NotifyIcon(this.components);
             this.notifyToolStrip = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.aboutCyraNiaToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.exportReadingsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.configureDeviceToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.settingsContextMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripMenuItem2 = new System.Windows.Forms.ToolStripSeparator();
             this.exitToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -2303,6 +2307,8 @@ namespace CyraNia.Synchronisation {
             // 
             this.notifyToolStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.aboutCyraNiaToolStripMenuItem,
+            this.exportReadingsToolStripMenuItem,
+            this.configureDeviceToolStripMenuItem,
             this.settingsContextMenuItem,
             this.toolStripMenuItem2,
             this.exitToolStripMenuItem});
@@ -2316,6 +2322,20 @@ namespace CyraNia.Synchronisation {
             this.aboutCyraNiaToolStripMenuItem.Size = new System.Drawing.Size(163, 22);
             this.aboutCyraNiaToolStripMenuItem.Text = "&About CyraNia";
             this.aboutCyraNiaToolStripMenuItem.Click += new System.EventHandler(this.aboutCyraNiaToolStripMenuItem_Click);
+            // 
+            // exportReadingsToolStripMenuItem
+            // 
+            this.exportReadingsToolStripMenuItem.Name = "exportReadingsToolStripMenuItem";
+            this.exportReadingsToolStripMenuItem.Size = new System.Drawing.Size(163, 22);
+            this.exportReadingsToolStripMenuItem.Text = "&Export Readings...";
+            this.exportReadingsToolStripMenuItem.Click += new System.EventHandler(this.exportReadingsToolStripMenuItem_Click);
+            // 
+            // configureDeviceToolStripMenuItem
+            // 
+            this.configureDeviceToolStripMenuItem.Name = "configureDeviceToolStripMenuItem";
+            this.configureDeviceToolStripMenuItem.Size = new System.Drawing.Size(163, 22);
+            this.configureDeviceToolStripMenuItem.Text = "&Configure CyraNia...";
+            this.configureDeviceToolStripMenuItem.Click += new System.EventHandler(this.configureDeviceToolStripMenuItem_Click);
             // 
             // settingsContextMenuItem
             // 
