@@ -43,20 +43,20 @@ namespace CyraNia.Editor
         private Button addYesNoRemedial;
         private Button removeYesNoRemedial;
         private Label companyLabel;
-        private TextBoxEx companyName;
+        private TextBox companyName;
         private Label locationLabel;
-        private TextBoxEx locationName;
+        private TextBox locationName;
         private Label headerLine1Label;
-        private TextBoxEx headerLine1;
+        private TextBox headerLine1;
         private Label headerLine2Label;
-        private TextBoxEx headerLine2;
+        private TextBox headerLine2;
         private Label headerLine3Label;
-        private TextBoxEx headerLine3;
+        private TextBox headerLine3;
         private Label headerLine4Label;
-        private TextBoxEx headerLine4;
+        private TextBox headerLine4;
         private CheckBox generateExceptionReport;
         private GroupBox imageGroup;
-        private PictureBoxEx headerImageBox;
+        private PictureBox headerImageBox;
         private Button chooseImage;
         private Button removeImage;
         private GroupBox columnGroup;
@@ -129,20 +129,20 @@ namespace CyraNia.Editor
             this.addYesNoRemedial = new System.Windows.Forms.Button();
             this.removeYesNoRemedial = new System.Windows.Forms.Button();
             this.companyLabel = new System.Windows.Forms.Label();
-            this.companyName = new CyraNia.Editor.TextBoxEx();
+            this.companyName = new System.Windows.Forms.TextBox();
             this.locationLabel = new System.Windows.Forms.Label();
-            this.locationName = new CyraNia.Editor.TextBoxEx();
+            this.locationName = new System.Windows.Forms.TextBox();
             this.headerLine1Label = new System.Windows.Forms.Label();
-            this.headerLine1 = new CyraNia.Editor.TextBoxEx();
+            this.headerLine1 = new System.Windows.Forms.TextBox();
             this.headerLine2Label = new System.Windows.Forms.Label();
-            this.headerLine2 = new CyraNia.Editor.TextBoxEx();
+            this.headerLine2 = new System.Windows.Forms.TextBox();
             this.headerLine3Label = new System.Windows.Forms.Label();
-            this.headerLine3 = new CyraNia.Editor.TextBoxEx();
+            this.headerLine3 = new System.Windows.Forms.TextBox();
             this.headerLine4Label = new System.Windows.Forms.Label();
-            this.headerLine4 = new CyraNia.Editor.TextBoxEx();
+            this.headerLine4 = new System.Windows.Forms.TextBox();
             this.generateExceptionReport = new System.Windows.Forms.CheckBox();
             this.imageGroup = new System.Windows.Forms.GroupBox();
-            this.headerImageBox = new CyraNia.Editor.PictureBoxEx();
+            this.headerImageBox = new System.Windows.Forms.PictureBox();
             this.chooseImage = new System.Windows.Forms.Button();
             this.removeImage = new System.Windows.Forms.Button();
             this.columnGroup = new System.Windows.Forms.GroupBox();
@@ -171,6 +171,7 @@ namespace CyraNia.Editor
             ((System.ComponentModel.ISupportInitialize)(this.temperatureRemedials)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.yesNoRemedials)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.globalItemDelay)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.headerImageBox)).BeginInit();
             this.imageGroup.SuspendLayout();
             this.columnGroup.SuspendLayout();
             this.unitsGroup.SuspendLayout();
@@ -199,8 +200,10 @@ namespace CyraNia.Editor
             this.usersPage.Controls.Add(this.addUser);
             this.usersPage.Controls.Add(this.removeUser);
             this.usersPage.Controls.Add(this.userCount);
+            this.usersPage.Location = new System.Drawing.Point(4, 22);
             this.usersPage.Name = "usersPage";
             this.usersPage.Padding = new System.Windows.Forms.Padding(3);
+            this.usersPage.Size = new System.Drawing.Size(752, 454);
             this.usersPage.TabIndex = 0;
             this.usersPage.Text = "Users";
             this.usersPage.UseVisualStyleBackColor = true;
@@ -271,8 +274,10 @@ namespace CyraNia.Editor
             this.itemsPage.Controls.Add(this.addItem);
             this.itemsPage.Controls.Add(this.removeItem);
             this.itemsPage.Controls.Add(this.itemCount);
+            this.itemsPage.Location = new System.Drawing.Point(4, 22);
             this.itemsPage.Name = "itemsPage";
             this.itemsPage.Padding = new System.Windows.Forms.Padding(3);
+            this.itemsPage.Size = new System.Drawing.Size(752, 454);
             this.itemsPage.TabIndex = 1;
             this.itemsPage.Text = "Items";
             this.itemsPage.UseVisualStyleBackColor = true;
@@ -382,8 +387,10 @@ namespace CyraNia.Editor
             this.remedialPage.Controls.Add(this.yesNoRemedials);
             this.remedialPage.Controls.Add(this.addYesNoRemedial);
             this.remedialPage.Controls.Add(this.removeYesNoRemedial);
+            this.remedialPage.Location = new System.Drawing.Point(4, 22);
             this.remedialPage.Name = "remedialPage";
             this.remedialPage.Padding = new System.Windows.Forms.Padding(3);
+            this.remedialPage.Size = new System.Drawing.Size(752, 454);
             this.remedialPage.TabIndex = 2;
             this.remedialPage.Text = "Remedial actions";
             this.remedialPage.UseVisualStyleBackColor = true;
@@ -505,10 +512,12 @@ namespace CyraNia.Editor
             this.reportPage.Controls.Add(this.generateExceptionReport);
             this.reportPage.Controls.Add(this.imageGroup);
             this.reportPage.Controls.Add(this.columnGroup);
+            this.reportPage.Location = new System.Drawing.Point(4, 22);
             this.reportPage.Name = "reportPage";
             this.reportPage.Padding = new System.Windows.Forms.Padding(3);
+            this.reportPage.Size = new System.Drawing.Size(752, 454);
             this.reportPage.TabIndex = 3;
-            this.reportPage.Text = "Report layout";
+            this.reportPage.Text = "Report";
             this.reportPage.UseVisualStyleBackColor = true;
             // 
             // companyLabel
@@ -524,7 +533,7 @@ namespace CyraNia.Editor
             this.companyName.Location = new System.Drawing.Point(110, 8);
             this.companyName.MaxLength = 20;
             this.companyName.Name = "companyName";
-            this.companyName.Size = new System.Drawing.Size(260, 24);
+            this.companyName.Size = new System.Drawing.Size(260, 20);
             this.companyName.TabIndex = 1;
             this.companyName.TextChanged += new System.EventHandler(this.Edited);
             // 
@@ -541,7 +550,7 @@ namespace CyraNia.Editor
             this.locationName.Location = new System.Drawing.Point(110, 38);
             this.locationName.MaxLength = 20;
             this.locationName.Name = "locationName";
-            this.locationName.Size = new System.Drawing.Size(260, 24);
+            this.locationName.Size = new System.Drawing.Size(260, 20);
             this.locationName.TabIndex = 3;
             this.locationName.TextChanged += new System.EventHandler(this.Edited);
             // 
@@ -558,7 +567,7 @@ namespace CyraNia.Editor
             this.headerLine1.Location = new System.Drawing.Point(110, 68);
             this.headerLine1.MaxLength = 30;
             this.headerLine1.Name = "headerLine1";
-            this.headerLine1.Size = new System.Drawing.Size(260, 24);
+            this.headerLine1.Size = new System.Drawing.Size(260, 20);
             this.headerLine1.TabIndex = 5;
             this.headerLine1.TextChanged += new System.EventHandler(this.Edited);
             // 
@@ -575,7 +584,7 @@ namespace CyraNia.Editor
             this.headerLine2.Location = new System.Drawing.Point(110, 98);
             this.headerLine2.MaxLength = 30;
             this.headerLine2.Name = "headerLine2";
-            this.headerLine2.Size = new System.Drawing.Size(260, 24);
+            this.headerLine2.Size = new System.Drawing.Size(260, 20);
             this.headerLine2.TabIndex = 7;
             this.headerLine2.TextChanged += new System.EventHandler(this.Edited);
             // 
@@ -592,7 +601,7 @@ namespace CyraNia.Editor
             this.headerLine3.Location = new System.Drawing.Point(110, 128);
             this.headerLine3.MaxLength = 30;
             this.headerLine3.Name = "headerLine3";
-            this.headerLine3.Size = new System.Drawing.Size(260, 24);
+            this.headerLine3.Size = new System.Drawing.Size(260, 20);
             this.headerLine3.TabIndex = 9;
             this.headerLine3.TextChanged += new System.EventHandler(this.Edited);
             // 
@@ -609,7 +618,7 @@ namespace CyraNia.Editor
             this.headerLine4.Location = new System.Drawing.Point(110, 158);
             this.headerLine4.MaxLength = 30;
             this.headerLine4.Name = "headerLine4";
-            this.headerLine4.Size = new System.Drawing.Size(260, 24);
+            this.headerLine4.Size = new System.Drawing.Size(260, 20);
             this.headerLine4.TabIndex = 11;
             this.headerLine4.TextChanged += new System.EventHandler(this.Edited);
             // 
@@ -637,9 +646,11 @@ namespace CyraNia.Editor
             // 
             // headerImageBox
             // 
+            this.headerImageBox.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.headerImageBox.Location = new System.Drawing.Point(10, 20);
             this.headerImageBox.Name = "headerImageBox";
             this.headerImageBox.Size = new System.Drawing.Size(180, 140);
+            this.headerImageBox.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
             this.headerImageBox.TabIndex = 0;
             // 
             // chooseImage
@@ -708,8 +719,10 @@ namespace CyraNia.Editor
             this.settingsPage.Controls.Add(this.timeGroup);
             this.settingsPage.Controls.Add(this.delayLabel);
             this.settingsPage.Controls.Add(this.globalItemDelay);
+            this.settingsPage.Location = new System.Drawing.Point(4, 22);
             this.settingsPage.Name = "settingsPage";
             this.settingsPage.Padding = new System.Windows.Forms.Padding(3);
+            this.settingsPage.Size = new System.Drawing.Size(752, 454);
             this.settingsPage.TabIndex = 4;
             this.settingsPage.Text = "Settings";
             this.settingsPage.UseVisualStyleBackColor = true;
@@ -851,6 +864,7 @@ namespace CyraNia.Editor
             ((System.ComponentModel.ISupportInitialize)(this.temperatureRemedials)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.yesNoRemedials)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.globalItemDelay)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.headerImageBox)).EndInit();
             this.imageGroup.ResumeLayout(false);
             this.columnGroup.ResumeLayout(false);
             this.unitsGroup.ResumeLayout(false);

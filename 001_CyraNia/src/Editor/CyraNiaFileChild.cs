@@ -54,7 +54,6 @@ namespace CyraNia.Editor
         public CyraNiaFileChild()
         {
             InitializeComponent();
-            headerImageBox.Inner.SizeMode = PictureBoxSizeMode.Zoom;
             ShowColumnOrder();
             UpdateTotals();
         }

@@ -104,6 +104,7 @@ namespace CyraNia.Editor
         private DevComponents.DotNetBar.ButtonItem buttonItem3;
         private DevComponents.DotNetBar.ButtonItem buttonItem4;
         private DevComponents.DotNetBar.ButtonItem buttonItem5;
+        private DevComponents.DotNetBar.ButtonItem buttonItem6;
         private DevComponents.DotNetBar.RibbonBar ribbonBar4;
         private DevComponents.DotNetBar.Command HelpCommand;
         private Command exportCommand;
@@ -1100,14 +1101,12 @@ namespace CyraNia.Editor
         }
 
         /// <summary>
-        /// Counts dirty checklist controls in the selected tab only. The message reads "1 document
-        /// has" or "2 documents have". The default button is No.
+        /// Counts the dirty checklists in every tab. The message reads "1 document has" or "2
+        /// documents have". The default button is No.
         /// </summary>
         private void CyraNiaNonRibbon_FormClosing(object sender, FormClosingEventArgs e)
         {
-            int savedCount = 0;
-            if (bar1.SelectedDockContainerItem != null)
-                savedCount = bar1.SelectedDockContainerItem.Control.Controls
+            int savedCount = bar1.Items.OfType<DockContainerItem>().Select(dci => dci.Control.Controls[0])
                     .OfType<CyraNiaFileChild>().Count(child => child.IsDirty);
 
             if (savedCount > 0)
@@ -1123,13 +1122,14 @@ namespace CyraNia.Editor
                 }
                 else if (result == DialogResult.Yes)
                 {
-                    var children = bar1.SelectedDockContainerItem.Control.Controls.OfType<CyraNiaFileChild>();
+                    var children = bar1.Items.OfType<DockContainerItem>().Select(dci => dci.Control.Controls[0])
+                        .OfType<CyraNiaFileChild>().Where(child => child.IsDirty);
                     foreach (var child in children)
                     {
                         var document = new Document();
 
-                        // A document without a filename gets a Save As dialog, and the loop ends
-                        // after it.
+                        // A document without a filename gets a Save As dialog, and the loop goes
+                        // on to the next.
                         if (string.IsNullOrEmpty(child.Filename))
                         {
                             child.SaveToDocument(document);
@@ -1161,7 +1161,7 @@ namespace CyraNia.Editor
                                 }
                             }
 
-                            break;
+                            continue;
                         }
 
                         // A named document is written to its own file. A failure shows a message,
@@ -1211,8 +1211,8 @@ namespace CyraNia.Editor
         {
             e.Effect = DragDropEffects.None;
 
-            // "FileNameW" carries the dragged paths as Unicode strings.
-            var files = e.Data.GetData("FileNameW") as string[];
+            // FileDrop carries the dragged paths, as DragDrop reads them.
+            var files = e.Data.GetData(DataFormats.FileDrop) as string[];
 
             if (files != null && !string.IsNullOrEmpty(files[0]))
             {
@@ -1278,6 +1278,7 @@ namespace CyraNia.Editor
             this.buttonItem3 = new DevComponents.DotNetBar.ButtonItem();
             this.buttonItem4 = new DevComponents.DotNetBar.ButtonItem();
             this.buttonItem5 = new DevComponents.DotNetBar.ButtonItem();
+            this.buttonItem6 = new DevComponents.DotNetBar.ButtonItem();
             this.bar1 = new DevComponents.DotNetBar.Bar();
             this.panelEx1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.bar1)).BeginInit();
@@ -1555,7 +1556,8 @@ namespace CyraNia.Editor
             this.buttonItem1,
             this.buttonItem3,
             this.buttonItem4,
-            this.buttonItem5});
+            this.buttonItem5,
+            this.buttonItem6});
             this.ribbonBar1.LicenseKey = "F962CEC7-CD8F-4911-A9E9-CAB39962FC1F";
             this.ribbonBar1.Location = new System.Drawing.Point(0, 0);
             this.ribbonBar1.Name = "ribbonBar1";
@@ -1645,6 +1647,14 @@ namespace CyraNia.Editor
             this.buttonItem5.Name = "buttonItem5";
             this.buttonItem5.SubItemsExpandWidth = 14;
             this.buttonItem5.Text = "Send Checklist to CyraNia";
+            // 
+            // buttonItem6
+            // 
+            this.buttonItem6.Command = this.SetDefaultCommand;
+            this.buttonItem6.ImagePosition = DevComponents.DotNetBar.eImagePosition.Top;
+            this.buttonItem6.Name = "buttonItem6";
+            this.buttonItem6.SubItemsExpandWidth = 14;
+            this.buttonItem6.Text = "Set as Default Checklist";
             // 
             // bar1
             // 
