@@ -275,9 +275,10 @@ namespace CyraNia.Synchronisation
          RetrievedInfo.Initialize_For_Protocol_v302();
          var coreConfigHandler = new EventHandler<DataEventArgs<SaftInstrumentCoreConfig>>((s, e) =>
          {
-            coreConfig = true;
             RetrievedInfo.LoadDataFromPacket(e.Value);
             md5HashAsReadAtStart = e.Value.MD5ImageHash;
+            // Set last: the wait below reads what the load has filled in.
+            coreConfig = true;
          });
          var checkListHandler =
             new EventHandler<DataEventArgs<SAFTChecklistPacket>>((s, e) =>
@@ -1953,8 +1954,8 @@ namespace CyraNia.Synchronisation
                var coreConfigHandler =
                   new EventHandler<DataEventArgs<SaftInstrumentCoreConfig>>((s, e) =>
                      {
-                        coreGot = true;
                         core = e.Value;
+                        coreGot = true;
                      });
                var checkListHandler =
                   new EventHandler<DataEventArgs<SAFTChecklistPacket>>((s, e) =>
@@ -2024,8 +2025,8 @@ namespace CyraNia.Synchronisation
                SAFTconfigPacket cp = null;
                var bconfigHandler = new EventHandler<DataEventArgs<SAFTconfigPacket>>((s, e) =>
                {
-                  configGot = true;
                   cp = e.Value;
+                  configGot = true;
                });
                port.ConfigurationPacketReceived += bconfigHandler;
                try
