@@ -275,9 +275,9 @@ namespace CyraNia.Synchronisation
          RetrievedInfo.Initialize_For_Protocol_v302();
          var coreConfigHandler = new EventHandler<DataEventArgs<SaftInstrumentCoreConfig>>((s, e) =>
          {
-            coreConfig = true;
             RetrievedInfo.LoadDataFromPacket(e.Value);
             md5HashAsReadAtStart = e.Value.MD5ImageHash;
+            coreConfig = true;
          });
          var checkListHandler =
             new EventHandler<DataEventArgs<SAFTChecklistPacket>>((s, e) =>
@@ -286,8 +286,8 @@ namespace CyraNia.Synchronisation
                // attached debugger.
                if (e.Value.ChecklistNumber <= 7)
                {
-                  checklist[e.Value.ChecklistNumber - 1] = true;
                   RetrievedInfo.LoadDataFromPacket(e.Value);
+                  checklist[e.Value.ChecklistNumber - 1] = true;
                }
                else
                {
@@ -1953,19 +1953,19 @@ namespace CyraNia.Synchronisation
                var coreConfigHandler =
                   new EventHandler<DataEventArgs<SaftInstrumentCoreConfig>>((s, e) =>
                      {
-                        coreGot = true;
                         core = e.Value;
+                        coreGot = true;
                      });
                var checkListHandler =
                   new EventHandler<DataEventArgs<SAFTChecklistPacket>>((s, e) =>
                      {
-                        configGot = true;
                         if (e.Value.ChecklistNumber == 1)
                            checklist = e.Value;
                         else
                         {
                            extraChecklists[e.Value.ChecklistNumber] = e.Value;
                         }
+                        configGot = true;
                      });
 
                try
@@ -2024,8 +2024,8 @@ namespace CyraNia.Synchronisation
                SAFTconfigPacket cp = null;
                var bconfigHandler = new EventHandler<DataEventArgs<SAFTconfigPacket>>((s, e) =>
                {
-                  configGot = true;
                   cp = e.Value;
+                  configGot = true;
                });
                port.ConfigurationPacketReceived += bconfigHandler;
                try
@@ -2064,8 +2064,8 @@ namespace CyraNia.Synchronisation
          var coreConfigHandler = new EventHandler<DataEventArgs<SaftInstrumentCoreConfig>>(
             (s, e) =>
                {
-                  coreGot = true;
                   core = e.Value;
+                  coreGot = true;
                });
 
          try
