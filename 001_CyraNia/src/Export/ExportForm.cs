@@ -308,8 +308,10 @@ namespace CyraNia.Export
             }
 
             // With no rows, the sentinels stay at year 9999 and year 1, and the calendar is left
-            // unchanged.
+            // unchanged. The bounds of a folder read earlier are widened first, as a MinDate after
+            // the old MaxDate would throw.
             if (earliest.Date.Year != 9999 && latest.Date.Year != 1) {
+                monthCalendar1.MaxDate = DateTimePicker.MaximumDateTime;
                 monthCalendar1.MinDate = earliest.Date;
                 monthCalendar1.MaxDate = latest.Date;
                 monthCalendar1.SelectionRange = new SelectionRange(monthCalendar1.MinDate, monthCalendar1.MaxDate);
@@ -404,7 +406,7 @@ namespace CyraNia.Export
             var retval = new List<ReadInRow>();
 
             foreach (ReadInRow item in listOfRows) {
-                if (checklists && filters_Checklist.Count > 0) {
+                if (checklists && checklistFilter.Checked && filters_Checklist.Count > 0) {
                     bool found = false;
                     foreach (string checklist in filters_Checklist) {
                         if (String.Compare(checklist.Trim(), item.CheckList.Trim(), StringComparison.Ordinal) == 0) {
@@ -414,7 +416,7 @@ namespace CyraNia.Export
                     if (!found) continue;
                 }
 
-                if (items && filters_Items.Count > 0) {
+                if (items && itemFilter.Checked && filters_Items.Count > 0) {
                     bool found = false;
                     foreach (ChecklistItem x in filters_Items) {
                         if (x.HighLimit != item.HighLimit) continue;
@@ -426,7 +428,7 @@ namespace CyraNia.Export
                     if (!found) continue;
                 }
 
-                if (users && filters_User.Count > 0) {
+                if (users && userFilter.Checked && filters_User.Count > 0) {
                     bool found = false;
                     foreach (string user in filters_User) {
                         if (String.Compare(user.Trim(), item.User.Trim(), StringComparison.Ordinal) == 0) {
@@ -436,11 +438,11 @@ namespace CyraNia.Export
                     if (!found) continue;
                 }
 
-                if (dates && filters_Date != null) {
+                if (dates && dateFilter.Checked && filters_Date != null) {
                     if (item.TakenAt < filters_Date.Start.Date || item.TakenAt > endDateTime) continue;
                 }
 
-                if (locations && filters_Location.Count > 0) {
+                if (locations && locationFilter.Checked && filters_Location.Count > 0) {
                     bool found = false;
                     foreach (string location in filters_Location) {
                         if (String.Compare(location.Trim(), item.Location.Trim(), StringComparison.Ordinal) == 0) {
@@ -853,6 +855,10 @@ namespace CyraNia.Export
         }
 
         private void RadioButtons_CheckedChanged(object sender, EventArgs e) {
+            if (sender == radioButton1) {
+                sortBy = SortOrder.None;
+            }
+
             if (sender == locationRadio) {
                 sortBy = SortOrder.Location;
             }
@@ -1342,6 +1348,7 @@ namespace CyraNia.Export
             radioButton1.TabStop = true;
             radioButton1.Text = "No Sort";
             radioButton1.UseVisualStyleBackColor = true;
+            radioButton1.CheckedChanged += RadioButtons_CheckedChanged;
             // 
             // locationRadio
             // 
