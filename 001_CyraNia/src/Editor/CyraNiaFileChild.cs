@@ -17,7 +17,8 @@ namespace CyraNia.Editor
     public partial class CyraNiaFileChild : UserControl, IHostInDockContainer
     {
         /// <summary>
-        /// The device holds 25 users and 10 actions of each kind (SAFTChecklistPacket).
+        /// The device holds 25 users and 10 actions of each kind (SAFTChecklistPacket); items are
+        /// counted out of 50, as the resources' "Out of 50 items used" has it.
         /// </summary>
         private const int MaximumUsers = 25;
         private const int MaximumItems = 50;
