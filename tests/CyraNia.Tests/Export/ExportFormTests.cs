@@ -184,11 +184,6 @@ namespace CyraNia.Tests.Export
         public void Export_OfAFolderWithoutReports_IsEmpty_AndAnUnwritableTargetIsReported()
         {
             Directory.CreateDirectory(folder);
-            // The runner loads a shadow copy of CyraNia.exe: the native stand-in goes beside it, as beside the program.
-            var program = typeof(ExportForm).Assembly;
-            var native = Path.Combine(Path.GetDirectoryName(new Uri(program.CodeBase).LocalPath), "libWin32Native.so");
-            if (File.Exists(native) && !File.Exists(Path.Combine(Path.GetDirectoryName(program.Location), "libWin32Native.so")))
-                File.Copy(native, Path.Combine(Path.GetDirectoryName(program.Location), "libWin32Native.so"));
             var unwritable = Directory.CreateDirectory(Path.Combine(folder, "folder.xls")).FullName;
             var file = Path.Combine(folder, "export.xls");
             var reported = new System.Collections.Generic.List<string>();
