@@ -268,8 +268,8 @@ namespace CyraNia.Editor
         /// </summary>
         private void UpdateTotals()
         {
-            userCount.Text = userList.Rows.Count + " out of " + MaximumUsers + " users used";
-            itemCount.Text = ItemsTable.Rows.Count + " out of " + MaximumItems + " items used";
+            userCount.Text = userList.Rows.Count + Resources.Out_of_25_users_used;
+            itemCount.Text = ItemsTable.Rows.Count + Resources.Out_of_50_items_used;
             addUser.Enabled = userList.Rows.Count < MaximumUsers;
             addItem.Enabled = ItemsTable.Rows.Count < MaximumItems;
             addTemperatureRemedial.Enabled = temperatureRemedials.Rows.Count < MaximumRemedialActions;
@@ -339,9 +339,8 @@ namespace CyraNia.Editor
 
         private void ShowLimitUnits()
         {
-            var units = limitsInF ? " (°F)" : " (°C)";
-            highLimitColumn.HeaderText = "High limit" + units;
-            lowLimitColumn.HeaderText = "Low limit" + units;
+            highLimitColumn.HeaderText = limitsInF ? Resources.HighLimit_F : Resources.HighLimit_C;
+            lowLimitColumn.HeaderText = limitsInF ? Resources.LowLimit_F : Resources.LowLimit_C;
         }
 
         /// <summary>
@@ -509,8 +508,8 @@ namespace CyraNia.Editor
         {
             using (var openFileDialog = new OpenFileDialog())
             {
-                openFileDialog.Title = "Select the image to use as the logo on the report";
-                openFileDialog.Filter = "Image files (*.bmp;*.gif;*.jpg;*.jpeg;*.png)|*.bmp;*.gif;*.jpg;*.jpeg;*.png|All files (*.*)|*.*";
+                openFileDialog.Title = Resources.Select_Image_to_use_as_logo_on_the_report;
+                openFileDialog.Filter = Resources.ImageFiles_Filter;
                 if (openFileDialog.ShowDialog(this) != DialogResult.OK)
                     return;
                 var bytes = File.ReadAllBytes(openFileDialog.FileName);
