@@ -277,7 +277,6 @@ namespace CyraNia.Synchronisation
          {
             RetrievedInfo.LoadDataFromPacket(e.Value);
             md5HashAsReadAtStart = e.Value.MD5ImageHash;
-            // Set last: the wait below reads what the load has filled in.
             coreConfig = true;
          });
          var checkListHandler =
@@ -287,8 +286,8 @@ namespace CyraNia.Synchronisation
                // attached debugger.
                if (e.Value.ChecklistNumber <= 7)
                {
-                  checklist[e.Value.ChecklistNumber - 1] = true;
                   RetrievedInfo.LoadDataFromPacket(e.Value);
+                  checklist[e.Value.ChecklistNumber - 1] = true;
                }
                else
                {
@@ -1960,13 +1959,13 @@ namespace CyraNia.Synchronisation
                var checkListHandler =
                   new EventHandler<DataEventArgs<SAFTChecklistPacket>>((s, e) =>
                      {
-                        configGot = true;
                         if (e.Value.ChecklistNumber == 1)
                            checklist = e.Value;
                         else
                         {
                            extraChecklists[e.Value.ChecklistNumber] = e.Value;
                         }
+                        configGot = true;
                      });
 
                try
@@ -2065,8 +2064,8 @@ namespace CyraNia.Synchronisation
          var coreConfigHandler = new EventHandler<DataEventArgs<SaftInstrumentCoreConfig>>(
             (s, e) =>
                {
-                  coreGot = true;
                   core = e.Value;
+                  coreGot = true;
                });
 
          try
