@@ -367,7 +367,7 @@ namespace DevComponents.DotNetBar
                 old.Visible = false;
             UpdatePage();
             // Paints the new page before its handlers run, as they may work for a while.
-            Refresh();
+            Application.DoEvents();
             page.OnAfterPageDisplayed();
         }
     }
