@@ -6,21 +6,14 @@ namespace TORLANOR.CyraNia.Packets
     {
         /// <summary>
         /// Convert the item to a frame of bytes that can be transfered over the network: the
-        /// inverse of Initialize, the count, the first item index, a 14-byte record per item from
-        /// byte 3 (at most 72, ending at 1010), the units at 1011 and the source ID at 1012-1015.
-        /// A null slot stays zero.
+        /// inverse of Initialize, laid out as a SAFTExtendedLargeSavedItemList (the count, the
+        /// first item index, at most 72 records ending at 1010), then the units at 1011 and the
+        /// source ID at 1012-1015.
         /// </summary>
         /// <returns>A byte array containing the data neccessary for communicating this index packet to an TORLANOR CyraNia instrument</returns>
         public byte[] ToBytes()
         {
-            var result = new byte[1023];
-            result[0] = NumberOfItemsInPacket;
-            Array.Copy(BitConverter.GetBytes(IndexOfFirstItem), 0, result, 1, 2);
-            for (int c = 0; c < NumberOfItemsInPacket && c < ListOfItems.Length && c < 72; c++)
-            {
-                if (ListOfItems[c] != null)
-                    Array.Copy(ListOfItems[c].ToBytes(), 0, result, 3 + (c * 14), 14);
-            }
+            var result = new SAFTExtendedLargeSavedItemList { NumberOfItemsInPacket = NumberOfItemsInPacket, IndexOfFirstItem = IndexOfFirstItem, ListOfItems = ListOfItems }.ToBytes();
             result[1011] = (byte)Units;
             Array.Copy(BitConverter.GetBytes(RequestSourceID), 0, result, 1012, 4);
             return result;

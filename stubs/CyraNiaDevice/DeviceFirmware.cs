@@ -54,14 +54,8 @@ namespace CyraNia.Synchronisation
                     HeaderImage = new byte[header.ImageSize];
                     break;
                 case 10:
-                    // The program's image packet: length, offset, then the bytes.
-                    int length = BitConverter.ToUInt16(report, 0), offset = BitConverter.ToUInt16(report, 2);
-                    if (HeaderImage.Length < offset + length)
-                        Array.Resize(ref HeaderImage, offset + length);
-                    Array.Copy(report, 4, HeaderImage, offset, length);
-                    break;
-                case 11:
-                    SerialNumber = EncodingExtensions.ST7032.GetString(payload, 0, 9).Trim('\0');
+                    var chunk = Read<SAFTImageReport>(report);
+                    chunk.RetrieveBytesFromPacketToArray(HeaderImage, chunk.Offset, HeaderImage.Length - chunk.Offset);
                     break;
                 case 13:
                     Readings.Clear();
@@ -105,13 +99,11 @@ namespace CyraNia.Synchronisation
                     answer.Add(ChecklistReport(checklistNumber));
                     break;
                 case CyraNiaPacketTypes.Request_Image_Report:
-                    // Whole 1019-byte chunks, as the program reads them back.
-                    var image = new byte[(HeaderImage.Length + 1018) / 1019 * 1019];
-                    HeaderImage.CopyTo(image, 0);
+                    // 1019-byte chunks, as the program reads them back.
                     for (int offset = 0; offset < HeaderImage.Length; offset += 1019)
                     {
                         var chunk = new SAFTImageReport { Offset = (ushort)offset };
-                        chunk.CopyBytesFromArrayToPacket(image, offset, 1019);
+                        chunk.CopyBytesFromArrayToPacket(HeaderImage, offset, HeaderImage.Length - offset);
                         answer.Add(Frame(10, chunk.ToBytes()));
                     }
                     break;

@@ -220,13 +220,6 @@ namespace DevComponents.DotNetBar
             this.changed = changed;
         }
 
-        /// <summary>Adds the item and returns its index.</summary>
-        public new int Add(BaseItem item)
-        {
-            base.Add(item);
-            return Count - 1;
-        }
-
         public void AddRange(BaseItem[] items)
         {
             foreach (var item in items)
@@ -245,34 +238,11 @@ namespace DevComponents.DotNetBar
             base.RemoveItem(index);
             changed(item, false);
         }
-
-        protected override void SetItem(int index, BaseItem item)
-        {
-            var old = this[index];
-            base.SetItem(index, item);
-            changed(old, false);
-            changed(item, true);
-        }
-
-        protected override void ClearItems()
-        {
-            var old = this.ToList();
-            base.ClearItems();
-            foreach (var item in old)
-                changed(item, false);
-        }
     }
 
     /// <summary>A list of keyboard shortcuts.</summary>
     public class ShortcutsCollection : Collection<eShortcut>
     {
-        /// <summary>Adds the shortcut and returns its index.</summary>
-        public new int Add(eShortcut shortcut)
-        {
-            base.Add(shortcut);
-            return Count - 1;
-        }
-
         public void AddRange(eShortcut[] shortcuts)
         {
             foreach (var shortcut in shortcuts)

@@ -178,13 +178,6 @@ namespace DevComponents.DotNetBar
             base.InsertItem(index, item);
             wizard.PageAdded(item);
         }
-
-        protected override void RemoveItem(int index)
-        {
-            var page = this[index];
-            base.RemoveItem(index);
-            wizard.PageRemoved(page);
-        }
     }
 
     /// <summary>
@@ -277,15 +270,6 @@ namespace DevComponents.DotNetBar
             if (selectedPage == null)
                 selectedPage = page;
             Controls.Add(page);
-            UpdatePage();
-        }
-
-        internal void PageRemoved(WizardPage page)
-        {
-            page.Wizard = null;
-            Controls.Remove(page);
-            if (page == selectedPage)
-                selectedPage = wizardPages.Count > 0 ? wizardPages[0] : null;
             UpdatePage();
         }
 

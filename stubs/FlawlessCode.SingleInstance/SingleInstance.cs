@@ -4,7 +4,6 @@
 // ArgumentsReceived is declared for the caller but never raised: a lock file carries no arguments from a
 // later instance to the first.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace FlawlessCode
@@ -15,13 +14,6 @@ namespace FlawlessCode
     /// </summary>
     public class SingleInstance : IDisposable
     {
-        /// <summary>
-        /// The GUIDs this process holds. Opening the lock file again in this process and closing it would
-        /// drop the lock, so a second instance here is refused before the file is touched.
-        /// </summary>
-        private static readonly HashSet<Guid> heldHere = new HashSet<Guid>();
-
-        private readonly Guid identifier;
         private FileStream lockFile;
 
         /// <summary>
@@ -29,12 +21,6 @@ namespace FlawlessCode
         /// </summary>
         public SingleInstance(Guid identifier)
         {
-            this.identifier = identifier;
-            lock (heldHere)
-            {
-                if (!heldHere.Add(identifier))
-                    return;
-            }
             string path = Path.Combine(Path.GetTempPath(), identifier.ToString("B") + ".lock");
             try
             {
@@ -47,8 +33,6 @@ namespace FlawlessCode
                 if (lockFile != null)
                     lockFile.Dispose();
                 lockFile = null;
-                lock (heldHere)
-                    heldHere.Remove(identifier);
             }
         }
 
@@ -83,11 +67,8 @@ namespace FlawlessCode
         {
             if (lockFile == null)
                 return;
-            lockFile.Unlock(0, 1);
             lockFile.Dispose();
             lockFile = null;
-            lock (heldHere)
-                heldHere.Remove(identifier);
         }
     }
 }

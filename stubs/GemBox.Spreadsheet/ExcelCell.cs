@@ -25,18 +25,6 @@ namespace GemBox.Spreadsheet
         /// </summary>
         public object Value
         {
-            get
-            {
-                switch (cell.CellType)
-                {
-                    case CellType.String:
-                        return cell.StringCellValue;
-                    case CellType.Numeric:
-                        return DateUtil.IsCellDateFormatted(cell) ? (object) cell.DateCellValue : cell.NumericCellValue;
-                    default:
-                        return null;
-                }
-            }
             set
             {
                 if (value == null)
@@ -75,7 +63,6 @@ namespace GemBox.Spreadsheet
         /// </summary>
         public string NumberFormat
         {
-            get { return cell.CellStyle.GetDataFormatString(); }
             set { cell.CellStyle = file.StyleFor(value); }
         }
     }

@@ -14,19 +14,13 @@
 /* Restart Manager's "no error". */
 #define ERROR_SUCCESS 0
 
-static uint32_t lastSession;
-
 void SHAddToRecentDocs(uint32_t flags, const void *path)
 {
-    (void) flags;
-    (void) path;
 }
 
 int32_t RmStartSession(uint32_t *sessionHandle, int32_t sessionFlags, const uint16_t *sessionKey)
 {
-    (void) sessionFlags;
-    (void) sessionKey;
-    *sessionHandle = ++lastSession;
+    *sessionHandle = 1;
     return ERROR_SUCCESS;
 }
 
@@ -34,21 +28,12 @@ int32_t RmRegisterResources(uint32_t sessionHandle, uint32_t fileCount, const ui
                             uint32_t applicationCount, const void *applications,
                             uint32_t serviceCount, const uint16_t **serviceNames)
 {
-    (void) sessionHandle;
-    (void) fileCount;
-    (void) fileNames;
-    (void) applicationCount;
-    (void) applications;
-    (void) serviceCount;
-    (void) serviceNames;
     return ERROR_SUCCESS;
 }
 
 int32_t RmGetList(uint32_t sessionHandle, uint32_t *processInfoNeeded, uint32_t *processInfoCount,
                   void *affectedApplications, uint32_t *rebootReasons)
 {
-    (void) sessionHandle;
-    (void) affectedApplications;
     *processInfoNeeded = 0;
     *processInfoCount = 0;
     *rebootReasons = 0;
@@ -57,15 +42,10 @@ int32_t RmGetList(uint32_t sessionHandle, uint32_t *processInfoNeeded, uint32_t 
 
 int32_t RmEndSession(uint32_t sessionHandle)
 {
-    (void) sessionHandle;
     return ERROR_SUCCESS;
 }
 
 intptr_t SendMessage(intptr_t windowHandle, uint32_t message, uint32_t wParam, const uint16_t *lParam)
 {
-    (void) windowHandle;
-    (void) message;
-    (void) wParam;
-    (void) lParam;
     return 0;
 }
