@@ -14,17 +14,22 @@ namespace CyraNia.Tests.App
     /// </summary>
     public class ProgramStartTests : IDisposable
     {
-        private readonly string home = Path.Combine(Path.GetTempPath(), "cyrania-home-" + Guid.NewGuid().ToString("N"));
+        private readonly TempFolder home = new TempFolder();
 
         /// <summary>Where Mono keeps the values of HKCU\Software\TORLANOR Ltd\SAFT\Settings.</summary>
         private string ValuesFile
         {
-            get { return Path.Combine(home, ".mono", "registry", "CurrentUser", "software", "torlanor ltd", "saft", "settings", "values.xml"); }
+            get { return Path.Combine(home.Path, ".mono", "registry", "CurrentUser", "software", "torlanor ltd", "saft", "settings", "values.xml"); }
         }
 
+        /// <summary>
+        /// The first run, here with resetpassword, which also clears the advanced-tools password.
+        /// </summary>
         [Fact]
         public void FirstRunWritesTheStarterChecklistAndSelectsIt()
         {
+            SetValues(Tuple.Create("AdvancedPassword", "secret"));
+
             Start("resetpassword");
 
             var selectedFile = Value("SelectedFile");
@@ -36,34 +41,24 @@ namespace CyraNia.Tests.App
             Assert.NotEmpty(starter.Users);
             Assert.Contains(starter.Items, i => i.HighLimit == decimal.MaxValue && i.LowLimit == decimal.MinValue);
             Assert.Contains(starter.Items, i => i.HighLimit > i.LowLimit && i.HighLimit != decimal.MaxValue);
+            Assert.Equal(string.Empty, Value("AdvancedPassword"));
         }
 
         [Fact]
         public void LaterRunLeavesTheUsersChoiceAndDoesNotRecreateTheStarter()
         {
-            var chosen = Path.Combine(home, "mine.saft");
+            var chosen = Path.Combine(home.Path, "mine.saft");
             SetValues(Tuple.Create("SelectedFile", chosen), Tuple.Create("AutoCreatedDefaultFile", bool.TrueString));
 
             Start("resetpassword");
 
             Assert.Equal(chosen, Value("SelectedFile"));
-            Assert.False(File.Exists(Path.Combine(home, "CyraNia", "default.saft")));
-        }
-
-        [Fact]
-        public void ResetPasswordClearsTheAdvancedToolsPassword()
-        {
-            SetValues(Tuple.Create("AdvancedPassword", "secret"));
-
-            Start("resetpassword");
-
-            Assert.Equal(string.Empty, Value("AdvancedPassword"));
+            Assert.False(File.Exists(Path.Combine(home.Path, "CyraNia", "default.saft")));
         }
 
         public void Dispose()
         {
-            if (Directory.Exists(home))
-                Directory.Delete(home, true);
+            home.Dispose();
         }
 
         /// <summary>Runs CyraNia.exe with the arguments under Mono and waits for it to end.</summary>
@@ -72,7 +67,7 @@ namespace CyraNia.Tests.App
             // CodeBase, not Location: the runner may shadow-copy the program away from its libraries.
             var exe = new Uri(typeof(Settings).Assembly.CodeBase).LocalPath;
             var info = new ProcessStartInfo("mono", "\"" + exe + "\" " + arguments) { UseShellExecute = false };
-            info.EnvironmentVariables["HOME"] = home;
+            info.EnvironmentVariables["HOME"] = home.Path;
             using (var process = Process.Start(info))
             {
                 var ended = process.WaitForExit(60000);

@@ -3,6 +3,8 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using CyraNia.Synchronisation;
+using TORLANOR.CyraNia.Packets;
 using Xunit;
 
 namespace CyraNia.Tests.Device
@@ -121,6 +123,49 @@ namespace CyraNia.Tests.Device
         {
             Environment.SetEnvironmentVariable(Variable, null);
             File.Delete(Path);
+        }
+
+        /// <summary>
+        /// Kitchen1 on 5 March: Fridges (Ben's fridge, Anna's freezer) and Doors (Cara's door, twice).
+        /// </summary>
+        public static StandInDevice Kitchen(string doorsName = "Doors")
+        {
+            var taken = new DateTime(2024, 3, 5, 12, 20, 30);
+            return new StandInDevice(0x0302).With("DeviceName", "Kitchen1")
+                .Checklist("Fridges", "Anna", "Ben").Item("Fridge", "5", "0").Item("Freezer", "-15", "-25").Remedials("Turned down")
+                .Checklist(doorsName, "Cara").Item("Door shut", "YesNo", "YesNo").YesNoRemedials("Closed door")
+                .Reading(1, 0, 1, "6.5", taken, remedial: 0)
+                .Reading(2, 0, 0, "No", taken.AddMinutes(1), remedial: 0)
+                .Reading(1, 1, 0, "-18", taken.AddMinutes(2))
+                .Reading(2, 0, 0, "Yes", taken.AddMinutes(3));
+        }
+
+        /// <summary>
+        /// The attached instrument's port, opened as the program opens it.
+        /// </summary>
+        public static CyraNiaPort OpenPort()
+        {
+            return new CyraNiaPort(new HIDPort(HIDPort.GetActiveDevices(0x0483u, 0xA07Au).Single()));
+        }
+
+        /// <summary>
+        /// Reads the attached instrument as the sync does and writes a report of each checklist
+        /// with readings into folder; returns the files in the order of the checklists' first readings.
+        /// </summary>
+        public static string[] WriteReports(string folder)
+        {
+            using (var port = OpenPort())
+            using (var process = new ProcessSAFT(port, false))
+            {
+                process.Process();
+                Assert.True(process.GotAllData);
+                return process.RetrievedInfo.MapOfSavedItems.Select(r => r.ChecklistNumber).Distinct().Select(position =>
+                {
+                    var file = System.IO.Path.Combine(folder, process.GenerateFileName(position));
+                    Assert.NotEqual(0, SaveToPDF.Save(process.RetrievedInfo, file, position));
+                    return file;
+                }).ToArray();
+            }
         }
     }
 

@@ -8,46 +8,24 @@ using CyraNia.Synchronisation;
 using CyraNia.Tests.Device;
 using TORLANOR.CyraNia.Packets;
 using Xunit;
+using static CyraNia.Tests.TestSupport;
 
 namespace CyraNia.Tests.DeviceForms
 {
     /// <summary>
     /// The editor's device forms on the stand-in instrument: checklists sent through
     /// ConfirmSendChecklist and MultipleChecklistStatus come back through ImportFile as the same
-    /// Documents; ChangeDeviceName renames the device and ConfigureDevice shows the new name.
+    /// Documents; ChangeDeviceName renames the device and ConfigureDevice shows the new name;
+    /// ProductionSupport sends through ConfirmSendChecklist for other programs.
     /// </summary>
     [Collection("Device")]
     public class DeviceFormsTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-
-        public DeviceFormsTests()
-        {
-            Directory.CreateDirectory(folder);
-        }
+        private readonly TempFolder folder = new TempFolder();
 
         public void Dispose()
         {
-            Directory.Delete(folder, true);
-        }
-
-        private string Save(string name, Document d)
-        {
-            var file = Path.Combine(folder, name + ".saft");
-            using (var writer = new StreamWriter(file))
-                Program.DocumentSerializer.Serialize(writer, d);
-            return file;
-        }
-
-        private static Document Checklist(string company, params string[] users)
-        {
-            var d = new Document { CompanyName = company, Location = "Leeds", HeaderLine1 = "Daily checks", HeaderLine2 = "Sign each", HeaderImage = new byte[] { 1, 2, 3 } };
-            d.Users.AddRange(users);
-            d.RemedialActions.Add("Turned down");
-            d.Items.Add(new DocumentItem { Name = "Fridge", HighLimit = 5, LowLimit = 0 });
-            d.Items.Add(new DocumentItem { Name = "Door shut", HighLimit = decimal.MaxValue, LowLimit = decimal.MinValue });
-            d.Items.Add(new DocumentItem { Name = "Freezer", HighLimit = -18, LowLimit = -25 });
-            return d;
+            folder.Dispose();
         }
 
         private static string Describe(Document d)
@@ -58,10 +36,11 @@ namespace CyraNia.Tests.DeviceForms
         }
 
         /// <summary>
-        /// Shows a form that closes itself; onTick runs every 100 ms while it is up. A form still
-        /// up after 30 s is closed and fails the test rather than hanging it.
+        /// Runs showDialog, which shows a form that closes itself; onTick runs every 100 ms
+        /// meanwhile. A dialog still up after 30 s is closed and fails the test rather than
+        /// hanging it.
         /// </summary>
-        private static DialogResult Show(Form form, Action onTick = null)
+        private static void ShowUntilDone(Action showDialog, Action onTick = null)
         {
             var started = DateTime.Now;
             var timedOut = false;
@@ -74,13 +53,13 @@ namespace CyraNia.Tests.DeviceForms
                     if (DateTime.Now - started > TimeSpan.FromSeconds(30))
                     {
                         timedOut = true;
-                        form.Close();
+                        foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                            form.Close();
                     }
                 };
                 timer.Start();
-                var result = form.ShowDialog();
-                Assert.False(timedOut, form.Text + " did not finish");
-                return result;
+                showDialog();
+                Assert.False(timedOut, "a dialog did not finish");
             }
         }
 
@@ -95,23 +74,32 @@ namespace CyraNia.Tests.DeviceForms
             using (var import = new ImportFile { DoNotAskWhichToImport = true })
             {
                 import.openDocument += (s, e) => imported.Add(e);
-                Assert.Equal(DialogResult.OK, Show(import));
+                ShowUntilDone(() => import.ShowDialog());
+                Assert.Equal(DialogResult.OK, import.DialogResult);
             }
             return imported;
         }
 
+        /// <summary>
+        /// A 0x0301 device keeps the first 16 characters of an item's name.
+        /// </summary>
         [Fact]
         public void ConfirmSendChecklist_SendsOneChecklistThatImportsBackTheSame_0301()
         {
             var sent = Checklist("Acme", "Anna", "Ben");
-            var file = Save("Kitchen", sent);
+            sent.Items[2].Name = "Walk-in freezer by the door";
+            var file = Save(sent, folder.Path, "Kitchen");
             using (new StandInDevice(0x0301).Checklist("Old", "Zed").Item("Old item", "1", "0").Attach())
             {
                 using (var confirm = new ConfirmSendChecklist(null, file, "Kitchen.saft") { AutoSend = true })
-                    Assert.Equal(DialogResult.OK, Show(confirm));
+                {
+                    ShowUntilDone(() => confirm.ShowDialog());
+                    Assert.Equal(DialogResult.OK, confirm.DialogResult);
+                }
 
                 var imported = Import().Single();
                 Assert.Equal("Kitchen", imported.checklistName);
+                sent.Items[2].Name = "Walk-in freezer";
                 Assert.Equal(Describe(sent), Describe(imported.theDocument));
             }
         }
@@ -133,12 +121,12 @@ namespace CyraNia.Tests.DeviceForms
             }
             sent[1].Items.Add(new DocumentItem { Name = "Walk-in freezer by the door", HighLimit = -18, LowLimit = -25 });
             var names = new[] { "Kitchen", "Bar", "Cellar" };
-            var files = names.Select((n, i) => new SendMultipleCheckLists.DisplayPathItem(Save(n, sent[i]))).ToList();
+            var files = names.Select((n, i) => new SendMultipleCheckLists.DisplayPathItem(Save(sent[i], folder.Path, n))).ToList();
             using (new StandInDevice(0x0302).Attach())
             {
-                using (var process = new ProcessSAFT(new CyraNiaPort(new HIDPort(HIDPort.GetActiveDevices(0x0483u, 0xA07Au).Single())), true))
+                using (var process = new ProcessSAFT(StandInDevice.OpenPort(), true))
                 using (var status = new MultipleChecklistStatus(process, files))
-                    Show(status);
+                    ShowUntilDone(() => status.ShowDialog());
 
                 var imported = Import();
                 Assert.Equal(names, imported.Select(i => i.checklistName));
@@ -155,19 +143,20 @@ namespace CyraNia.Tests.DeviceForms
                 using (var rename = new ChangeDeviceName(new CyraNiaPort(new HIDPort(port))))
                 {
                     var newName = Find<TextBox>(rename, "NewDeviceName");
-                    Assert.Equal(DialogResult.OK, Show(rename, () =>
+                    ShowUntilDone(() => rename.ShowDialog(), () =>
                     {
                         if (newName.Enabled && newName.Text == "Old name")
                         {
                             newName.Text = "Back kitchen";
                             Find<Button>(rename, "ChangeButton").PerformClick();
                         }
-                    }));
+                    });
+                    Assert.Equal(DialogResult.OK, rename.DialogResult);
                 }
 
                 string shown = null;
                 using (var configure = new ConfigureDevice(port))
-                    Show(configure, () =>
+                    ShowUntilDone(() => configure.ShowDialog(), () =>
                     {
                         shown = Find<Label>(configure, "CurrentDeviceName").Text;
                         configure.Close();
@@ -183,22 +172,36 @@ namespace CyraNia.Tests.DeviceForms
         [Fact]
         public void ConfirmSendChecklist_ReportsCharactersTheDeviceCannotShowBeforeSending()
         {
-            var file = Save("Kitchen", Checklist("Café €uro", "Anna"));
+            var file = Save(Checklist("Café €uro", "Anna"), folder.Path, "Kitchen");
             using (var device = new StandInDevice(0x0302).Checklist("Old", "Zed").Item("Old item", "1", "0").Attach())
+            using (var confirm = new ConfirmSendChecklist(null, file, string.Empty) { AutoSend = true })
             {
-                string question = null;
-                using (var confirm = new ConfirmSendChecklist(null, file, string.Empty) { AutoSend = true })
-                    Show(confirm, () =>
-                    {
-                        var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == Resources.ProcessSAFT_SendNewConfigurationToCyraNia_Can_t_show_characters);
-                        if (box != null)
-                        {
-                            question = box.Text;
-                            box.DialogResult = DialogResult.No;
-                        }
-                    });
-                Assert.NotNull(question);
+                Assert.Equal(new[] { Resources.ProcessSAFT_SendNewConfigurationToCyraNia_Can_t_show_characters },
+                    AnswerMessageBoxes(DialogResult.No, () => ShowUntilDone(() => confirm.ShowDialog())));
                 Assert.Equal("Old", device.Read().Element("Checklist").Attribute("Name").Value);
+            }
+        }
+
+        /// <summary>
+        /// Another program finds the attached device by its serial number and sends it a
+        /// checklist from a stream; with no device attached there is none to find.
+        /// </summary>
+        [Fact]
+        public void ProductionSupport_SendsAChecklistFromAStreamToTheConnectedDevice()
+        {
+            var support = new ProductionSupport();
+            Assert.Null(support.GetFirstConnectedDevice());
+            var sent = Checklist("Acme", "Anna");
+            using (new StandInDevice(0x0302).With("SerialNumber", "CN7654321").Attach())
+            using (var stream = File.OpenRead(Save(sent, folder.Path, "Kitchen")))
+            {
+                Assert.Equal("CN7654321", support.GetConnectedDeviceSerialNumber());
+
+                ShowUntilDone(() => support.SendChecklistThroughUI(stream));
+
+                var imported = Import().Single();
+                Assert.Equal("default", imported.checklistName);
+                Assert.Equal(Describe(sent), Describe(imported.theDocument));
             }
         }
     }

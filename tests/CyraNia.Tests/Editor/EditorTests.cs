@@ -1,14 +1,10 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Drawing.Imaging;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using CyraNia.Editor;
 using DevComponents.DotNetBar;
 using Xunit;
+using static CyraNia.Tests.TestSupport;
 
 namespace CyraNia.Tests.Editor
 {
@@ -16,38 +12,31 @@ namespace CyraNia.Tests.Editor
     /// The checklist editor (CyraNiaNonRibbon) and its checklist tab (CyraNiaFileChild), driven
     /// through the editor's own open, save, set-default and closing code.
     /// </summary>
-    public class EditorTests
+    public class EditorTests : IDisposable
     {
-        [Fact]
-        public void LoadThenSaveGivesBackEveryField()
-        {
-            var document = FullDocument();
-            using (var child = new CyraNiaFileChild())
-            {
-                child.LoadFromDocument(document);
-                // Held in °C, shown in °F: 5 °C is 41 °F.
-                Assert.Equal(41m, child.ItemsTable.Rows[0].Cells[2].Value);
-                Assert.Equal(2, child.userList.Rows.Count);
+        private readonly TempFolder folder = new TempFolder();
 
-                var saved = new Document();
-                child.SaveToDocument(saved);
-                Assert.Equal(Xml(document), Xml(saved));
-            }
+        public void Dispose()
+        {
+            folder.Dispose();
         }
 
         /// <summary>
-        /// An edit marks the tab with "*"; Save writes the file and clears it; opening the file
-        /// gives back every field.
+        /// Opened, the tab shows the limits in the checklist's units; an edit marks the tab with
+        /// "*"; Save writes the file and clears it; opening the file gives back every field.
         /// </summary>
         [Fact]
         public void EditSaveAndOpenGiveBackEveryField()
         {
-            var file = Path.Combine(NewFolder(), "kitchen.saft");
+            var file = Path.Combine(folder.Path, "kitchen.saft");
             var document = FullDocument();
             using (var editor = new CyraNiaNonRibbon())
             {
                 Call(editor, "OpenDocument", document, file, string.Empty);
                 var child = Selected(editor);
+                // Held in °C, shown in °F: 5 °C is 41 °F.
+                Assert.Equal(41m, child.ItemsTable.Rows[0].Cells[2].Value);
+                Assert.Equal(2, child.userList.Rows.Count);
                 Field<TextBox>(child, "companyName").Text = "Acme Kitchens";
                 Assert.True(child.IsDirty);
                 Assert.Equal("kitchen*", child.DockContainer.Text);
@@ -83,10 +72,10 @@ namespace CyraNia.Tests.Editor
             document.UserColumnNo = 0;
             document.DateTimeColumnNo = 0;
             document.ItemColumnNo = 1;
-            var file = Write(document);
+            var file = Save(document, folder.Path, "checklist");
             using (var editor = new CyraNiaNonRibbon())
             {
-                Assert.Equal(1, AnswerMessageBoxes(DialogResult.OK, () => Call(editor, "InnerOpenFile", file)));
+                Assert.Single(AnswerMessageBoxes(DialogResult.OK, () => Call(editor, "InnerOpenFile", file)));
                 var opened = new Document();
                 Selected(editor).SaveToDocument(opened);
                 Assert.Equal("A company name far t", opened.CompanyName);
@@ -106,50 +95,63 @@ namespace CyraNia.Tests.Editor
         [Fact]
         public void SetDefaultRefusesWithoutAFileAUserAndAnItem()
         {
-            var file = Path.Combine(NewFolder(), "default.saft");
+            var file = Path.Combine(folder.Path, "default.saft");
+            var selectedFile = Settings.SelectedFile;
             Settings.SelectedFile = "before.saft";
-            using (var editor = new CyraNiaNonRibbon())
+            try
             {
-                Call(editor, "OpenDocument", FullDocument(), string.Empty, "Imported");
-                Assert.Equal(0, AnswerMessageBoxes(DialogResult.OK, () => Call(editor, "SetDefaultCommand_Executed", null, EventArgs.Empty)));
-                Assert.Equal("before.saft", Settings.SelectedFile);
+                using (var editor = new CyraNiaNonRibbon())
+                {
+                    Call(editor, "OpenDocument", FullDocument(), string.Empty, "Imported");
+                    Assert.Empty(AnswerMessageBoxes(DialogResult.OK, () => Call(editor, "SetDefaultCommand_Executed", null, EventArgs.Empty)));
+                    Assert.Equal("before.saft", Settings.SelectedFile);
 
-                var noUsers = FullDocument();
-                noUsers.Users.Clear();
-                Call(editor, "OpenDocument", noUsers, file, string.Empty);
-                Assert.Equal(1, AnswerMessageBoxes(DialogResult.OK, () => Call(editor, "SetDefaultCommand_Executed", null, EventArgs.Empty)));
-                Assert.Equal("before.saft", Settings.SelectedFile);
+                    var noUsers = FullDocument();
+                    noUsers.Users.Clear();
+                    Call(editor, "OpenDocument", noUsers, file, string.Empty);
+                    Assert.Single(AnswerMessageBoxes(DialogResult.OK, () => Call(editor, "SetDefaultCommand_Executed", null, EventArgs.Empty)));
+                    Assert.Equal("before.saft", Settings.SelectedFile);
 
-                Call(editor, "OpenDocument", FullDocument(), file, string.Empty);
-                Call(editor, "SetDefaultCommand_Executed", null, EventArgs.Empty);
-                Assert.Equal(file, Settings.SelectedFile);
+                    Call(editor, "OpenDocument", FullDocument(), file, string.Empty);
+                    Call(editor, "SetDefaultCommand_Executed", null, EventArgs.Empty);
+                    Assert.Equal(file, Settings.SelectedFile);
+                }
+            }
+            finally
+            {
+                Settings.SelectedFile = selectedFile;
             }
         }
 
         /// <summary>
-        /// A changed checklist in a tab that is not the selected one still makes closing ask;
-        /// Cancel keeps the window open.
+        /// A changed checklist in a tab that is not the selected one still makes closing ask: Yes
+        /// writes its file, No leaves it, Cancel keeps the window open.
         /// </summary>
-        [Fact]
-        public void ClosingTheWindowAsksAboutAChangedTabBehindTheSelectedOne()
+        [Theory]
+        [InlineData(DialogResult.Yes)]
+        [InlineData(DialogResult.No)]
+        [InlineData(DialogResult.Cancel)]
+        public void ClosingTheWindowAsksAboutAChangedTabBehindTheSelectedOne(DialogResult answer)
         {
+            var file = Save(FullDocument(), folder.Path, "checklist");
             using (var editor = new CyraNiaNonRibbon())
             {
-                Call(editor, "OpenDocument", FullDocument(), Write(FullDocument()), string.Empty);
-                Selected(editor).IsDirty = true;
+                Call(editor, "OpenDocument", FullDocument(), file, string.Empty);
+                Field<TextBox>(Selected(editor), "companyName").Text = "Acme Kitchens";
                 Call(editor, "NewCommand_Executed", null, EventArgs.Empty);
                 Assert.False(Selected(editor).IsDirty);
 
                 var closing = new FormClosingEventArgs(CloseReason.UserClosing, false);
-                Assert.Equal(1, AnswerMessageBoxes(DialogResult.Cancel, () => Call(editor, "CyraNiaNonRibbon_FormClosing", editor, closing)));
-                Assert.True(closing.Cancel);
+                Assert.Single(AnswerMessageBoxes(answer, () => Call(editor, "CyraNiaNonRibbon_FormClosing", editor, closing)));
+                Assert.Equal(answer == DialogResult.Cancel, closing.Cancel);
+                Assert.Equal(answer == DialogResult.Yes, File.ReadAllText(file).Contains("Acme Kitchens"));
             }
         }
 
         [Fact]
         public void DroppingASaftFileOpensIt()
         {
-            var file = Write(FullDocument());
+            var file = Save(FullDocument(), folder.Path, "checklist");
             using (var editor = new CyraNiaNonRibbon())
             {
                 var drag = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { file }), 0, 10, 10, DragDropEffects.Copy, DragDropEffects.None);
@@ -161,40 +163,28 @@ namespace CyraNia.Tests.Editor
             }
         }
 
+        /// <summary>
+        /// A checklist with every field set away from its default.
+        /// </summary>
         private static Document FullDocument()
         {
-            var document = new Document
-            {
-                CompanyName = "Acme Foods",
-                Location = "Main kitchen",
-                HeaderLine1 = "Daily checks",
-                HeaderLine2 = "Line two",
-                HeaderLine3 = "Line three",
-                HeaderLine4 = "Line four",
-                UnitsInF = true,
-                DateFormatIsUS = true,
-                TimeFormatIs24 = true,
-                GlobalItemDelay = TimeSpan.FromSeconds(90),
-                GenerateExceptionReport = true,
-                ReadingColumnNo = 0,
-                DateTimeColumnNo = 1,
-                ItemColumnNo = 2,
-                UserColumnNo = 3,
-                HighLimitColumnNo = 4,
-                LowLimitColumnNo = 5,
-                NotesColumnNo = 6
-            };
-            using (var image = new Bitmap(8, 4))
-            using (var stream = new MemoryStream())
-            {
-                image.Save(stream, ImageFormat.Png);
-                document.HeaderImage = stream.ToArray();
-            }
-            document.Users.AddRange(new[] { "Alice", "Bob" });
-            document.Items.Add(new DocumentItem { Name = "Fridge", HighLimit = 5m, LowLimit = 0m });
-            document.Items.Add(new DocumentItem { Name = "Hands washed", HighLimit = decimal.MaxValue, LowLimit = decimal.MinValue });
-            document.Items.Add(new DocumentItem { Name = "Freezer", HighLimit = -18m, LowLimit = -25.5m, ApplyGlobalDelayFlag = true });
-            document.RemedialActions.AddRange(new[] { "Discarded", "Re-cooled" });
+            var document = Checklist("Acme Foods", "Alice", "Bob");
+            document.HeaderLine3 = "Line three";
+            document.HeaderLine4 = "Line four";
+            document.UnitsInF = true;
+            document.DateFormatIsUS = true;
+            document.TimeFormatIs24 = true;
+            document.GlobalItemDelay = TimeSpan.FromSeconds(90);
+            document.GenerateExceptionReport = true;
+            document.ReadingColumnNo = 0;
+            document.DateTimeColumnNo = 1;
+            document.ItemColumnNo = 2;
+            document.UserColumnNo = 3;
+            document.HighLimitColumnNo = 4;
+            document.LowLimitColumnNo = 5;
+            document.NotesColumnNo = 6;
+            document.Items[2].ApplyGlobalDelayFlag = true;
+            document.RemedialActions.Add("Re-cooled");
             document.YesNoRemedialActions.Add("Told manager");
             return document;
         }
@@ -208,57 +198,9 @@ namespace CyraNia.Tests.Editor
             }
         }
 
-        private static string Write(Document document)
-        {
-            var file = Path.Combine(NewFolder(), "checklist.saft");
-            File.WriteAllText(file, Xml(document));
-            return file;
-        }
-
-        private static string NewFolder()
-        {
-            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "cyrania-editor-" + Guid.NewGuid().ToString("N"))).FullName;
-        }
-
         private static CyraNiaFileChild Selected(CyraNiaNonRibbon editor)
         {
             return (CyraNiaFileChild)Field<Bar>(editor, "bar1").SelectedDockContainerItem.Control.Controls[0];
-        }
-
-        private static void Call(object target, string method, params object[] arguments)
-        {
-            try
-            {
-                target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, arguments);
-            }
-            catch (TargetInvocationException e)
-            {
-                throw e.InnerException;
-            }
-        }
-
-        private static T Field<T>(object target, string name)
-        {
-            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
-        /// <summary>
-        /// Runs action, answering every message box it shows; returns how many it showed.
-        /// </summary>
-        private static int AnswerMessageBoxes(DialogResult answer, Action action)
-        {
-            var boxes = new HashSet<Form>();
-            using (var timer = new Timer { Interval = 50 })
-            {
-                timer.Tick += (sender, e) =>
-                {
-                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && boxes.Add(f)).ToList())
-                        box.DialogResult = answer;
-                };
-                timer.Start();
-                action();
-            }
-            return boxes.Count;
         }
     }
 }

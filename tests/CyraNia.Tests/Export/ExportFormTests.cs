@@ -2,17 +2,15 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using CheckComboBoxTest;
 using CyraNia.Export;
-using CyraNia.Synchronisation;
 using CyraNia.Tests.Device;
 using DevComponents.DotNetBar;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
-using TORLANOR.CyraNia.Packets;
 using Xunit;
+using static CyraNia.Tests.TestSupport;
 
 namespace CyraNia.Tests.Export
 {
@@ -21,51 +19,33 @@ namespace CyraNia.Tests.Export
     /// syncs of the stand-in instrument.
     /// </summary>
     [Collection("Device")]
-    public class ExportFormTests
+    public class ExportFormTests : IDisposable
     {
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "cyrania-export-" + Guid.NewGuid().ToString("N"));
+        private readonly TempFolder folder = new TempFolder();
+
+        public void Dispose()
+        {
+            folder.Dispose();
+        }
 
         /// <summary>
-        /// Reads the device as the sync does and writes a report of each checklist with readings
-        /// into a sub-folder of the test folder.
+        /// Writes the reports of a sync of the device into a sub-folder of the test folder.
         /// </summary>
         private void Sync(StandInDevice device, string subFolder)
         {
-            var target = Directory.CreateDirectory(Path.Combine(folder, subFolder)).FullName;
             using (device.Attach())
-            using (var port = new CyraNiaPort(new HIDPort(HIDPort.GetActiveDevices(0x0483u, 0xA07Au).Single())))
-            using (var process = new ProcessSAFT(port, false))
-            {
-                process.Process();
-                Assert.True(process.GotAllData);
-                foreach (var position in process.RetrievedInfo.MapOfSavedItems.Select(r => r.ChecklistNumber).Distinct())
-                    Assert.NotEqual(0, SaveToPDF.Save(process.RetrievedInfo, Path.Combine(target, process.GenerateFileName(position)), position));
-            }
+                StandInDevice.WriteReports(Directory.CreateDirectory(Path.Combine(folder.Path, subFolder)).FullName);
         }
 
         /// <summary>
-        /// Kitchen1 (°C) on 5 March: Ben's fridge and Cara's door; Kitchen2 (°F) on 7 March: Anna's freezer.
+        /// Kitchen1 (°C) on 5 March, and Kitchen2 (°F) on 7 March: Anna's freezer.
         /// </summary>
         private void TwoSyncs()
         {
-            Sync(new StandInDevice().With("DeviceName", "Kitchen1")
-                .Checklist("Fridges", "Anna", "Ben").Item("Fridge", "5", "0").Item("Freezer", "-15", "-25").Remedials("Turned down")
-                .Checklist("Doors", "Cara").Item("Door shut", "YesNo", "YesNo")
-                .Reading(1, 0, 1, "6.5", new DateTime(2024, 3, 5, 12, 20, 0), remedial: 0)
-                .Reading(2, 0, 0, "No", new DateTime(2024, 3, 5, 12, 21, 0)), "one");
+            Sync(StandInDevice.Kitchen(), "one");
             Sync(new StandInDevice().With("DeviceName", "Kitchen2").With("Units", "F")
                 .Checklist("Fridges", "Anna", "Ben").Item("Fridge", "41", "32").Item("Freezer", "5", "-13")
                 .Reading(1, 1, 0, "-0.4", new DateTime(2024, 3, 7, 9, 0, 0)), "two");
-        }
-
-        private static T Field<T>(ExportForm form, string name)
-        {
-            return (T)typeof(ExportForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
-        private static void Call(ExportForm form, string handler)
-        {
-            typeof(ExportForm).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
         }
 
         /// <summary>
@@ -95,12 +75,11 @@ namespace CyraNia.Tests.Export
         private static void Filter(ExportForm form, string checkBox, string combo, params string[] entries)
         {
             Field<CheckBox>(form, checkBox).Checked = true;
-            Call(form, combo + "_DropDown");
-            var list = (CheckedListBox)typeof(CheckedComboBox).GetField("list", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(Field<CheckedComboBox>(form, combo));
+            Call(form, combo + "_DropDown", null, EventArgs.Empty);
+            var list = Field<CheckedListBox>(Field<CheckedComboBox>(form, combo), "list");
             for (int i = 0; i < list.Items.Count; i++)
                 list.SetItemChecked(i, entries.Contains(list.Items[i].ToString()));
-            Call(form, combo + "_DropDownClosed");
+            Call(form, combo + "_DropDownClosed", null, EventArgs.Empty);
         }
 
         /// <summary>
@@ -122,15 +101,19 @@ namespace CyraNia.Tests.Export
         /// user; in °F by user and then No Sort, which is date order.
         /// </summary>
         [Theory]
-        [InlineData(true, "usersRadio", "2024-03-07T09:00:00|Anna|Freezer|-15|-25|-18|Pass| - |Fridges||Kitchen2|",
-            "2024-03-05T12:20:00|Ben|Fridge|5|0|6.5|Fail|Turned down - |Fridges||Kitchen1|")]
-        [InlineData(false, "usersRadio,radioButton1", "2024-03-05T12:20:00|Ben|Fridge|41|32|43.7|Fail|Turned down - |Fridges||Kitchen1|",
-            "2024-03-07T09:00:00|Anna|Freezer|5|-13|-0.4|Pass| - |Fridges||Kitchen2|")]
-        public void Export_WritesTheFilteredReadingsInTheSortOrderAndUnits(bool celsius, string sort, string first, string second)
+        [InlineData(true, "usersRadio", new[] {
+            "2024-03-05T12:22:30|Anna|Freezer|-15|-25|-18|Pass| - |Fridges||Kitchen1|",
+            "2024-03-07T09:00:00|Anna|Freezer|-15|-25|-18|Pass| - |Fridges||Kitchen2|",
+            "2024-03-05T12:20:30|Ben|Fridge|5|0|6.5|Fail|Turned down - |Fridges||Kitchen1|" })]
+        [InlineData(false, "usersRadio,radioButton1", new[] {
+            "2024-03-05T12:20:30|Ben|Fridge|41|32|43.7|Fail|Turned down - |Fridges||Kitchen1|",
+            "2024-03-05T12:22:30|Anna|Freezer|5|-13|-0.4|Pass| - |Fridges||Kitchen1|",
+            "2024-03-07T09:00:00|Anna|Freezer|5|-13|-0.4|Pass| - |Fridges||Kitchen2|" })]
+        public void Export_WritesTheFilteredReadingsInTheSortOrderAndUnits(bool celsius, string sort, string[] rows)
         {
             TwoSyncs();
-            var file = Path.Combine(folder, "export.xls");
-            using (var form = Open(folder))
+            var file = Path.Combine(folder.Path, "export.xls");
+            using (var form = Open(folder.Path))
             {
                 Filter(form, "checklistFilter", "checklistsCombo", "Doors");
                 Field<CheckBox>(form, "checklistFilter").Checked = false;
@@ -146,13 +129,8 @@ namespace CyraNia.Tests.Export
                 Assert.True(form.IsDisposed);
             }
 
-            Assert.Equal(new[]
-            {
-                "Taken At|User|Item|High Limit|Low Limit|Reading (°" + (celsius ? "C" : "F") + ")|Result|Note|Checklist|Location|Device Name|Footnote",
-                first,
-                second
-            }, ReadXls(file));
-            Directory.Delete(folder, true);
+            Assert.Equal(new[] { "Taken At|User|Item|High Limit|Low Limit|Reading (°" + (celsius ? "C" : "F") + ")|Result|Note|Checklist|Location|Device Name|Footnote" }
+                .Concat(rows), ReadXls(file));
         }
 
         /// <summary>
@@ -163,17 +141,16 @@ namespace CyraNia.Tests.Export
         public void Back_ChoosesAnotherFolder()
         {
             TwoSyncs();
-            using (var form = Open(Path.Combine(folder, "one")))
+            using (var form = Open(Path.Combine(folder.Path, "one")))
             {
                 Click(form, "Next >");
                 Click(form, "< Back");
-                Field<TextBox>(form, "directory").Text = Path.Combine(folder, "two");
+                Field<TextBox>(form, "directory").Text = Path.Combine(folder.Path, "two");
                 Click(form, "Next >");
 
                 Assert.Same(Field<WizardPage>(form, "wizardPage1"), Field<Wizard>(form, "wizard1").SelectedPage);
                 Assert.Equal(new DateTime(2024, 3, 7), Field<MonthCalendar>(form, "monthCalendar1").MinDate);
             }
-            Directory.Delete(folder, true);
         }
 
         /// <summary>
@@ -183,29 +160,16 @@ namespace CyraNia.Tests.Export
         [Fact]
         public void Export_OfAFolderWithoutReports_IsEmpty_AndAnUnwritableTargetIsReported()
         {
-            Directory.CreateDirectory(folder);
-            var unwritable = Directory.CreateDirectory(Path.Combine(folder, "folder.xls")).FullName;
-            var file = Path.Combine(folder, "export.xls");
-            var reported = new System.Collections.Generic.List<string>();
-            using (var form = Open(folder))
-            using (var dismiss = new Timer { Interval = 100 })
+            var unwritable = Directory.CreateDirectory(Path.Combine(folder.Path, "folder.xls")).FullName;
+            var file = Path.Combine(folder.Path, "export.xls");
+            using (var form = Open(folder.Path))
             {
-                dismiss.Tick += (s, e) =>
-                {
-                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                    {
-                        reported.Add(box.Text);
-                        box.Close();
-                    }
-                };
-                dismiss.Start();
                 Click(form, "Next >");
                 Click(form, "Next >");
                 Click(form, "Next >");
                 Field<TextBox>(form, "exportFilename").Text = unwritable;
-                Click(form, "Finish");
 
-                Assert.Equal(new[] { Properties.Resources.ProcessSAFT_Save_CyraNia_Error }, reported);
+                Assert.Equal(new[] { Properties.Resources.ProcessSAFT_Save_CyraNia_Error }, AnswerMessageBoxes(DialogResult.OK, () => Click(form, "Finish")));
                 Assert.Same(Field<WizardPage>(form, "saveOutputPage"), Field<Wizard>(form, "wizard1").SelectedPage);
 
                 Field<TextBox>(form, "exportFilename").Text = file;
@@ -214,7 +178,6 @@ namespace CyraNia.Tests.Export
             }
 
             Assert.Single(ReadXls(file));
-            Directory.Delete(folder, true);
         }
     }
 }

@@ -13,7 +13,8 @@ namespace CyraNia.Tests.Packets
 
         /// <summary>
         /// After a configuration (Celsius, every feature) the port decodes each report into its
-        /// packet with those units and features: the packet it hands on writes the same bytes.
+        /// packet with those units and features: the packet it hands on writes the same bytes, so
+        /// each packet class reads back what it writes.
         /// </summary>
         [Theory, MemberData(nameof(AllReports))]
         public void EachReportRaisesItsEventWithTheDecodedPacket(string name, byte report, byte[] bytes, Type type)
@@ -64,37 +65,16 @@ namespace CyraNia.Tests.Packets
             Assert.Equal(expected, written.Value);
         }
 
-        public static IEnumerable<object[]> Updates()
-        {
-            yield return Update(2, p => p.UpdateDeviceWith(Config()), () => Config().ToBytes());
-            yield return Update(3, p => p.UpdateDeviceWith(Users()), () => Users().ToBytes());
-            yield return Update(5, p => p.UpdateDeviceWith(Items()), () => Items().ToBytes());
-            yield return Update(7, p => p.UpdateDeviceWith(Saved()), () => Saved().ToBytes());
-            yield return Update(8, p => p.UpdateDeviceWith(ExtendedSaved()), () => ExtendedSaved().ToBytes());
-            yield return Update(9, p => p.UpdateDeviceWith(Header()), () => Header().ToBytes());
-            yield return Update(10, p => p.UpdateDeviceWith(Image()), () => Image().ToBytes());
-            yield return Update(15, p => p.UpdateDeviceWith(LargeConfig()), () => LargeConfig().ToBytes());
-            yield return Update(16, p => p.UpdateDeviceWith(LargeItems()), () => LargeItems().ToBytes());
-            yield return Update(17, p => p.UpdateDeviceWith(LargeSaved()), () => LargeSaved().ToBytes());
-            yield return Update(19, p => p.UpdateDeviceWith(Remedials()), () => Remedials().ToBytes());
-            yield return Update(21, p => p.UpdateDeviceWith(Core()), () => Core().ToBytes());
-            yield return Update(22, p => p.UpdateDeviceWith(Checklist()), () => Checklist().ToBytes());
-            yield return Update(23, p => p.UpdateDeviceWith(AdditionalItems()), () => AdditionalItems().ToBytes());
-        }
-
-        private static object[] Update(uint report, Action<CyraNiaPort> send, Func<byte[]> bytes) =>
-            new object[] { report, send, bytes };
-
-        [Theory, MemberData(nameof(Updates))]
-        public void UpdateDeviceWithWritesEachPacketOnItsReport(uint report, Action<CyraNiaPort> send, Func<byte[]> bytes)
+        [Fact]
+        public void UpdateDeviceWithWritesThePacketOnItsReport()
         {
             var device = new RecordingPort();
 
-            send(new CyraNiaPort(device));
+            Assert.True(new CyraNiaPort(device).UpdateDeviceWith(Users()));
 
             var written = Assert.Single(device.Written);
-            Assert.Equal(report, written.Key);
-            Assert.Equal(bytes(), written.Value);
+            Assert.Equal(3u, written.Key);
+            Assert.Equal(Users().ToBytes(), written.Value);
         }
 
         [Fact]

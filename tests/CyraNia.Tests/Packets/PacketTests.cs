@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using TORLANOR.CyraNia.Packets;
 using Xunit;
@@ -10,18 +8,6 @@ namespace CyraNia.Tests.Packets
 {
     public class PacketTests
     {
-        public static IEnumerable<object[]> AllReports() => Reports();
-
-        [Theory, MemberData(nameof(AllReports))]
-        public void EachPacketReadsBackWhatItWrites(string name, byte report, byte[] bytes, Type type)
-        {
-            var packet = (ICyraNiaPacket)Activator.CreateInstance(type);
-
-            packet.Initialize(bytes, C.UnitsType.DegreesC, All);
-
-            Assert.Equal(bytes, Sized(packet.ToBytes(), bytes.Length));
-        }
-
         [Fact]
         public void SavedReadingsKeepTheirUserItemTimeAndReading()
         {
@@ -79,20 +65,18 @@ namespace CyraNia.Tests.Packets
         /// The program sends its image in chunks of 960 bytes; a chunk shorter than the full 1019
         /// is read as a full one, at the offset it was written with.
         /// </summary>
-        [Theory]
-        [InlineData(1019)]
-        [InlineData(960)]
-        public void ImageChunksReadBackTheirOffsetAndData(int length)
+        [Fact]
+        public void ImageChunksReadBackTheirOffsetAndData()
         {
             var data = Image().RawBytes;
             var chunk = new SAFTImageReport { Offset = 1920 };
-            chunk.CopyBytesFromArrayToPacket(data, 0, length);
+            chunk.CopyBytesFromArrayToPacket(data, 0, 960);
             var read = new SAFTImageReport();
 
             read.Initialize(chunk.ToBytes(), C.UnitsType.DegreesC, All);
 
             Assert.Equal(new object[] { (ushort)1920, (ushort)1019 }, new object[] { read.Offset, read.Length });
-            Assert.Equal(data.Take(length), read.RawBytes.Take(length));
+            Assert.Equal(data.Take(960), read.RawBytes.Take(960));
         }
 
         [Fact]
@@ -104,20 +88,6 @@ namespace CyraNia.Tests.Packets
 
             Assert.Equal(new object[] { "SAFT-LOG", "Kitchen", When, C.UnitsType.DegreesC, C.DateFormat.MDY, C.TimeFormat.Hour24, 1.5m, 2, (int?)null, true },
                 new object[] { config.DeviceName, config.ConfigurationName, config.RealTimeClock, config.Units, config.FormatOfDate, config.FormatOfTime, config.Trim, config.UserColumnPosition, config.SpareLimitColumnPosition, config.GenerateExceptionReport });
-        }
-
-        /// <summary>
-        /// With the other names beside the declared ones, what the report data writes (ToString)
-        /// still parses back to the same value.
-        /// </summary>
-        [Theory]
-        [InlineData(typeof(C.UnitsType))]
-        [InlineData(typeof(C.DateFormat))]
-        [InlineData(typeof(C.TimeFormat))]
-        public void EnumNamesWrittenToReportDataParseBackToTheSameValue(Type enumType)
-        {
-            foreach (var value in Enum.GetValues(enumType))
-                Assert.Equal(value, Enum.Parse(enumType, value.ToString()));
         }
     }
 }

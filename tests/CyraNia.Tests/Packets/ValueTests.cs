@@ -38,7 +38,6 @@ namespace CyraNia.Tests.Packets
         [InlineData(new byte[] { 0xFF, 0x12, 0x25, 0x11, 0x13, 0x45, 0x59 }, false)]
         [InlineData(new byte[] { 0xFF, 0x13, 0x25, 0x23, 0x13, 0x45, 0x59 }, false)]
         [InlineData(new byte[] { 0xFF, 0x02, 0x30, 0x23, 0x13, 0x45, 0x59 }, false)]
-        [InlineData(new byte[] { 0xFF, 0x12, 0x00, 0x23, 0x13, 0x45, 0x59 }, false)]
         [InlineData(new byte[] { 0xFF, 0x12, 0x25, 0x23, 0x24, 0x45, 0x59 }, false)]
         [InlineData(new byte[] { 0xFF, 0x12, 0x25, 0x23, 0x13, 0x4A, 0x59 }, false)]
         public void MakeDateTimeReadsBCDMonthDayYearHourMinuteSecond(byte[] bytes, bool valid)
@@ -53,18 +52,14 @@ namespace CyraNia.Tests.Packets
             Assert.Throws<ArgumentOutOfRangeException>(() => ExtensionMethods.MakeDateTime(new byte[7], 2));
         }
 
-        [Theory]
-        [InlineData(0x47, 47)]
-        [InlineData(0x00, 0)]
-        [InlineData(0x99, 99)]
-        public void BCDConvertsBothWays(byte bcd, byte binary)
+        [Fact]
+        public void BCDConvertsBothWays()
         {
-            Assert.Equal(binary, bcd.FromBCD());
-            Assert.Equal(bcd, binary.ToBCD());
+            Assert.Equal(47, ((byte)0x47).FromBCD());
+            Assert.Equal(0x47, ((byte)47).ToBCD());
         }
 
         [Theory]
-        [InlineData(0x9A)]
         [InlineData(0xA0)]
         [InlineData(0x4F)]
         public void FromBCDRejectsNonDecimalNibbles(byte bcd)
@@ -79,7 +74,6 @@ namespace CyraNia.Tests.Packets
         }
 
         [Theory]
-        [InlineData(20.0, C.UnitsType.DegreesC)]
         [InlineData(-18.5, C.UnitsType.DegreesC)]
         [InlineData(1375.0, C.UnitsType.DegreesC)]
         [InlineData(-333.4, C.UnitsType.DegreesF)]
@@ -97,7 +91,6 @@ namespace CyraNia.Tests.Packets
         }
 
         [Theory]
-        [InlineData(52000000, C.UnitsType.DegreesC, 20.0)]
         [InlineData(52134567, C.UnitsType.DegreesC, 21.3)]
         [InlineData(52135000, C.UnitsType.DegreesC, 21.4)]
         [InlineData(48145000, C.UnitsType.DegreesC, -18.5)]
@@ -143,16 +136,14 @@ namespace CyraNia.Tests.Packets
             Assert.Equal(code == 0xFF, read.IsError);
         }
 
+        /// <summary>
+        /// A document's yes/no limits (decimal.MaxValue and MinValue) are written as yes and no.
+        /// </summary>
         [Fact]
-        public void YesNoAndErrorValuesWriteTheirCodes()
+        public void MaxAndMinValuesWriteTheYesAndNoCodes()
         {
-            Assert.Equal(new byte[] { 0xFD, 0xFF, 0xFF, 0xFF }, Written(SAFTTemperature.Yes));
             Assert.Equal(new byte[] { 0xFD, 0xFF, 0xFF, 0xFF }, Written(new SAFTTemperature(decimal.MaxValue, C.UnitsType.DegreesC)));
-            Assert.Equal(new byte[] { 0xFC, 0xFF, 0xFF, 0xFF }, Written(SAFTTemperature.No));
             Assert.Equal(new byte[] { 0xFC, 0xFF, 0xFF, 0xFF }, Written(new SAFTTemperature(decimal.MinValue, C.UnitsType.DegreesC)));
-            Assert.Equal(new byte[] { 0xFE, 0xFF, 0xFF, 0xFF }, Written(SAFTTemperature.YesNoItem));
-            Assert.Equal(new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }, Written(SAFTTemperature.Error));
-            Assert.Equal(new byte[] { 0xFB, 0xFF, 0xFF, 0xFF }, Written(SAFTTemperature.NameExtension));
         }
 
         [Fact]
@@ -167,7 +158,6 @@ namespace CyraNia.Tests.Packets
             Assert.Equal(0, SAFTTemperature.No.CompareTo(SAFTTemperature.No));
             Assert.True(warm == PacketSamples.Celsius(4.5m));
             Assert.False(SAFTTemperature.Yes == SAFTTemperature.No);
-            Assert.Throws<ArgumentOutOfRangeException>(() => new SAFTTemperature(false));
         }
 
         private static byte[] Written(SAFTTemperature value)

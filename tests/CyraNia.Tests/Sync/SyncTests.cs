@@ -3,15 +3,14 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CyraNia.Editor;
 using CyraNia.Export;
 using CyraNia.Synchronisation;
 using CyraNia.Tests.Device;
-using TORLANOR.CyraNia.Packets;
 using Xunit;
+using static CyraNia.Tests.TestSupport;
 
 namespace CyraNia.Tests.Sync
 {
@@ -20,19 +19,20 @@ namespace CyraNia.Tests.Sync
     /// through ImportFromPDF as the export and the editor read them.
     /// </summary>
     [Collection("Device")]
-    public class SyncTests
+    public class SyncTests : IDisposable
     {
-        private static readonly DateTime Taken = new DateTime(2024, 3, 5, 12, 20, 30);
+        private readonly TempFolder folder = new TempFolder();
+        private readonly string saveDirectory = Settings.SaveDirectory;
+        private readonly SettingsUserControl.OrderItem[] orderSlots = { Settings.OrderSlot1, Settings.OrderSlot2, Settings.OrderSlot3 };
 
-        private static StandInDevice Kitchen(string doorsName = "Doors")
+        public void Dispose()
         {
-            return new StandInDevice(0x0302).With("DeviceName", "Kitchen1")
-                .Checklist("Fridges", "Anna", "Ben").Item("Fridge", "5", "0").Item("Freezer", "-15", "-25").Remedials("Turned down")
-                .Checklist(doorsName, "Cara").Item("Door shut", "YesNo", "YesNo").YesNoRemedials("Closed door")
-                .Reading(1, 0, 1, "6.5", Taken, remedial: 0)
-                .Reading(2, 0, 0, "No", Taken.AddMinutes(1), remedial: 0)
-                .Reading(1, 1, 0, "-18", Taken.AddMinutes(2))
-                .Reading(2, 0, 0, "Yes", Taken.AddMinutes(3));
+            Settings.SaveDirectory = saveDirectory;
+            Settings.OrderSlot1 = orderSlots[0];
+            Settings.OrderSlot2 = orderSlots[1];
+            Settings.OrderSlot3 = orderSlots[2];
+            RevisedSyncProgress.DoNotEraseOldReadings = false;
+            folder.Dispose();
         }
 
         /// <summary>
@@ -54,63 +54,61 @@ namespace CyraNia.Tests.Sync
                 r.HighLimit, r.LowLimit, r.User, r.Reading, r.TakenAt.ToString("s"), r.RemedialChosen, r.Notes)).ToArray();
         }
 
-        private static string NewFolder()
-        {
-            var folder = Path.Combine(Path.GetTempPath(), "cyrania-sync-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            return folder;
-        }
-
         /// <summary>
         /// Opens the sync window as the sync start does and, with the device attached, waits for
-        /// the notes form it ends with; check runs while that form is open, and then it is closed.
+        /// the notes form it ends with, closes that and waits for the sync to finish.
         /// </summary>
-        private static void Sync(Action<NotesForm> check)
+        private static void Sync()
         {
             using (var window = new RevisedSyncProgress(false))
             {
                 window.Show();
                 var deadline = DateTime.Now.AddSeconds(60);
-                NotesForm notes = null;
-                while (notes == null)
-                {
-                    Assert.True(DateTime.Now < deadline, "no notes form");
-                    Application.DoEvents();
-                    Thread.Sleep(50);
-                    try
-                    {
-                        notes = Application.OpenForms.OfType<NotesForm>().FirstOrDefault();
-                    }
-                    catch (InvalidOperationException)
-                    {
-                        // A form opened on the sync thread meanwhile.
-                    }
-                }
-                check(notes);
+                NotesForm notes;
+                while ((notes = OpenNotesForm()) == null)
+                    WaitUntil(deadline, "no notes form");
                 notes.Invoke(new Action(notes.Close));
-                while (window.showingForDeviceArrival && DateTime.Now < deadline)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(50);
-                }
+                while (window.showingForDeviceArrival)
+                    WaitUntil(deadline, "the sync did not finish");
             }
+        }
+
+        /// <summary>
+        /// The notes form the sync thread shows, or null. A form that the sync thread opens or
+        /// closes while the list is read makes the read throw, and the caller looks again.
+        /// </summary>
+        private static NotesForm OpenNotesForm()
+        {
+            try
+            {
+                return Application.OpenForms.OfType<NotesForm>().FirstOrDefault();
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
+        }
+
+        private static void WaitUntil(DateTime deadline, string failure)
+        {
+            Assert.True(DateTime.Now < deadline, failure);
+            Application.DoEvents();
+            Thread.Sleep(50);
         }
 
         [Fact]
         public void Sync_WritesAReportPerChecklistInTheSortOrderFolders_ThenClearsTheDevice()
         {
-            var folder = NewFolder();
-            Settings.SaveDirectory = folder;
+            Settings.SaveDirectory = folder.Path;
             Settings.OrderSlot1 = SettingsUserControl.OrderItem.SAFTDevice;
             Settings.OrderSlot2 = SettingsUserControl.OrderItem.Checklist;
             Settings.OrderSlot3 = SettingsUserControl.OrderItem.Unknown;
-            RevisedSyncProgress.DoNotEraseOldReadings = false;
-            using (var device = Kitchen().Attach())
+            using (var device = StandInDevice.Kitchen().Attach())
             {
-                Sync(notes => { });
+                Sync();
 
-                var fridges = Directory.GetFiles(Path.Combine(folder, "Kitchen1", "Fridges"), "*.pdf").Single();
-                var doors = Directory.GetFiles(Path.Combine(folder, "Kitchen1", "Doors"), "*.pdf").Single();
+                var fridges = Directory.GetFiles(Path.Combine(folder.Path, "Kitchen1", "Fridges"), "*.pdf").Single();
+                var doors = Directory.GetFiles(Path.Combine(folder.Path, "Kitchen1", "Doors"), "*.pdf").Single();
                 Assert.StartsWith("Kitchen1 - Fridges - ", Path.GetFileName(fridges));
                 Assert.Equal(new[]
                 {
@@ -124,7 +122,6 @@ namespace CyraNia.Tests.Sync
                 }, Describe(ReadReport(doors)));
                 Assert.Empty(device.Read().Elements("Reading"));
             }
-            Directory.Delete(folder, true);
         }
 
         /// <summary>
@@ -134,36 +131,25 @@ namespace CyraNia.Tests.Sync
         [Fact]
         public void Sync_KeepsTheReadingsWhenAReportCannotBeWritten()
         {
-            var folder = NewFolder();
-            Settings.SaveDirectory = folder;
+            Settings.SaveDirectory = folder.Path;
             Settings.OrderSlot1 = Settings.OrderSlot2 = Settings.OrderSlot3 = SettingsUserControl.OrderItem.Unknown;
-            RevisedSyncProgress.DoNotEraseOldReadings = false;
-            using (var device = Kitchen("Doors/Back").Attach())
+            using (var device = StandInDevice.Kitchen("Doors/Back").Attach())
             {
-                Sync(notes => { });
+                Sync();
 
-                Assert.Single(Directory.GetFiles(folder, "*.pdf"));
+                Assert.Single(Directory.GetFiles(folder.Path, "*.pdf"));
                 Assert.True(RevisedSyncProgress.DoNotEraseOldReadings);
                 Assert.Equal(4, device.Read().Elements("Reading").Count());
             }
-            RevisedSyncProgress.DoNotEraseOldReadings = false;
-            Directory.Delete(folder, true);
         }
 
         /// <summary>
         /// The report of the device's first checklist, as the sync writes it.
         /// </summary>
-        private static string WriteReport(string folder)
+        private string WriteReport()
         {
-            var file = Path.Combine(folder, "report.pdf");
-            using (Kitchen().Attach())
-            using (var port = new CyraNiaPort(new HIDPort(HIDPort.GetActiveDevices(0x0483u, 0xA07Au).Single())))
-            using (var process = new ProcessSAFT(port, false))
-            {
-                process.Process();
-                Assert.Equal(1, SaveToPDF.Save(process.RetrievedInfo, file, ChecklistPosition.One));
-            }
-            return file;
+            using (StandInDevice.Kitchen().Attach())
+                return StandInDevice.WriteReports(folder.Path)[0];
         }
 
         private static IEnumerable<T> Descendants<T>(Control control) where T : Control
@@ -178,8 +164,7 @@ namespace CyraNia.Tests.Sync
         [Fact]
         public void NotesForm_SavesTypedNotesIntoTheReport()
         {
-            var folder = NewFolder();
-            var file = WriteReport(folder);
+            var file = WriteReport();
             using (var form = new NotesForm(ReadReport(file), new[] { file }, SaveToPDF.Save))
             {
                 form.Show();
@@ -195,7 +180,6 @@ namespace CyraNia.Tests.Sync
                 "Fridges|Fridge|5|0|Ben|6.5|2024-03-05T12:20:30|Turned down|Door left open",
                 "Fridges|Freezer|-15|-25|Anna|-18|2024-03-05T12:22:30||"
             }, Describe(ReadReport(file)));
-            Directory.Delete(folder, true);
         }
 
         /// <summary>
@@ -205,17 +189,9 @@ namespace CyraNia.Tests.Sync
         {
             using (var editor = new CyraNiaNonRibbon())
             using (var dialog = new OpenFileDialog { FileName = file })
-            using (var dismiss = new System.Windows.Forms.Timer { Interval = 100 })
             {
-                dismiss.Tick += (s, e) =>
-                {
-                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-                        box.Close();
-                };
-                dismiss.Start();
                 var args = new CancelEventArgs();
-                typeof(CyraNiaNonRibbon).GetMethod("ofd_FileOk", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(editor, new object[] { dialog, args });
+                AnswerMessageBoxes(DialogResult.OK, () => Call(editor, "ofd_FileOk", dialog, args));
                 return args.Cancel;
             }
         }
@@ -223,8 +199,7 @@ namespace CyraNia.Tests.Sync
         [Fact]
         public void OpenCheck_RefusesAPdfThatIsNotASyncReport()
         {
-            var folder = NewFolder();
-            var other = Path.Combine(folder, "letter.pdf");
+            var other = Path.Combine(folder.Path, "letter.pdf");
             var document = new iTextSharp.text.Document();
             using (var stream = new FileStream(other, FileMode.Create))
             {
@@ -236,8 +211,7 @@ namespace CyraNia.Tests.Sync
             }
 
             Assert.True(OpenCheckRefuses(other));
-            Assert.False(OpenCheckRefuses(WriteReport(folder)));
-            Directory.Delete(folder, true);
+            Assert.False(OpenCheckRefuses(WriteReport()));
         }
     }
 }
