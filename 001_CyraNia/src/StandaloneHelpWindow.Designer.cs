@@ -42,7 +42,6 @@ namespace CyraNia
             this.emailLink = new System.Windows.Forms.LinkLabel();
             this.websitePicture = new System.Windows.Forms.PictureBox();
             this.websiteLink = new System.Windows.Forms.LinkLabel();
-            this.systemInformation = new System.Windows.Forms.TextBox();
             this.OKButton = new System.Windows.Forms.Button();
             this.contactGroup.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.addressPicture)).BeginInit();
@@ -176,20 +175,10 @@ namespace CyraNia
             this.websiteLink.TabStop = true;
             this.websiteLink.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.ContactLinkClicked);
             // 
-            // systemInformation
-            // 
-            this.systemInformation.Location = new System.Drawing.Point(12, 234);
-            this.systemInformation.Multiline = true;
-            this.systemInformation.Name = "systemInformation";
-            this.systemInformation.ReadOnly = true;
-            this.systemInformation.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
-            this.systemInformation.Size = new System.Drawing.Size(400, 108);
-            this.systemInformation.TabIndex = 4;
-            // 
             // OKButton
             // 
             this.OKButton.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.OKButton.Location = new System.Drawing.Point(337, 350);
+            this.OKButton.Location = new System.Drawing.Point(337, 234);
             this.OKButton.Name = "OKButton";
             this.OKButton.Size = new System.Drawing.Size(75, 23);
             this.OKButton.TabIndex = 5;
@@ -202,12 +191,11 @@ namespace CyraNia
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.OKButton;
-            this.ClientSize = new System.Drawing.Size(424, 385);
+            this.ClientSize = new System.Drawing.Size(424, 269);
             this.Controls.Add(this.productNameLabel);
             this.Controls.Add(this.versionLabel);
             this.Controls.Add(this.copyrightLabel);
             this.Controls.Add(this.contactGroup);
-            this.Controls.Add(this.systemInformation);
             this.Controls.Add(this.OKButton);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
@@ -242,7 +230,6 @@ namespace CyraNia
         private System.Windows.Forms.LinkLabel emailLink;
         private System.Windows.Forms.PictureBox websitePicture;
         private System.Windows.Forms.LinkLabel websiteLink;
-        private System.Windows.Forms.TextBox systemInformation;
         private System.Windows.Forms.Button OKButton;
     }
 }

@@ -344,11 +344,11 @@ namespace CyraNia.Editor
         }
 
         /// <summary>
-        /// The image is kept as the file's bytes; one that can't be shown is kept but not shown.
+        /// The image is kept as the file's bytes; one that can't be shown is kept but not shown,
+        /// unless onlyIfShown. Returns whether it was kept.
         /// </summary>
-        private void SetHeaderImage(byte[] bytes)
+        private bool SetHeaderImage(byte[] bytes, bool onlyIfShown = false)
         {
-            headerImage = bytes;
             Image shown = null;
             if (bytes.Length > 0)
             {
@@ -362,11 +362,15 @@ namespace CyraNia.Editor
                 {
                 }
             }
+            if (onlyIfShown && shown == null)
+                return false;
+            headerImage = bytes;
             var old = headerImageBox.Image;
             headerImageBox.Image = shown;
             if (old != null)
                 old.Dispose();
             removeImage.Enabled = bytes.Length > 0;
+            return true;
         }
 
         /// <summary>
@@ -512,18 +516,11 @@ namespace CyraNia.Editor
                 openFileDialog.Filter = Resources.ImageFiles_Filter;
                 if (openFileDialog.ShowDialog(this) != DialogResult.OK)
                     return;
-                var bytes = File.ReadAllBytes(openFileDialog.FileName);
-                try
-                {
-                    using (var stream = new MemoryStream(bytes))
-                        Image.FromStream(stream).Dispose();
-                }
-                catch (ArgumentException)
+                if (!SetHeaderImage(File.ReadAllBytes(openFileDialog.FileName), true))
                 {
                     MessageBox.Show(this, "The file chosen is not an image that can be used.", Resources.ProductName);
                     return;
                 }
-                SetHeaderImage(bytes);
                 Edited(sender, e);
             }
         }

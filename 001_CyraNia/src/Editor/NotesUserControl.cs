@@ -72,7 +72,7 @@ namespace CyraNia.Editor
             var item = readingsGrid.Rows[e.RowIndex].Tag as SavedItem;
             if (item == null || cell.Value is SavedItem.SavedItemNotesDetails)
                 return;
-            item.NotesDetails = new SavedItem.SavedItemNotesDetails(cell.Value as string ?? string.Empty, item.RemedialChosen);
+            item.Notes = cell.Value as string ?? string.Empty;
             IsDirty = true;
             cell.Value = item.NotesDetails;
         }
@@ -112,12 +112,14 @@ namespace CyraNia.Editor
             using (var bold = new Font(FontFamily.GenericSansSerif, 9, FontStyle.Bold))
             {
                 var bounds = e.MarginBounds;
+                System.Func<Font, string[], float> measure = (f, texts) => texts.Select((c, i) =>
+                    e.Graphics.MeasureString(c ?? string.Empty, f, (int)(widths[i] * bounds.Width)).Height).Max();
                 float y = bounds.Top;
                 e.Graphics.DrawString(data.InstrumentName + " - " + ProcessSAFT.MakeDateString(data, data.Captured),
                     bold, Brushes.Black, bounds.Left, y);
                 y += bold.GetHeight(e.Graphics) * 2;
-                y = PrintRow(e.Graphics, bold, bounds, widths, y,
-                    "Date/Time", "Item", "User", "Limits", "Reading", "Remedial Action / Notes");
+                string[] headings = { "Date/Time", "Item", "User", "Limits", "Reading", "Remedial Action / Notes" };
+                y = PrintRow(e.Graphics, bold, bounds, widths, y, measure(bold, headings), headings);
 
                 var row = first;
                 for (; row < rows.Count; row++)
@@ -129,10 +131,10 @@ namespace CyraNia.Editor
                     string[] cells = { item.TakenAtString, item.Item, item.User, item.DisplayLimitsValue.Trim(),
                         item.Reading == null ? string.Empty : item.Reading.ToPrettyString(), notes };
                     // A row that doesn't fit goes to the next page, unless it is the page's first.
-                    var height = cells.Select((c, i) => e.Graphics.MeasureString(c ?? string.Empty, font, (int)(widths[i] * bounds.Width)).Height).Max();
+                    var height = measure(font, cells);
                     if (row > first && y + height > bounds.Bottom)
                         break;
-                    y = PrintRow(e.Graphics, font, bounds, widths, y, cells);
+                    y = PrintRow(e.Graphics, font, bounds, widths, y, height, cells);
                 }
                 e.HasMorePages = row < rows.Count;
                 return row;
@@ -142,16 +144,13 @@ namespace CyraNia.Editor
         /// <summary>
         /// Draws one row of wrapped cells and a rule under it; returns the top of the next row.
         /// </summary>
-        private static float PrintRow(Graphics graphics, Font font, Rectangle bounds, float[] widths, float y, params string[] cells)
+        private static float PrintRow(Graphics graphics, Font font, Rectangle bounds, float[] widths, float y, float height, params string[] cells)
         {
             float x = bounds.Left;
-            float height = 0;
             for (var i = 0; i < cells.Length; i++)
             {
                 var width = widths[i] * bounds.Width;
-                var size = graphics.MeasureString(cells[i] ?? string.Empty, font, (int)width);
-                graphics.DrawString(cells[i] ?? string.Empty, font, Brushes.Black, new RectangleF(x, y, width, size.Height));
-                height = System.Math.Max(height, size.Height);
+                graphics.DrawString(cells[i] ?? string.Empty, font, Brushes.Black, new RectangleF(x, y, width, height));
                 x += width;
             }
             y += height + 2;

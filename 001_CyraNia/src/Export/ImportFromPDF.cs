@@ -120,7 +120,7 @@ namespace CyraNia.Export
       switch (version)
       {
         case 1:
-          // The key is the property name taken through nameof, so renaming that property changes
+          // The key is the property name written out, so renaming that property does not change
           // the key that is looked up in saved files.
           int numberRead = TryParseInt(savedPacket["NumberOfSavedReadings"]);
           // Only an exact 0 starts the key scan. A count of -1 from unparsable text skips the

@@ -75,10 +75,8 @@ namespace CyraNia.Synchronisation
             CurrentDeviceName.Text = name.Trim(trimChars);
             FirmwareVersion.Text = firmware == null ? string.Empty : firmware.ToString();
             Units.Text = inF ? "°F" : "°C";
-            // The trim is an offset held in the device's units, so a Fahrenheit one is only
-            // rescaled to show it in Celsius.
             SensorTrimLabel.Text = Resources.ConfigureDevice_ConfigureDeviceLoad_Sensor_Trim_C;
-            SensorTrim.Text = (inF ? trim / 1.8m : trim).ToString("0.0", CultureInfo.CurrentCulture);
+            SensorTrim.Text = ProcessSAFT.MouldTrim(trim, SAFTconfigPacket.UnitsType.Celsius, units).ToString("0.0", CultureInfo.CurrentCulture);
             Clock.Text = clock.ToString("G", CultureInfo.CurrentCulture);
             Battery.Text = battery.ToString("0", CultureInfo.CurrentCulture) + Resources.ConfigureDevice_ConfigureDeviceLoad_;
             ChangeNameButton.Enabled = true;

@@ -1778,7 +1778,7 @@ namespace CyraNia.Synchronisation
       /// +32 does not. For example, a 0.5 °C trim becomes 0.9 °F, and 0.9 °F becomes 0.5 °C. Equal
       /// units return the value unchanged.
       /// </summary>
-      private decimal MouldTrim(decimal value, SAFTconfigPacket.UnitsType newUnits, SAFTconfigPacket.UnitsType oldUnits)
+      internal static decimal MouldTrim(decimal value, SAFTconfigPacket.UnitsType newUnits, SAFTconfigPacket.UnitsType oldUnits)
       {
          if (newUnits == oldUnits) return value;
          if (oldUnits == SAFTconfigPacket.UnitsType.Celsius)

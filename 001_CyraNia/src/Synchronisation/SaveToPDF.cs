@@ -138,23 +138,20 @@ namespace CyraNia.Synchronisation
         /// </summary>
         private static PdfPTable MakeReadingsTable(IProcessSAFT info, IProcessSAFTChecklist checklistInfo, System.Collections.Generic.IList<SavedItem> readings)
         {
-            var columns = new ProcessSAFT.PDFColumnTypes[16];
-            PlaceColumn(columns, checklistInfo.DateTimeColumnPosition, ProcessSAFT.PDFColumnTypes.Date);
-            PlaceColumn(columns, checklistInfo.ItemColumnPosition, ProcessSAFT.PDFColumnTypes.Item);
-            PlaceColumn(columns, checklistInfo.UserColumnPosition, ProcessSAFT.PDFColumnTypes.User);
-            PlaceColumn(columns, checklistInfo.HighLimitColumnPosition, ProcessSAFT.PDFColumnTypes.High);
-            PlaceColumn(columns, checklistInfo.LowLimitColumnPosition, ProcessSAFT.PDFColumnTypes.Low);
-            PlaceColumn(columns, checklistInfo.ReadingColumnPosition, ProcessSAFT.PDFColumnTypes.Reading);
-            PlaceColumn(columns, checklistInfo.NoteColumnPosition, ProcessSAFT.PDFColumnTypes.Notes);
-            var order = columns.Where(c => c != ProcessSAFT.PDFColumnTypes.NotPresent).ToArray();
+            var columns = new[]
+            {
+                new { Position = checklistInfo.DateTimeColumnPosition, Type = ProcessSAFT.PDFColumnTypes.Date },
+                new { Position = checklistInfo.ItemColumnPosition, Type = ProcessSAFT.PDFColumnTypes.Item },
+                new { Position = checklistInfo.UserColumnPosition, Type = ProcessSAFT.PDFColumnTypes.User },
+                new { Position = checklistInfo.HighLimitColumnPosition, Type = ProcessSAFT.PDFColumnTypes.High },
+                new { Position = checklistInfo.LowLimitColumnPosition, Type = ProcessSAFT.PDFColumnTypes.Low },
+                new { Position = checklistInfo.ReadingColumnPosition, Type = ProcessSAFT.PDFColumnTypes.Reading },
+                new { Position = checklistInfo.NoteColumnPosition, Type = ProcessSAFT.PDFColumnTypes.Notes }
+            };
+            var order = columns.Where(c => c.Position >= 0).OrderBy(c => c.Position).Select(c => c.Type).ToArray();
             if (order.Length == 0)
             {
-                order = new[]
-                {
-                    ProcessSAFT.PDFColumnTypes.Date, ProcessSAFT.PDFColumnTypes.Item, ProcessSAFT.PDFColumnTypes.User,
-                    ProcessSAFT.PDFColumnTypes.High, ProcessSAFT.PDFColumnTypes.Low, ProcessSAFT.PDFColumnTypes.Reading,
-                    ProcessSAFT.PDFColumnTypes.Notes
-                };
+                order = columns.Select(c => c.Type).ToArray();
             }
 
             var table = new PdfPTable(order.Length) { WidthPercentage = 100, HeaderRows = 1 };
@@ -213,19 +210,6 @@ namespace CyraNia.Synchronisation
                 }
             }
             return table;
-        }
-
-        /// <summary>
-        /// Puts a column at its position; an unset, negative, too large or already taken position
-        /// leaves it out.
-        /// </summary>
-        private static void PlaceColumn(ProcessSAFT.PDFColumnTypes[] columns, int? position, ProcessSAFT.PDFColumnTypes type)
-        {
-            if (position.HasValue && position.Value >= 0 && position.Value < columns.Length
-                && columns[position.Value] == ProcessSAFT.PDFColumnTypes.NotPresent)
-            {
-                columns[position.Value] = type;
-            }
         }
 
         private static string ColumnHeading(ProcessSAFT.PDFColumnTypes column)
