@@ -817,8 +817,8 @@ namespace CyraNia.Synchronisation
             Log.Debug(@"Retrieving Image from Saf-T" +
                       RetrievedInfo.ReportedImageSize.ToString(CultureInfo.InvariantCulture));
             // One flag per 1019-byte chunk. For example, a 2500-byte image needs 3 flags, for
-            // offsets 0, 1019 and 2038.
-            headerImagePacket = new bool[RetrievedInfo.ReportedImageSize/1019 + 1];
+            // offsets 0, 1019 and 2038, and a 2038-byte image 2.
+            headerImagePacket = new bool[(RetrievedInfo.ReportedImageSize + 1018)/1019];
             switch (port.ProtocolVersion)
             {
                case 0x0302:
