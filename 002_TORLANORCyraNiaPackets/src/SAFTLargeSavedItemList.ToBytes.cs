@@ -1,5 +1,3 @@
-using System;
-
 namespace TORLANOR.CyraNia.Packets
 {
     public partial class SAFTLargeSavedItemList
@@ -10,15 +8,7 @@ namespace TORLANOR.CyraNia.Packets
         /// </summary>
         public byte[] ToBytes()
         {
-            var result = new byte[1023];
-            result[0] = NumberOfItemsInPacket;
-            Array.Copy(BitConverter.GetBytes(IndexOfFirstItem), 0, result, 1, 2);
-            for (int i = 0; i < NumberOfItemsInPacket && i < ListOfItems.Length && i < 84; i++)
-            {
-                if (ListOfItems[i] != null)
-                    Array.Copy(ListOfItems[i].ToBytes(), 0, result, 3 + (i * 12), 12);
-            }
-            return result;
+            return SAFTSavedItemList.ToBytes(1023, 84, NumberOfItemsInPacket, IndexOfFirstItem, ListOfItems);
         }
     }
 }

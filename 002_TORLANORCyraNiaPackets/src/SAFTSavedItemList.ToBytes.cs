@@ -10,13 +10,22 @@ namespace TORLANOR.CyraNia.Packets
         /// </summary>
         public byte[] ToBytes()
         {
-            var result = new byte[127];
-            result[0] = NumberOfItemsInPacket;
-            Array.Copy(BitConverter.GetBytes(IndexOfFirstItem), 0, result, 1, 2);
-            for (int loop = 0; loop < NumberOfItemsInPacket && loop < ListOfItems.Length && loop < 10; loop++)
+            return ToBytes(127, 10, NumberOfItemsInPacket, IndexOfFirstItem, ListOfItems);
+        }
+
+        /// <summary>
+        /// Writes a list of 12-byte saved-item records into a buffer of the given length: the count,
+        /// the first item index, then up to maxItems records from byte 3. A null slot stays zero.
+        /// </summary>
+        internal static byte[] ToBytes(int length, int maxItems, byte numberOfItemsInPacket, ushort indexOfFirstItem, SavedItem[] listOfItems)
+        {
+            var result = new byte[length];
+            result[0] = numberOfItemsInPacket;
+            Array.Copy(BitConverter.GetBytes(indexOfFirstItem), 0, result, 1, 2);
+            for (int loop = 0; loop < numberOfItemsInPacket && loop < listOfItems.Length && loop < maxItems; loop++)
             {
-                if (ListOfItems[loop] != null)
-                    Array.Copy(ListOfItems[loop].ToBytes(), 0, result, 3 + loop * 12, 12);
+                if (listOfItems[loop] != null)
+                    Array.Copy(listOfItems[loop].ToBytes(), 0, result, 3 + loop * 12, 12);
             }
             return result;
         }

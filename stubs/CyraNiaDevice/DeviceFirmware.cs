@@ -264,7 +264,7 @@ namespace CyraNia.Synchronisation
         private byte[] ChecklistReport(byte number)
         {
             var checklist = Checklist(number);
-            var packet = new SAFTChecklistPacket
+            var packet = WithColumns(new SAFTChecklistPacket
             {
                 ChecklistNumber = number,
                 ChecklistName = checklist.Name,
@@ -278,17 +278,9 @@ namespace CyraNia.Synchronisation
                 GenerateExceptionReport = checklist.ExceptionReport,
                 RequestSourceID = RequestSourceID,
                 Units = UnitsType,
-                ItemColumnPosition = DeviceColumns.At(checklist.Columns.Item),
-                UserColumnPosition = DeviceColumns.At(checklist.Columns.User),
-                DateColumnPosition = DeviceColumns.At(checklist.Columns.Date),
-                ReadingColumnPosition = DeviceColumns.At(checklist.Columns.Reading),
-                HighLimitColumnPosition = DeviceColumns.At(checklist.Columns.High),
-                LowLimitColumnPosition = DeviceColumns.At(checklist.Columns.Low),
-                NoteLimitColumnPosition = DeviceColumns.At(checklist.Columns.Note),
-                SpareLimitColumnPosition = DeviceColumns.At(checklist.Columns.Spare),
                 Item0 = checklist.Items.Select(Item).FirstOrDefault(),
                 Item1 = checklist.Items.Skip(1).Select(Item).FirstOrDefault()
-            };
+            }, checklist.Columns);
             checklist.HeaderLines.Take(4).ToArray().CopyTo(packet.HeaderLine, 0);
             checklist.Users.Take(25).ToArray().CopyTo(packet.Users, 0);
             checklist.Remedials.Take(10).ToArray().CopyTo(packet.TemperatureCorrectiveActions, 0);
@@ -316,7 +308,7 @@ namespace CyraNia.Synchronisation
         private byte[] ConfigBlock()
         {
             var checklist = Checklist(1);
-            var packet = new SAFTconfigPacket
+            var packet = WithColumns(new SAFTconfigPacket
             {
                 DeviceName = DeviceName,
                 ConfigurationName = checklist.Name,
@@ -335,19 +327,11 @@ namespace CyraNia.Synchronisation
                 FormatOfDate = DateFormat == "MDY" ? SAFTconfigPacket.DateFormat.MDY : SAFTconfigPacket.DateFormat.DMY,
                 FormatOfTime = TimeFormat == "24" ? SAFTconfigPacket.TimeFormat.Hour24 : SAFTconfigPacket.TimeFormat.Hour12,
                 MD5Hash = ImageHash,
-                ItemColumnPosition = DeviceColumns.At(checklist.Columns.Item),
-                UserColumnPosition = DeviceColumns.At(checklist.Columns.User),
-                DateColumnPosition = DeviceColumns.At(checklist.Columns.Date),
-                ReadingColumnPosition = DeviceColumns.At(checklist.Columns.Reading),
-                HighLimitColumnPosition = DeviceColumns.At(checklist.Columns.High),
-                LowLimitColumnPosition = DeviceColumns.At(checklist.Columns.Low),
-                NoteLimitColumnPosition = DeviceColumns.At(checklist.Columns.Note),
-                SpareLimitColumnPosition = DeviceColumns.At(checklist.Columns.Spare),
                 GenerateExceptionReport = checklist.ExceptionReport,
                 FirmwareSupport = Support,
                 NumberOfRemedialItems = (byte)checklist.Remedials.Count,
                 ItemDelay = TimeSpan.FromSeconds(checklist.ItemDelaySeconds)
-            };
+            }, checklist.Columns);
             var report = packet.ToBytes();
             report[99] = BatteryLevel;
             report[122] |= (byte)Support;
@@ -415,6 +399,20 @@ namespace CyraNia.Synchronisation
                 Item = DeviceColumns.Of(item), User = DeviceColumns.Of(user), Date = DeviceColumns.Of(date), Reading = DeviceColumns.Of(reading),
                 High = DeviceColumns.Of(high), Low = DeviceColumns.Of(low), Note = DeviceColumns.Of(note), Spare = DeviceColumns.Of(spare)
             };
+        }
+
+        /// <summary>
+        /// The other direction of Columns: sets a checklist or configuration packet's eight column
+        /// positions, which both name alike (Item..., High...Limit...), from the checklist's columns.
+        /// </summary>
+        private static T WithColumns<T>(T packet, DeviceColumns columns)
+        {
+            foreach (var column in typeof(DeviceColumns).GetFields())
+            {
+                var property = typeof(T).GetProperty(column.Name + "ColumnPosition") ?? typeof(T).GetProperty(column.Name + "LimitColumnPosition");
+                property.SetValue(packet, DeviceColumns.At((int)column.GetValue(columns)));
+            }
+            return packet;
         }
 
         private static DeviceItem Item(SAFTitemList.Item item, bool delay)

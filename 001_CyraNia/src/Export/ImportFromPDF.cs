@@ -120,9 +120,9 @@ namespace CyraNia.Export
       switch (version)
       {
         case 1:
-          // The key is the property name written out, so renaming that property does not change
+          // The key is the property name taken through nameof, so renaming that property changes
           // the key that is looked up in saved files.
-          int numberRead = TryParseInt(savedPacket["NumberOfSavedReadings"]);
+          int numberRead = TryParseInt(savedPacket[nameof(AppConfigFile.Config.NumberOfSavedReadings)]);
           // Only an exact 0 starts the key scan. A count of -1 from unparsable text skips the
           // scan, and then the reading loop runs zero times.
           if (numberRead == 0)
@@ -368,7 +368,7 @@ namespace CyraNia.Export
         // Unlike versions 1 and 2, reading rows are looked up only when their key exists, the
         // saved-item list is created if it is null, and bool properties are read.
         case 3:
-          numberRead = TryParseInt(savedPacket["NumberOfSavedReadings"]);
+          numberRead = TryParseInt(savedPacket[nameof(AppConfigFile.Config.NumberOfSavedReadings)]);
           if (numberRead == 0)
           {
             //Not included before version 2.0 so find out how many there actually are
@@ -652,7 +652,7 @@ namespace CyraNia.Export
         // row is added to MapOfSavedItems without a duplicate check, so that list must already be
         // non-null.
         case 2:
-          numberRead = TryParseInt(savedPacket["NumberOfSavedReadings"]);
+          numberRead = TryParseInt(savedPacket[nameof(AppConfigFile.Config.NumberOfSavedReadings)]);
           if (numberRead == 0)
           {
             //Not included before version 2.0 so find out how many there actually are

@@ -51,17 +51,24 @@ namespace CyraNia.Tests.Device
                 string.Join(",", checklist.TemperatureCorrectiveActions.Take((int)checklist.NumberTemperatureCorrectiveItemsValid)));
         }
 
+        /// <summary>
+        /// The header image is exactly two 1019-byte chunks, read without waiting for a third.
+        /// </summary>
         [Fact]
         public void Process_ReadsTheReadingsOfTheOneChecklist_0301()
         {
-            var device = new StandInDevice(0x0301).Checklist("Kitchen", "Anna", "Ben").Remedials("Turned down", "Thrown away");
+            var device = new StandInDevice(0x0301).Checklist("Kitchen", "Anna", "Ben").Remedials("Turned down", "Thrown away")
+                .With("HeaderImage", Convert.ToBase64String(new byte[2038]));
             // More items than the configuration packet carries, so the rest come in item packets.
             for (int i = 0; i < 17; i++)
                 device.Item("Fridge " + i, (5 + i).ToString(), "0");
             using (device.Reading(1, 16, 1, "22.5", Taken, remedial: 1).Reading(1, 0, 0, "3", Taken.AddMinutes(1)).Attach())
             {
+                var started = DateTime.Now;
                 var info = Read();
 
+                Assert.True(DateTime.Now - started < TimeSpan.FromSeconds(20), "the image read waited for a chunk that never comes");
+                Assert.Equal(2038, info.HeaderImage.Length);
                 Assert.Equal(new[]
                 {
                     "One|Kitchen|Fridge 16|21|0|Ben|22.5|2024-05-01T08:30:00|Thrown away",

@@ -17,7 +17,7 @@ namespace CyraNia.Tests.Packets
         /// each packet class reads back what it writes.
         /// </summary>
         [Theory, MemberData(nameof(AllReports))]
-        public void EachReportRaisesItsEventWithTheDecodedPacket(string name, byte report, byte[] bytes, Type type)
+        public void EachReportRaisesItsEventWithTheDecodedPacket(byte report, byte[] bytes, Type type)
         {
             var device = new RecordingPort();
             var port = new CyraNiaPort(device);

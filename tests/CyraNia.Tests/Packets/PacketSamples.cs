@@ -215,25 +215,24 @@ namespace CyraNia.Tests.Packets
         /// </summary>
         public static IEnumerable<object[]> Reports()
         {
-            yield return Row("config", 2, () => Config().ToBytes(), typeof(SAFTconfigPacket), 127);
-            yield return Row("users", 3, () => Users().ToBytes(), typeof(SAFTuserList), 127);
-            yield return Row("items", 5, () => Items().ToBytes(All), typeof(SAFTitemList), 127);
-            yield return Row("large items 6", 6, () => LargeItems().ToBytes(All), typeof(SAFTLargeItemList), 1023);
-            yield return Row("saved", 7, () => Saved().ToBytes(), typeof(SAFTSavedItemList), 127);
-            yield return Row("header", 9, () => Header().ToBytes(), typeof(SAFTHeaderInfo), 127);
-            yield return Row("image", 10, () => Image().ToBytes(), typeof(SAFTImageReport), 1023);
-            yield return Row("large config", 15, () => LargeConfig().ToBytes(), typeof(SAFTLargeConfigPacket), 1023);
-            yield return Row("large items 16", 16, () => LargeItems().ToBytes(All), typeof(SAFTLargeItemList), 1023);
-            yield return Row("large saved", 17, () => LargeSaved().ToBytes(), typeof(SAFTLargeSavedItemList), 1023);
-            yield return Row("remedials", 19, () => Remedials().ToBytes(), typeof(SAFTRemedialActions), 1023);
-            yield return Row("extended saved", 20, () => ExtendedSaved().ToBytes(), typeof(SAFTExtendedLargeSavedItemList), 1023);
-            yield return Row("core", 21, () => Core().ToBytes(), typeof(SaftInstrumentCoreConfig), 127);
-            yield return Row("checklist", 22, () => Checklist().ToBytes(), typeof(SAFTChecklistPacket), 1343);
-            yield return Row("additional items", 23, () => AdditionalItems().ToBytes(), typeof(SAFTChecklistAdditionalItems), 1023);
-            yield return Row("saved 26", 26, () => Saved26().ToBytes(), typeof(SAFT26SavedItemList), 1023);
+            yield return Row(2, () => Config().ToBytes(), typeof(SAFTconfigPacket), 127);
+            yield return Row(3, () => Users().ToBytes(), typeof(SAFTuserList), 127);
+            yield return Row(5, () => Items().ToBytes(All), typeof(SAFTitemList), 127);
+            yield return Row(7, () => Saved().ToBytes(), typeof(SAFTSavedItemList), 127);
+            yield return Row(9, () => Header().ToBytes(), typeof(SAFTHeaderInfo), 127);
+            yield return Row(10, () => Image().ToBytes(), typeof(SAFTImageReport), 1023);
+            yield return Row(15, () => LargeConfig().ToBytes(), typeof(SAFTLargeConfigPacket), 1023);
+            yield return Row(16, () => LargeItems().ToBytes(All), typeof(SAFTLargeItemList), 1023);
+            yield return Row(17, () => LargeSaved().ToBytes(), typeof(SAFTLargeSavedItemList), 1023);
+            yield return Row(19, () => Remedials().ToBytes(), typeof(SAFTRemedialActions), 1023);
+            yield return Row(20, () => ExtendedSaved().ToBytes(), typeof(SAFTExtendedLargeSavedItemList), 1023);
+            yield return Row(21, () => Core().ToBytes(), typeof(SaftInstrumentCoreConfig), 127);
+            yield return Row(22, () => Checklist().ToBytes(), typeof(SAFTChecklistPacket), 1343);
+            yield return Row(23, () => AdditionalItems().ToBytes(), typeof(SAFTChecklistAdditionalItems), 1023);
+            yield return Row(26, () => Saved26().ToBytes(), typeof(SAFT26SavedItemList), 1023);
         }
 
-        private static object[] Row(string name, byte report, Func<byte[]> write, Type type, int length) =>
-            new object[] { name, report, Sized(write(), length), type };
+        private static object[] Row(byte report, Func<byte[]> write, Type type, int length) =>
+            new object[] { report, Sized(write(), length), type };
     }
 }

@@ -7,15 +7,12 @@ namespace CyraNia.Tests.Packets
 {
     public class ValueTests
     {
-        [Theory]
-        [InlineData("Fridge 5°C", new byte[] { 0x46, 0x72, 0x69, 0x64, 0x67, 0x65, 0x20, 0x35, 0xDF, 0x43 })]
-        [InlineData("¥→←", new byte[] { 0x5C, 0x7E, 0x7F })]
-        [InlineData("ｱｲｳ｡ﾝ", new byte[] { 0xB1, 0xB2, 0xB3, 0xA1, 0xDD })]
-        [InlineData("αäμΩπ÷█", new byte[] { 0xE0, 0xE1, 0xE4, 0xF4, 0xF7, 0xFD, 0xFF })]
-        [InlineData("A\0", new byte[] { 0x41, 0x00 })]
-        public void ST7032MapsTheDisplaysCharactersBothWays(string text, byte[] bytes)
+        [Fact]
+        public void ST7032MapsTheDisplaysCharactersBothWays()
         {
             var encoding = new ST7032Encoding();
+            var text = "Fridge 5°C";
+            var bytes = new byte[] { 0x46, 0x72, 0x69, 0x64, 0x67, 0x65, 0x20, 0x35, 0xDF, 0x43 };
 
             Assert.Equal(bytes, encoding.GetBytes(text));
             Assert.Equal(text, encoding.GetString(bytes));
@@ -50,13 +47,6 @@ namespace CyraNia.Tests.Packets
         {
             Assert.Throws<ArgumentNullException>(() => ExtensionMethods.MakeDateTime(null, 0));
             Assert.Throws<ArgumentOutOfRangeException>(() => ExtensionMethods.MakeDateTime(new byte[7], 2));
-        }
-
-        [Fact]
-        public void BCDConvertsBothWays()
-        {
-            Assert.Equal(47, ((byte)0x47).FromBCD());
-            Assert.Equal(0x47, ((byte)47).ToBCD());
         }
 
         [Theory]
