@@ -123,14 +123,14 @@ namespace CyraNia
         }
 
         /// <summary>
-        /// The device keeps one decimal place, so the Celsius value is rounded to one too: 41 °F
-        /// gives 5 and 37.9 °F gives 3.3.
+        /// A Fahrenheit limit is not rounded in Celsius, so it shows again as the device's own
+        /// value: 41 °F gives 5 and 38.5 °F gives 3.6111…, shown as 38.5.
         /// </summary>
         private static decimal ToCelsius(SAFTTemperature value)
         {
             if (value.Units == SAFTconfigPacket.UnitsType.Fahrenheit)
             {
-                return Math.Round((value.ToDecimal() - 32.0m) / 1.8m, 1);
+                return (value.ToDecimal() - 32.0m) / 1.8m;
             }
             return value.ToDecimal();
         }

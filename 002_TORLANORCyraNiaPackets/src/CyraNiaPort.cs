@@ -413,9 +413,14 @@ namespace TORLANOR.CyraNia.Packets
         /// <returns>
         /// True if it succeeded, false if it failed
         /// </returns>
+        /// <remarks>
+        /// A list made on the PC is written with the features the instrument reported, as its
+        /// reports are read, so its item delay mask reaches an instrument that takes one.
+        /// </remarks>
         public bool UpdateDeviceWith(SAFTitemList value)
         {
-            return UpdateDeviceWithCommon(value);
+            return thePort.WriteReport((UInt32)value.PacketMapsTo,
+                             value.ToBytes(InstrumentSupport)) == value.ExpectedNumberOfBytes;
         }
 
         /// <summary>

@@ -93,7 +93,9 @@ namespace CyraNia.Synchronisation
 
         private void MultipleChecklistStatus_Load(object sender, EventArgs e)
         {
-            Task.Factory.StartNew(() => _process.SendMultipleChecklists(_filenames));
+            // The window closes when the send ends, also when it fails before its last progress.
+            Task.Factory.StartNew(() => _process.SendMultipleChecklists(_filenames))
+                .ContinueWith(t => DialogResult = DialogResult.Cancel, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void InitializeComponent()

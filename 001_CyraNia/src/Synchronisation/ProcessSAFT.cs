@@ -1422,10 +1422,11 @@ namespace CyraNia.Synchronisation
          
          // The core configuration goes only with checklist 1. It sets the device clock to the PC
          // time, the number of valid checklists, and the image length and hash. The device name
-         // and trim are passed through from the values read earlier, and the selected checklist,
-         // item and user are reset to 0.
+         // is passed through from the value read earlier, the trim too but in the new units, and
+         // the selected checklist, item and user are reset to 0.
          if (checklistNumber == 1)
          {
+            var trim = MouldTrim(oldTrim, item2.Units, oldUnits);
 
 
             var item = new SaftInstrumentCoreConfig
@@ -1434,7 +1435,7 @@ namespace CyraNia.Synchronisation
                DateFormat = d.DateFormatIsUS ? SAFTconfigPacket.DateFormat.US : SAFTconfigPacket.DateFormat.UK,
                DeviceName = oldDeviceName,
                ImageLength = (uint)d.HeaderImage.Length,
-               InstrumentTrim = oldTrim,
+               InstrumentTrim = trim,
                InstrumentTrimmedAt = instrumentTrimmedAt,
                MD5ImageHash = hash,
                MeasurementUnits = d.UnitsInF
@@ -1448,7 +1449,7 @@ namespace CyraNia.Synchronisation
                SelectedItem = 0,
                SelectedUser = 0,
                TimeFormat = d.TimeFormatIs24 ? SAFTconfigPacket.TimeFormat.Mode24 : SAFTconfigPacket.TimeFormat.Mode12,
-               Trim = oldTrim
+               Trim = trim
             };
 
             
@@ -2191,9 +2192,7 @@ namespace CyraNia.Synchronisation
             {
                SendConfigToSaft_Version_0x302(item.Value, item.Key, firstHash,
                                               (byte) (++i), ue.InstrumentName,
-                                              docs[0].Value.UnitsInF
-                                                 ? SAFTconfigPacket.UnitsType.Farenheit
-                                                 : SAFTconfigPacket.UnitsType.Celsius,
+                                              ue.InstrumentUnits,
                                               ue.InstrumentTrim, ue.InstrumentTrimmedAt, docs.Count);
                MultipleChecklistProgress++;
             }

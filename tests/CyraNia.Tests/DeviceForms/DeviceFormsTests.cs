@@ -81,15 +81,17 @@ namespace CyraNia.Tests.DeviceForms
         }
 
         /// <summary>
-        /// A 0x0301 device keeps the first 16 characters of an item's name.
+        /// A 0x0301 device keeps the first 16 characters of an item's name, and takes an item's
+        /// delay tick, which its read-back packets do not carry.
         /// </summary>
         [Fact]
         public void ConfirmSendChecklist_SendsOneChecklistThatImportsBackTheSame_0301()
         {
             var sent = Checklist("Acme", "Anna", "Ben");
             sent.Items[2].Name = "Walk-in freezer by the door";
+            sent.Items[1].ApplyGlobalDelayFlag = true;
             var file = Save(sent, folder.Path, "Kitchen");
-            using (new StandInDevice(0x0301).Checklist("Old", "Zed").Item("Old item", "1", "0").Attach())
+            using (var device = new StandInDevice(0x0301).Checklist("Old", "Zed").Item("Old item", "1", "0").Attach())
             {
                 using (var confirm = new ConfirmSendChecklist(null, file, "Kitchen.saft") { AutoSend = true })
                 {
@@ -97,16 +99,19 @@ namespace CyraNia.Tests.DeviceForms
                     Assert.Equal(DialogResult.OK, confirm.DialogResult);
                 }
 
+                Assert.Equal(new[] { "false", "true", "false" }, device.Read().Element("Checklist").Elements("Item").Select(i => i.Attribute("Delay").Value));
                 var imported = Import().Single();
                 Assert.Equal("Kitchen", imported.checklistName);
                 sent.Items[2].Name = "Walk-in freezer";
+                sent.Items[1].ApplyGlobalDelayFlag = false;
                 Assert.Equal(Describe(sent), Describe(imported.theDocument));
             }
         }
 
         /// <summary>
-        /// Sent in Fahrenheit with item delays, a long name split over two device items and yes/no
-        /// remedials: each comes back as it was, in the order sent.
+        /// Sent in Fahrenheit with item delays, a long name split over two device items, yes/no
+        /// remedials and a limit of 38.5 °F: each comes back as it was, in the order sent. The
+        /// Celsius device's trim is kept in Fahrenheit.
         /// </summary>
         [Fact]
         public void MultipleChecklistStatus_SendsThreeChecklistsThatImportBackTheSame_0302()
@@ -119,14 +124,16 @@ namespace CyraNia.Tests.DeviceForms
                 d.Items[0].ApplyGlobalDelayFlag = true;
                 d.YesNoRemedialActions.Add("Closed it");
             }
+            sent[0].Items[0].HighLimit = 6.5m / 1.8m;
             sent[1].Items.Add(new DocumentItem { Name = "Walk-in freezer by the door", HighLimit = -18, LowLimit = -25 });
             var names = new[] { "Kitchen", "Bar", "Cellar" };
             var files = names.Select((n, i) => new SendMultipleCheckLists.DisplayPathItem(Save(sent[i], folder.Path, n))).ToList();
-            using (new StandInDevice(0x0302).Attach())
+            using (var device = new StandInDevice(0x0302).With("Trim", 0.5).Attach())
             {
                 using (var process = new ProcessSAFT(StandInDevice.OpenPort(), true))
                 using (var status = new MultipleChecklistStatus(process, files))
                     ShowUntilDone(() => status.ShowDialog());
+                Assert.Equal(0.9m, decimal.Parse(device.Read().Element("Trim").Value));
 
                 var imported = Import();
                 Assert.Equal(names, imported.Select(i => i.checklistName));
