@@ -476,6 +476,19 @@ namespace CyraNia.Editor
         }
 
         /// <summary>
+        /// A limit is a number or empty. Other text is refused, also in a cell that was empty
+        /// (which the grid would keep as text), and stays in the cell for the user to correct.
+        /// </summary>
+        private void ItemsTable_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
+        {
+            decimal limit;
+            var text = Convert.ToString(e.FormattedValue);
+            if ((e.ColumnIndex == highLimitColumn.Index || e.ColumnIndex == lowLimitColumn.Index)
+                && text.Length > 0 && !decimal.TryParse(text, out limit))
+                e.Cancel = true;
+        }
+
+        /// <summary>
         /// Text that isn't a number stays in the cell for the user to correct.
         /// </summary>
         private void ItemsTable_DataError(object sender, DataGridViewDataErrorEventArgs e)

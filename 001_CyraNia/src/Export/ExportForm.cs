@@ -295,6 +295,14 @@ namespace CyraNia.Export
             filters_Location.Clear();
             filters_Failed = false;
             filters_Date = null;
+            // The page is reset with the filters, so that what it shows is what the export applies.
+            foreach (CheckBox filter in new[] { dateFilter, checklistFilter, userFilter, itemFilter, locationFilter, exceptionFilter }) {
+                filter.Checked = false;
+            }
+            foreach (CheckComboBoxTest.CheckedComboBox combo in new[] { checklistsCombo, usersCombo, itemsCombo, locationsCombo }) {
+                combo.Items.Clear();
+                combo.Text = string.Empty;
+            }
 
             DateTime latest = DateTime.MinValue;
             DateTime earliest = DateTime.MaxValue;
@@ -317,6 +325,7 @@ namespace CyraNia.Export
                 monthCalendar1.SelectionRange = new SelectionRange(monthCalendar1.MinDate, monthCalendar1.MaxDate);
             }
             UpdateLinkLabelText();
+            ValidateNextButtonBasedOnSelections();
         }
 
         private void UpdateLinkLabelText() {

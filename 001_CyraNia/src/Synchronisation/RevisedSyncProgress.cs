@@ -1210,6 +1210,9 @@ namespace CyraNia.Synchronisation {
                 this.BeginInvoke(new Action<object, EventArgs>(exitToolStripMenuItem_Click), sender, e);
                 return;
             }
+            // The tray icon goes first: one still alive at shutdown can keep the process running.
+            theNotifyIcon.Visible = false;
+            theNotifyIcon.Dispose();
             this.DialogResult = DialogResult.OK;
             this.Close();
             Application.Exit();

@@ -148,6 +148,32 @@ namespace CyraNia.Tests.Editor
             }
         }
 
+        /// <summary>
+        /// Text typed as a new item's limit is refused, so the units switch and Save work on the
+        /// numbers the cells hold.
+        /// </summary>
+        [Fact]
+        public void ALimitCellRefusesText()
+        {
+            using (var editor = new CyraNiaNonRibbon())
+            {
+                editor.Show();
+                Call(editor, "OpenDocument", FullDocument(), string.Empty, "Imported");
+                var child = Selected(editor);
+                Call(child, "addItem_Click", null, EventArgs.Empty);
+                child.ItemsTable.CurrentCell = child.ItemsTable.Rows[3].Cells[2];
+                child.ItemsTable.BeginEdit(true);
+                child.ItemsTable.EditingControl.Text = "abc";
+
+                Field<RadioButton>(child, "unitsC").Checked = true;
+                var saved = new Document();
+                child.SaveToDocument(saved);
+
+                Assert.Equal(5m, child.ItemsTable.Rows[0].Cells[2].Value);
+                Assert.Equal(new[] { 5m, decimal.MaxValue }, new[] { saved.Items[0].HighLimit, saved.Items[3].HighLimit });
+            }
+        }
+
         [Fact]
         public void DroppingASaftFileOpensIt()
         {

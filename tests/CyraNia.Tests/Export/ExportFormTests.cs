@@ -135,7 +135,8 @@ namespace CyraNia.Tests.Export
 
         /// <summary>
         /// Back from the sort page returns to the folder page; a folder whose readings all come
-        /// after the first folder's is then read as well.
+        /// after the first folder's is then read as well, with the filter page shown as it
+        /// applies, without the earlier filters.
         /// </summary>
         [Fact]
         public void Back_ChoosesAnotherFolder()
@@ -143,6 +144,7 @@ namespace CyraNia.Tests.Export
             TwoSyncs();
             using (var form = Open(Path.Combine(folder.Path, "one")))
             {
+                Filter(form, "userFilter", "usersCombo", "Ben");
                 Click(form, "Next >");
                 Click(form, "< Back");
                 Field<TextBox>(form, "directory").Text = Path.Combine(folder.Path, "two");
@@ -150,6 +152,9 @@ namespace CyraNia.Tests.Export
 
                 Assert.Same(Field<WizardPage>(form, "wizardPage1"), Field<Wizard>(form, "wizard1").SelectedPage);
                 Assert.Equal(new DateTime(2024, 3, 7), Field<MonthCalendar>(form, "monthCalendar1").MinDate);
+                Assert.False(Field<CheckBox>(form, "userFilter").Checked);
+                Assert.Equal("", Field<CheckedComboBox>(form, "usersCombo").Text);
+                Assert.Equal("Selected 1 out of 1 readings", Field<Label>(form, "NumberOfRowsInFilter").Text);
             }
         }
 
