@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -55,6 +56,8 @@ namespace CyraNia.Editor
         public CyraNiaFileChild()
         {
             InitializeComponent();
+            highLimitColumn.CellTemplate = new LimitCell();
+            lowLimitColumn.CellTemplate = new LimitCell();
             ShowColumnOrder();
             UpdateTotals();
         }
@@ -555,5 +558,17 @@ namespace CyraNia.Editor
         }
 
         #endregion
+
+        /// <summary>
+        /// A limit cell emptied in its edit holds no limit. The grid would convert the empty text
+        /// as a number (Mono does, for a cell that holds one), fail, and keep the cell in edit.
+        /// </summary>
+        private class LimitCell : DataGridViewTextBoxCell
+        {
+            public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+            {
+                return string.IsNullOrEmpty(formattedValue as string) ? null : base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+            }
+        }
     }
 }

@@ -1100,11 +1100,13 @@ namespace CyraNia.Synchronisation {
 
         /// <summary>
         /// Clearing this flag ends the listener loop, which then stops and disposes the WMI
-        /// watcher.
+        /// watcher. The tray icon is disposed with the form however it closes: under Mono it is
+        /// not held in components, and one left to its finalizer crashes or holds the process.
         /// </summary>
         protected override void Dispose(bool disposing) {
             if (disposing && (this.components != null)) {
                 this.components.Dispose();
+                theNotifyIcon.Dispose();
             }
 
             this.runningEventWatcher = false;
@@ -1210,9 +1212,6 @@ namespace CyraNia.Synchronisation {
                 this.BeginInvoke(new Action<object, EventArgs>(exitToolStripMenuItem_Click), sender, e);
                 return;
             }
-            // The tray icon goes first: one still alive at shutdown can keep the process running.
-            theNotifyIcon.Visible = false;
-            theNotifyIcon.Dispose();
             this.DialogResult = DialogResult.OK;
             this.Close();
             Application.Exit();

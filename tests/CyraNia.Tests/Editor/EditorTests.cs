@@ -150,7 +150,7 @@ namespace CyraNia.Tests.Editor
 
         /// <summary>
         /// Text typed as a new item's limit is refused, so the units switch and Save work on the
-        /// numbers the cells hold.
+        /// numbers the cells hold; a limit emptied in its cell is no limit on that side.
         /// </summary>
         [Fact]
         public void ALimitCellRefusesText()
@@ -171,6 +171,15 @@ namespace CyraNia.Tests.Editor
 
                 Assert.Equal(5m, child.ItemsTable.Rows[0].Cells[2].Value);
                 Assert.Equal(new[] { 5m, decimal.MaxValue }, new[] { saved.Items[0].HighLimit, saved.Items[3].HighLimit });
+
+                child.ItemsTable.CancelEdit();
+                child.ItemsTable.CurrentCell = child.ItemsTable.Rows[2].Cells[2];
+                child.ItemsTable.BeginEdit(true);
+                child.ItemsTable.EditingControl.Text = string.Empty;
+                Assert.True(child.ItemsTable.EndEdit());
+                saved = new Document();
+                child.SaveToDocument(saved);
+                Assert.Equal(new[] { decimal.MaxValue, -25m }, new[] { saved.Items[2].HighLimit, saved.Items[2].LowLimit });
             }
         }
 

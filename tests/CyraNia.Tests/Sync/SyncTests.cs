@@ -56,7 +56,8 @@ namespace CyraNia.Tests.Sync
 
         /// <summary>
         /// Opens the sync window as the sync start does and, with the device attached, waits for
-        /// the notes form it ends with, closes that and waits for the sync to finish.
+        /// the notes form it ends with, closes that and waits for the sync to finish. Closed as a
+        /// window manager closes it, the window takes its tray icon with it.
         /// </summary>
         private static void Sync()
         {
@@ -70,6 +71,10 @@ namespace CyraNia.Tests.Sync
                 notes.Invoke(new Action(notes.Close));
                 while (window.showingForDeviceArrival)
                     WaitUntil(deadline, "the sync did not finish");
+                var iconDisposed = false;
+                Field<NotifyIcon>(window, "theNotifyIcon").Disposed += (sender, e) => iconDisposed = true;
+                window.Close();
+                Assert.True(iconDisposed, "the tray icon outlived the closed window");
             }
         }
 
