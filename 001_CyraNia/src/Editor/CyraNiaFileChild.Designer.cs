@@ -307,7 +307,6 @@ namespace CyraNia.Editor
             this.ItemsTable.RowHeadersWidth = 24;
             this.ItemsTable.Size = new System.Drawing.Size(620, 360);
             this.ItemsTable.TabIndex = 1;
-            this.ItemsTable.CellValidating += new System.Windows.Forms.DataGridViewCellValidatingEventHandler(this.ItemsTable_CellValidating);
             this.ItemsTable.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.ItemsTable_CellValueChanged);
             this.ItemsTable.CurrentCellDirtyStateChanged += new System.EventHandler(this.Grid_CurrentCellDirtyStateChanged);
             this.ItemsTable.DataError += new System.Windows.Forms.DataGridViewDataErrorEventHandler(this.ItemsTable_DataError);

@@ -479,19 +479,6 @@ namespace CyraNia.Editor
         }
 
         /// <summary>
-        /// A limit is a number or empty. Other text is refused, also in a cell that was empty
-        /// (which the grid would keep as text), and stays in the cell for the user to correct.
-        /// </summary>
-        private void ItemsTable_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
-        {
-            decimal limit;
-            var text = Convert.ToString(e.FormattedValue);
-            if ((e.ColumnIndex == highLimitColumn.Index || e.ColumnIndex == lowLimitColumn.Index)
-                && text.Length > 0 && !decimal.TryParse(text, out limit))
-                e.Cancel = true;
-        }
-
-        /// <summary>
         /// Text that isn't a number stays in the cell for the user to correct.
         /// </summary>
         private void ItemsTable_DataError(object sender, DataGridViewDataErrorEventArgs e)
@@ -560,14 +547,17 @@ namespace CyraNia.Editor
         #endregion
 
         /// <summary>
-        /// A limit cell emptied in its edit holds no limit. The grid would convert the empty text
-        /// as a number (Mono does, for a cell that holds one), fail, and keep the cell in edit.
+        /// A limit is a number or empty: emptied in its edit, the cell holds no limit, and other
+        /// text fails here, so ItemsTable_DataError keeps it in the cell for the user to correct.
+        /// The grid's own conversion would refuse empty text in a cell that holds a number and take
+        /// any text in one that was empty (Mono does both).
         /// </summary>
         private class LimitCell : DataGridViewTextBoxCell
         {
             public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
             {
-                return string.IsNullOrEmpty(formattedValue as string) ? null : base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+                var text = (string)formattedValue;
+                return text.Length == 0 ? null : (object)decimal.Parse(text, cellStyle.FormatProvider);
             }
         }
     }
