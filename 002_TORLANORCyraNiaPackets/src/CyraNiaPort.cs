@@ -280,9 +280,10 @@ namespace TORLANOR.CyraNia.Packets
             // The report body is always a fixed 127 bytes, and only the first 9 are filled from
             // the serial number.
             byte[] setUnitSN = new byte[127];
-            // This copies exactly 9 encoded bytes. An encoded serial shorter than 9 bytes makes
-            // Array.Copy throw ArgumentException, and bytes past the ninth are dropped.
-            System.Array.Copy(new ST7032Encoding().GetBytes(p), 0, setUnitSN, 0, 9);
+            // This copies at most 9 encoded bytes. A shorter serial leaves the rest zero, and bytes
+            // past the ninth are dropped.
+            byte[] serial = new ST7032Encoding().GetBytes(p);
+            System.Array.Copy(serial, 0, setUnitSN, 0, Math.Min(serial.Length, 9));
             thePort.WriteReport(11u, setUnitSN);
         }
 

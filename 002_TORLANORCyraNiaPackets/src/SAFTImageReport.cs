@@ -69,10 +69,10 @@ namespace TORLANOR.CyraNia.Packets
             // First two bytes contain amount of data being sent
             this.Length = BitConverter.ToUInt16(buffer, 0);
 
-            // Last packet does not contain 1019 bytes of data
+            // Last packet does not contain 1019 bytes of data; it keeps its own length
             if (this.Length != 1019)
             {
-                this.Length = 1019;
+                this.Length = Math.Min(this.Length, (ushort)1019);
 
                 this.Offset = BitConverter.ToUInt16(buffer, 2);
 

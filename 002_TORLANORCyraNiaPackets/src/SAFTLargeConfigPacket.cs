@@ -406,7 +406,7 @@ namespace TORLANOR.CyraNia.Packets
             toPacket[37] = ((byte)(RealTimeClock.Minute)).ToBCD();
             toPacket[38] = ((byte)(RealTimeClock.Second)).ToBCD();
             toPacket[39] = 0;
-            toPacket[40] = (byte)(RealTimeClock.Hour > 12 ? 64 : 0); //AM/PM - We don't use it, though it would be smarter to base it on 24 hour clock
+            toPacket[40] = (byte)(RealTimeClock.Hour >= 12 ? 64 : 0); //AM/PM - We don't use it, though it would be smarter to base it on 24 hour clock
             toPacket[41] = (byte)(Units == SAFTconfigPacket.UnitsType.DegreesF ? 1 : 0);
             toPacket[42] = (byte)NumberOfUsers; // No Spares
             toPacket[43] = (byte)NumberOfItems; // No Spares
@@ -538,12 +538,14 @@ namespace TORLANOR.CyraNia.Packets
                 Array.Copy(userBytes, 0, toPacket, 245 + (i * 16), len);
             }
 
-            // Every one of the 15 slots must hold an item here, or ToBytes throws on the null
-            // entry.
+            // Empty slots leave their 24 bytes zeroed.
             for (int i = 0; i < 15; i++)
             {
-                byte[] itemBytes = Items[i].ToBytes();
-                Array.Copy(itemBytes, 0, toPacket, 645 + (i * 24), 24);
+                if (Items[i] != null)
+                {
+                    byte[] itemBytes = Items[i].ToBytes();
+                    Array.Copy(itemBytes, 0, toPacket, 645 + (i * 24), 24);
+                }
 
             }
 

@@ -152,6 +152,8 @@ namespace TORLANOR.CyraNia.Packets
                     return false;
                 if (isYes)
                     return false;
+                if (IsYesNo || isLabelExtension)
+                    return false;
                 return true;
             }
         }
@@ -219,8 +221,8 @@ namespace TORLANOR.CyraNia.Packets
         }
 
         /// <summary>
-        /// All errors are equal to one another whatever their value; valid readings compare by
-        /// value.
+        /// All errors are equal to one another whatever their value, as are matching markers;
+        /// valid readings compare by value.
         /// </summary>
         public bool Equals(SAFTTemperature other)
         {
@@ -229,6 +231,10 @@ namespace TORLANOR.CyraNia.Packets
             if (isYes && other.isYes)
                 return true;
             if (isNo && other.isNo)
+                return true;
+            if (IsYesNo && other.IsYesNo)
+                return true;
+            if (isLabelExtension && other.isLabelExtension)
                 return true;
             if (isReadingValid && other.isReadingValid)
                 return value == other.value;
@@ -247,11 +253,13 @@ namespace TORLANOR.CyraNia.Packets
         }
 
         /// <summary>
-        /// The hash uses the value only, so objects that are Equal can still give different hashes
-        /// (two errors with different values).
+        /// The hash uses the value only, and one hash for all errors, so objects that are Equal
+        /// give the same hash.
         /// </summary>
         public override int GetHashCode()
         {
+            if (IsError)
+                return Error.value.GetHashCode();
             return value.GetHashCode();
         }
 

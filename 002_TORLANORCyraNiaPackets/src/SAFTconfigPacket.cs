@@ -457,7 +457,7 @@ namespace TORLANOR.CyraNia.Packets
 
         internal byte[] ToBytes(CyraNiaExtendedSupport firmwareSupport)
         {
-            byte[] result = new byte[128];
+            byte[] result = new byte[127];
 
             int ssIndex;
 
@@ -492,7 +492,7 @@ namespace TORLANOR.CyraNia.Packets
             result[39] = 0;
 
             // 40
-            result[40] = (byte)(this.RealTimeClock.Hour > 12 ? 0x40 : 0x00);
+            result[40] = (byte)(this.RealTimeClock.Hour >= 12 ? 0x40 : 0x00);
 
             // 41
             result[41] = (byte)(this.Units == UnitsType.DegreesF ? 0x01 : 0x00);

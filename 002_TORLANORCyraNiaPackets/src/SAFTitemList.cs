@@ -286,9 +286,9 @@ namespace TORLANOR.CyraNia.Packets
 
             public override int GetHashCode()
             {
-                // Name is hashed with case kept and without trimming, while Equals ignores both,
-                // so equal items can hash differently.
-                return Name.GetHashCode();
+                // Name is hashed trimmed and ignoring case, as Equals compares it, so equal items
+                // hash alike.
+                return StringComparer.OrdinalIgnoreCase.GetHashCode(Name.Trim());
             }
 
             public override string ToString()

@@ -212,8 +212,8 @@ namespace TORLANOR.CyraNia.Packets
             answer[33] = ((byte)this.RealTimeClock.Hour).ToBCD();
             answer[34] = ((byte)this.RealTimeClock.Minute).ToBCD();
             answer[35] = ((byte)this.RealTimeClock.Second).ToBCD();
-            // Byte 36 gets 0x40 for hours above 12. Initialize never reads this byte.
-            answer[36] = (byte)(this.RealTimeClock.Hour > 12 ? 0x40 : 0); //AM/PM bit
+            // Byte 36 gets 0x40 for the afternoon, from 12:00. Initialize never reads this byte.
+            answer[36] = (byte)(this.RealTimeClock.Hour >= 12 ? 0x40 : 0); //AM/PM bit
             if (this.PCSoftwareVersion != null)
             {
                 answer[37] = (byte)this.PCSoftwareVersion.Major;

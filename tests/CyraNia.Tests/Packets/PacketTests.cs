@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using TORLANOR.CyraNia.Packets;
 using Xunit;
@@ -63,7 +64,7 @@ namespace CyraNia.Tests.Packets
 
         /// <summary>
         /// The program sends its image in chunks of 960 bytes; a chunk shorter than the full 1019
-        /// is read as a full one, at the offset it was written with.
+        /// reads back its own length and data, at the offset it was written with.
         /// </summary>
         [Fact]
         public void ImageChunksReadBackTheirOffsetAndData()
@@ -75,8 +76,8 @@ namespace CyraNia.Tests.Packets
 
             read.Initialize(chunk.ToBytes(), C.UnitsType.DegreesC, All);
 
-            Assert.Equal(new object[] { (ushort)1920, (ushort)1019 }, new object[] { read.Offset, read.Length });
-            Assert.Equal(data.Take(960), read.RawBytes.Take(960));
+            Assert.Equal(new object[] { (ushort)1920, (ushort)960 }, new object[] { read.Offset, read.Length });
+            Assert.Equal(data.Take(960), read.RawBytes);
         }
 
         [Fact]
@@ -84,10 +85,29 @@ namespace CyraNia.Tests.Packets
         {
             var config = new SAFTconfigPacket();
 
-            config.Initialize(Sized(Config().ToBytes(), 127), C.UnitsType.Unknown, C.CyraNiaExtendedSupport.Unknown);
+            config.Initialize(Config().ToBytes(), C.UnitsType.Unknown, C.CyraNiaExtendedSupport.Unknown);
 
             Assert.Equal(new object[] { "SAFT-LOG", "Kitchen", When, C.UnitsType.DegreesC, C.DateFormat.MDY, C.TimeFormat.Hour24, 1.5m, 2, (int?)null, true },
                 new object[] { config.DeviceName, config.ConfigurationName, config.RealTimeClock, config.Units, config.FormatOfDate, config.FormatOfTime, config.Trim, config.UserColumnPosition, config.SpareLimitColumnPosition, config.GenerateExceptionReport });
+        }
+
+        [Fact]
+        public void LargeConfigurationWritesEmptyItemSlotsAsEmpty()
+        {
+            var config = new SAFTLargeConfigPacket { DeviceName = "SAFT-LOG", RealTimeClock = When };
+            config.Items[0] = Item("Fridge", 5m, 0m);
+            var read = new SAFTLargeConfigPacket();
+
+            read.Initialize(Sized(config.ToBytes(), 1023), C.UnitsType.DegreesC, All);
+
+            Assert.Equal(new object[] { "SAFT-LOG", "Fridge", 5m }, new object[] { read.DeviceName, read.Items[0].Name, read.Items[0].HighLimit.ToDecimal() });
+            Assert.True(read.Items[14].HighLimit.IsError);
+        }
+
+        [Fact]
+        public void ItemsThatDifferOnlyInCaseOrOuterSpacesAreOneKey()
+        {
+            Assert.Single(new HashSet<SAFTitemList.Item> { Item("Fridge", 5m, 0m), Item(" FRIDGE ", 5m, 0m) });
         }
     }
 }

@@ -107,6 +107,10 @@ namespace CyraNia.Tests.Packets
             Assert.Equal("ERROR", read.ToString());
         }
 
+        /// <summary>
+        /// A marker is no temperature: it is no valid reading and no 0.0 degrees, and equals the
+        /// same marker.
+        /// </summary>
         [Theory]
         [InlineData(0xFF, "ERROR")]
         [InlineData(0xFE, "YES/NO")]
@@ -124,6 +128,9 @@ namespace CyraNia.Tests.Packets
             Assert.Equal(text, read.ToPrettyString());
             Assert.Equal(bytes, written);
             Assert.Equal(code == 0xFF, read.IsError);
+            Assert.False(read.isReadingValid);
+            Assert.NotEqual(PacketSamples.Celsius(0m), read);
+            Assert.Equal(new SAFTTemperature(bytes, 0, C.UnitsType.DegreesC), read);
         }
 
         /// <summary>
