@@ -107,15 +107,15 @@ namespace CyraNia
                 return SAFTTemperature.No;
 
             decimal value;
-            // Any first character that is not a digit is taken as a unit letter: F or f means
-            // Fahrenheit, anything else Celsius. E.g. "F38" gives 38 °F and "C3.5" gives 3.5 °C.
-            // Parsing uses the current culture's decimal separator.
+            // A first letter is taken as the unit letter: F or f means Fahrenheit, any other
+            // Celsius. E.g. "F38" gives 38 °F and "C3.5" gives 3.5 °C. Parsing uses the current
+            // culture's decimal separator.
             if (Decimal.TryParse(p.Substring(1), out value))
             {
-                if (Char.IsDigit(p[0])) // If it starts with a number we can assume it is in the hardware's units
+                if (!Char.IsLetter(p[0])) // If it starts with a number or its sign we can assume it is in the hardware's units
                 {
-                    // Re-parses the whole text in the hardware units, so "38" becomes 38, not the
-                    // 8 left after the first character.
+                    // Re-parses the whole text in the hardware units, so "38" becomes 38 and "-13"
+                    // becomes -13, not the 8 or 13 left after the first character.
                     Decimal.TryParse(p.Substring(0), out value);
                     return new SAFTTemperature(value, units);
                 }

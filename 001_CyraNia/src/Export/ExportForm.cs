@@ -218,6 +218,7 @@ namespace CyraNia.Export
             noFiles = files.Count();
 
             var readFiles = new List<RetrievedCyraNiaInformation>();
+            var unreadFiles = new List<string>();
 
             foreach (string f in files) {
                 try {
@@ -235,9 +236,15 @@ namespace CyraNia.Export
                     readFiles.Add(info);
                 }
                 catch (Exception) {
+                    unreadFiles.Add(f);
                 }
 
                 ProgressPage.Invoke(new Action(() => { gatheringInfoProgress.Value += 1; }));
+            }
+
+            if (unreadFiles.Count > 0) {
+                MessageBox.Show(@"These reports could not be read, so their readings are left out of the export:" + Environment.NewLine +
+                                String.Join(Environment.NewLine, unreadFiles), Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
 
             foreach (var info in readFiles) {
@@ -307,7 +314,7 @@ namespace CyraNia.Export
             DateTime latest = DateTime.MinValue;
             DateTime earliest = DateTime.MaxValue;
             foreach (ReadInRow row in listOfRows) {
-                if (row.TakenAt < earliest) {
+                if (row.TakenAt < earliest && row.TakenAt >= DateTimePicker.MinimumDateTime) {
                     earliest = row.TakenAt;
                 }
                 if (row.TakenAt > latest) {
@@ -316,8 +323,10 @@ namespace CyraNia.Export
             }
 
             // With no rows, the sentinels stay at year 9999 and year 1, and the calendar is left
-            // unchanged. The bounds of a folder read earlier are widened first, as a MinDate after
-            // the old MaxDate would throw.
+            // unchanged. A reading before the calendar's first day (1753), such as one without a
+            // time, which reads as year 1, is left out of the earliest, as the calendar refuses
+            // it. The bounds of a folder read earlier are widened first, as a MinDate after the
+            // old MaxDate would throw.
             if (earliest.Date.Year != 9999 && latest.Date.Year != 1) {
                 monthCalendar1.MaxDate = DateTimePicker.MaximumDateTime;
                 monthCalendar1.MinDate = earliest.Date;
@@ -1821,10 +1830,10 @@ namespace CyraNia.Export
                 }
                 decimal value;
                 // The first character is the unit and the rest is the number, parsed with the
-                // current culture. 'F' or 'f' means Fahrenheit and any other letter means Celsius,
-                // so "F41.0" is 41.0 °F and "C5" is 5 °C. An empty string makes Substring(1)
-                // throw.
-                return decimal.TryParse(p.Substring(1), out value)
+                // invariant culture it is written with. 'F' or 'f' means Fahrenheit and any other
+                // letter means Celsius, so "F41.0" is 41.0 °F and "C5" is 5 °C. An empty string
+                // makes Substring(1) throw.
+                return decimal.TryParse(p.Substring(1), NumberStyles.Number, CultureInfo.InvariantCulture, out value)
                            ? new SAFTTemperature(value,
                                                  p[0] != 'F' && p[0] != 'f'
                                                      ? SAFTconfigPacket.UnitsType.Celsius

@@ -133,13 +133,14 @@ namespace CyraNia.Export
               string lowerKey = key.ToLowerInvariant();
               if (lowerKey.StartsWith("reading"))
               {
-                // Removes the seven characters of "reading". "Reading12" leaves "12", so
-                // numberRead becomes at least 12. A suffix that is not a number is ignored.
+                // Removes the seven characters of "reading". Readings are numbered from 0, so
+                // "Reading12" leaves "12" and numberRead becomes at least 13. A suffix that is not
+                // a number is ignored.
                 lowerKey = lowerKey.Substring(7);
                 if (TryParse(lowerKey, out int parsedValue)
-                    && parsedValue > numberRead)
+                    && parsedValue >= numberRead)
                 {
-                  numberRead = parsedValue;
+                  numberRead = parsedValue + 1;
                 }
               }
             }
@@ -239,9 +240,12 @@ namespace CyraNia.Export
                 {
                   prop.SetValue(save, null, null);
                 }
-                int value = TryParseInt(savedPacket[prop.Name]);
-                int? metaValue = value;
-                prop.SetValue(save, metaValue, null);
+                else
+                {
+                  int value = TryParseInt(savedPacket[prop.Name]);
+                  int? metaValue = value;
+                  prop.SetValue(save, metaValue, null);
+                }
               }
               else if (prop.PropertyType == typeof(int))
               {
@@ -283,9 +287,9 @@ namespace CyraNia.Export
               }
               else if (prop.PropertyType == typeof(decimal))
               {
-                // This parse uses the current culture, while the date values use the invariant
-                // culture. When parsing fails, the property keeps its default.
-                if (decimal.TryParse(savedPacket[prop.Name], out decimal parsedValue))
+                // Decimals are written with the invariant culture, like the dates, and read with
+                // it here. When parsing fails, the property keeps its default.
+                if (decimal.TryParse(savedPacket[prop.Name], System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out decimal parsedValue))
                 {
                   prop.SetValue(save, parsedValue, null);
                 }
@@ -379,9 +383,9 @@ namespace CyraNia.Export
               {
                 lowerKey = lowerKey.Substring(7);
                 if (Int32.TryParse(lowerKey, out int parsedValue)
-                    && parsedValue > numberRead)
+                    && parsedValue >= numberRead)
                 {
-                  numberRead = parsedValue;
+                  numberRead = parsedValue + 1;
                 }
               }
             }
@@ -515,9 +519,12 @@ namespace CyraNia.Export
                 {
                   prop.SetValue(save, null, null);
                 }
-                int value = TryParseInt(savedPacket[prop.Name]);
-                int? metaValue = value;
-                prop.SetValue(save, metaValue, null);
+                else
+                {
+                  int value = TryParseInt(savedPacket[prop.Name]);
+                  int? metaValue = value;
+                  prop.SetValue(save, metaValue, null);
+                }
               }
               else if (prop.PropertyType == typeof(int))
               {
@@ -556,7 +563,7 @@ namespace CyraNia.Export
               }
               else if (prop.PropertyType == typeof(decimal))
               {
-                if (decimal.TryParse(savedPacket[prop.Name], out decimal parsedValue))
+                if (decimal.TryParse(savedPacket[prop.Name], System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out decimal parsedValue))
                 {
                   prop.SetValue(save, parsedValue, null);
                 }
@@ -663,9 +670,9 @@ namespace CyraNia.Export
               {
                 lowerKey = lowerKey.Substring(7);
                 if (Int32.TryParse(lowerKey, out int parsedValue)
-                    && parsedValue > numberRead)
+                    && parsedValue >= numberRead)
                 {
-                  numberRead = parsedValue;
+                  numberRead = parsedValue + 1;
                 }
               }
             }
@@ -772,9 +779,12 @@ namespace CyraNia.Export
                 {
                   prop.SetValue(save, null, null);
                 }
-                int value = TryParseInt(savedPacket[prop.Name]);
-                int? metaValue = value;
-                prop.SetValue(save, metaValue, null);
+                else
+                {
+                  int value = TryParseInt(savedPacket[prop.Name]);
+                  int? metaValue = value;
+                  prop.SetValue(save, metaValue, null);
+                }
               }
               else if (prop.PropertyType == typeof(int))
               {
@@ -811,7 +821,7 @@ namespace CyraNia.Export
               }
               else if (prop.PropertyType == typeof(decimal))
               {
-                if (decimal.TryParse(savedPacket[prop.Name], out decimal parsedValue))
+                if (decimal.TryParse(savedPacket[prop.Name], System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out decimal parsedValue))
                 {
                   prop.SetValue(save, parsedValue, null);
                 }

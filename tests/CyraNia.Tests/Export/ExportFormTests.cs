@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using CheckComboBoxTest;
 using CyraNia.Export;
+using CyraNia.Synchronisation;
 using CyraNia.Tests.Device;
 using DevComponents.DotNetBar;
 using NPOI.HSSF.UserModel;
@@ -156,6 +160,46 @@ namespace CyraNia.Tests.Export
                 Assert.Equal("", Field<CheckedComboBox>(form, "usersCombo").Text);
                 Assert.Equal("Selected 1 out of 1 readings", Field<Label>(form, "NumberOfRowsInFilter").Text);
             }
+        }
+
+        /// <summary>
+        /// A report whose data is in an older version, with the reading count 0, a column left
+        /// empty, an item limit without its unit letter, and a reading without a time: both
+        /// readings are read and the filter page shows, the column stays unset, the limit keeps
+        /// its sign in the data's units.
+        /// </summary>
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        [InlineData(3)]
+        public void OlderReport_IsReadWhole(int version)
+        {
+            var data = new ConcurrentDictionary<string, string>(new Dictionary<string, string> {
+                { "Version", version.ToString(CultureInfo.InvariantCulture) }, { "NumberOfSavedReadings", "0" },
+                { "Reading0", "C5|~|C0|~|C3.5|~|Fridge|~|Dan|~||~|45413.5|~|" }, { "Reading1", "C5|~|C0|~|C7.5|~|Fridge|~|Dan|~|" },
+                { "CompanyName", "Acme" }, { "ConfigurationName", "Old" }, { "DeviceName", "Old probe" }, { "Location", "Hull" }, { "Captured", "45414" },
+                { "FileNote", "" }, { "HeaderLine1", "" }, { "HeaderLine2", "" }, { "HeaderLine3", "" }, { "HeaderLine4", "" },
+                { "SpareLimitColumnPosition", "" }, { "NumberOfItems", "1" }, { "Units", "Fahrenheit" }, { "Item0", "-13|~|-25|~|Freezer" } });
+            var file = Path.Combine(folder.Path, "older.pdf");
+            using (var stream = File.Create(file))
+            using (var saftrd = new MemoryStream())
+            {
+                new DataContractSerializer(data.GetType()).WriteObject(saftrd, data);
+                var document = new iTextSharp.text.Document();
+                var writer = iTextSharp.text.pdf.PdfWriter.GetInstance(document, stream);
+                document.Open();
+                document.Add(new iTextSharp.text.Paragraph("Older report"));
+                writer.AddFileAttachment(iTextSharp.text.pdf.PdfFileSpecification.FileEmbedded(writer, "older.saftrd", "older.saftrd", saftrd.ToArray()));
+                document.Close();
+            }
+
+            using (var form = Open(folder.Path))
+                Assert.Equal("Selected 2 out of 2 readings", Field<Label>(form, "NumberOfRowsInFilter").Text);
+            var info = new RetrievedCyraNiaInformation { CheckLists = new Dictionary<ChecklistPosition, IProcessSAFTChecklist> { { ChecklistPosition.One, new RetrievedCyraNiaChecklist(1, true) } } };
+            ImportFromPDF.Import(file, info, new ReadInStats());
+            Assert.Null(info.CheckLists[ChecklistPosition.One].SpareColumnPosition);
+            Assert.Equal(version == 1 ? null : "-13 Fahrenheit", info.CheckLists[ChecklistPosition.One].Items
+                .Where(i => i.Name == "Freezer").Select(i => i.HighLimit.ToDecimal() + " " + i.HighLimit.Units).SingleOrDefault());
         }
 
         /// <summary>
