@@ -240,7 +240,7 @@ namespace CyraNia.Editor
             if (!editing)
                 Text = @"AlriVia CyraNia";
 
-            configureDevice.Enabled = iFoundPorts > 0;
+            ConfigureCyraNia.Enabled = iFoundPorts > 0;
             // Send needs all of these: a device attached, a checklist tab selected, no unsaved
             // edits, at least one item row, and a filename longer than 5 characters. Example: a
             // bare ".saft" is exactly 5 characters and does not qualify.
@@ -909,6 +909,7 @@ namespace CyraNia.Editor
                         MessageBox.Show(Resources.CyraNia_SaveButtonClick_Unable_to_save_file,
                             Resources.CyraNia_SaveButtonClick_File_save_failed, MessageBoxButtons.OK,
                             MessageBoxIcon.Exclamation);
+                        return;
                     }
 
                     try
@@ -1050,7 +1051,8 @@ namespace CyraNia.Editor
 
         /// <summary>
         /// A clean tab closes without a prompt. For a dirty tab, Cancel keeps it open, No closes it
-        /// without saving, and Yes runs SaveCommand and then closes it.
+        /// without saving, and Yes selects it and runs SaveCommand, then closes it unless the save
+        /// was cancelled or failed.
         /// </summary>
         private void TabClosing(object sender, DockTabClosingEventArgs e)
         {
@@ -1068,9 +1070,13 @@ namespace CyraNia.Editor
                         e.Cancel = true;
                     else if (r == DialogResult.Yes)
                     {
+                        // SaveCommand saves the selected tab, which need not be the one closing.
+                        bar1.SelectedDockContainerItem = e.DockContainerItem;
                         SaveCommand_Executed(sender, e);
+                        // A cancelled Save As or a failed write leaves it dirty, and open.
+                        e.Cancel = stlf.IsDirty;
                     }
-                    if (r != DialogResult.Cancel)
+                    if (!e.Cancel)
                         e.RemoveDockTab = true;
                 }
             }
@@ -1164,8 +1170,7 @@ namespace CyraNia.Editor
                             continue;
                         }
 
-                        // A named document is written to its own file. A failure shows a message,
-                        // and the form still closes.
+                        // A named document is written to its own file. A failure shows a message.
                         child.SaveToDocument(document);
                         var documentSerializer = Program.DocumentSerializer;
                         try
@@ -1183,6 +1188,9 @@ namespace CyraNia.Editor
                                 MessageBoxIcon.Exclamation);
                         }
                     }
+                    // Asked again, children holds each checklist whose Save As was cancelled or
+                    // whose write failed; the window then stays open.
+                    e.Cancel = children.Any();
                 }
             }
         }

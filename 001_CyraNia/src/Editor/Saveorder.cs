@@ -133,20 +133,21 @@ private void DraggingLabelMouseMove(object sender, MouseEventArgs e)
 		dragSpare.Size = draggingLabel.Size;
 
 		// work out where the dragging label is over the save position labels and highlight
-		if (orderSlot1 == OrderItem.Unknown)
+		if (orderSlot1 == OrderItem.Unknown && !draggingOut)
 		{
-			// Only empty slots are highlighted, as only they accept a drop.
+			// Only empty slots are highlighted, and only for a label not dragged out of a slot,
+			// as only then a drop lands in them.
 			savePosition1.BackColor = savePosition1.Bounds.Contains(newPosition) ?
 			                          Color.FromArgb(255, 255, 192) :
 			                          Color.White;
 		}
-		if (orderSlot2 == OrderItem.Unknown)
+		if (orderSlot2 == OrderItem.Unknown && !draggingOut)
 		{
 			savePosition2.BackColor = savePosition2.Bounds.Contains(newPosition) ?
 			                          Color.FromArgb(255, 255, 192) :
 			                          Color.White;
 		}
-		if (orderSlot3 == OrderItem.Unknown)
+		if (orderSlot3 == OrderItem.Unknown && !draggingOut)
 		{
 			savePosition3.BackColor = savePosition3.Bounds.Contains(newPosition) ?
 			                          Color.FromArgb(255, 255, 192) :
@@ -468,6 +469,13 @@ private void InitializeComponent()
 		savePosition3.TabIndex = 11;
 		savePosition3.TextAlign = ContentAlignment.MiddleCenter;
 
+		// dragSpare
+		dragSpare.BackColor = Color.FromArgb(255, 255, 128);
+		dragSpare.Name = "dragSpare";
+		dragSpare.TabIndex = 12;
+		dragSpare.TextAlign = ContentAlignment.MiddleCenter;
+		dragSpare.Visible = false;
+
 		// label12
 		label12.AutoSize = true;
 		label12.Location = new Point(27, 61);
@@ -504,6 +512,7 @@ private void InitializeComponent()
 		AutoScaleDimensions = new SizeF(6F, 13F);
 		AutoScaleMode = AutoScaleMode.Font;
 		ClientSize = new Size(715, 127);
+		Controls.Add(dragSpare);
 		Controls.Add(CheckListLabel);
 		Controls.Add(YearLabel);
 		Controls.Add(DayLabel);

@@ -71,10 +71,10 @@ namespace CyraNia.Editor
             // bounds.
             var mapped = new Point(originalLocation.X + e.Location.X, originalLocation.Y + e.Location.Y);
             // dragSpare was moved onto the control itself in the constructor, so its position is
-            // in the control's coordinates and needs groupBox2.Top added. Example: a label at
-            // (163,145), grabbed at (10,5), with the mouse now at (40,-30), gives mapped (203,115)
-            // and spare (193,168).
-            var actualPosition = new Point(originalLocation.X + e.Location.X - mouseOffset.X, originalLocation.Y + e.Location.Y - mouseOffset.Y+groupBox2.Top);
+            // in the control's coordinates and needs groupBox2's Left and Top added. Example: a
+            // label at (163,145), grabbed at (10,5), with the mouse now at (40,-30), gives mapped
+            // (203,115) and spare (205,168).
+            var actualPosition = new Point(originalLocation.X + e.Location.X - mouseOffset.X+groupBox2.Left, originalLocation.Y + e.Location.Y - mouseOffset.Y+groupBox2.Top);
             dragSpare.Location = actualPosition;
             dragSpare.Size = draggingLabel.Size;
             // Only the next free slot is highlighted, and only while dragging in from outside, so

@@ -1,7 +1,10 @@
 using System;
+using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using CyraNia.Editor;
+using CyraNia.Tests.Device;
 using DevComponents.DotNetBar;
 using Xunit;
 using static CyraNia.Tests.TestSupport;
@@ -12,6 +15,7 @@ namespace CyraNia.Tests.Editor
     /// The checklist editor (CyraNiaNonRibbon) and its checklist tab (CyraNiaFileChild), driven
     /// through the editor's own open, save, set-default and closing code.
     /// </summary>
+    [Collection("Device")]
     public class EditorTests : IDisposable
     {
         private readonly TempFolder folder = new TempFolder();
@@ -149,6 +153,72 @@ namespace CyraNia.Tests.Editor
         }
 
         /// <summary>
+        /// Yes on closing a changed tab behind the selected one saves that tab and closes it; a
+        /// file that cannot be written, or a cancelled Save As, keeps it open and changed, and so
+        /// does Yes on closing the window.
+        /// </summary>
+        [Theory]
+        [InlineData("checklist")]
+        [InlineData("missing/checklist")]
+        [InlineData("")]
+        public void YesOnClosingSavesTheClosingTabOrKeepsItOpen(string name)
+        {
+            var file = name.Length == 0 ? string.Empty : Path.Combine(folder.Path, name + ".saft");
+            var other = Save(FullDocument(), folder.Path, "other");
+            using (var editor = new CyraNiaNonRibbon())
+            {
+                Call(editor, "OpenDocument", FullDocument(), file, "Imported");
+                var child = Selected(editor);
+                Field<TextBox>(child, "companyName").Text = "Acme Kitchens";
+                Call(editor, "OpenDocument", FullDocument(), other, string.Empty);
+                var bar = Field<Bar>(editor, "bar1");
+                AnswerMessageBoxes(DialogResult.Yes, () => CancelFileDialogs(() => bar.CloseDockTab(child.DockContainer)));
+
+                var saved = name == "checklist";
+                Assert.Equal(saved, File.Exists(file) && File.ReadAllText(file).Contains("Acme Kitchens"));
+                Assert.Equal(!saved, bar.Items.Contains(child.DockContainer) && child.IsDirty);
+                var closing = new FormClosingEventArgs(CloseReason.UserClosing, false);
+                AnswerMessageBoxes(DialogResult.Yes, () => CancelFileDialogs(() => Call(editor, "CyraNiaNonRibbon_FormClosing", editor, closing)));
+                Assert.Equal(!saved, closing.Cancel);
+            }
+        }
+
+        /// <summary>
+        /// Configure is enabled while an instrument is attached, and only then.
+        /// </summary>
+        [Fact]
+        public void ConfigureFollowsTheAttachedInstrument()
+        {
+            using (var editor = new CyraNiaNonRibbon())
+            {
+                using (new StandInDevice().Attach())
+                {
+                    Call(editor, "UpdateEnableStateForCommands");
+                    Assert.True(Field<Command>(editor, "ConfigureCyraNia").Enabled);
+                }
+                Call(editor, "UpdateEnableStateForCommands");
+                Assert.False(Field<Command>(editor, "ConfigureCyraNia").Enabled);
+            }
+        }
+
+        /// <summary>
+        /// A pressed sort label is shown under the cursor while it is dragged, over the slot it is
+        /// dragged to.
+        /// </summary>
+        [Fact]
+        public void ADraggedSortLabelIsShownUnderTheCursor()
+        {
+            using (var form = new Saveorder())
+            {
+                form.Show();
+                var month = Field<Label>(form, "MonthLabel");
+                Call(form, "LabelMouseDown", month, new MouseEventArgs(MouseButtons.Left, 1, 10, 5, 0));
+                Call(form, "DraggingLabelMouseMove", month, new MouseEventArgs(MouseButtons.Left, 0, 60, -50, 0));
+                Assert.Equal("Month", form.GetChildAtPoint(new Point(month.Left + 60, month.Top - 50)).Text);
+            }
+        }
+
+        /// <summary>
         /// Text typed as a new item's limit is refused, so the units switch and Save work on the
         /// numbers the cells hold; a limit emptied in its cell is no limit on that side.
         /// </summary>
@@ -222,6 +292,23 @@ namespace CyraNia.Tests.Editor
             document.RemedialActions.Add("Re-cooled");
             document.YesNoRemedialActions.Add("Told manager");
             return document;
+        }
+
+        /// <summary>
+        /// Runs action, cancelling every file dialog it shows.
+        /// </summary>
+        private static void CancelFileDialogs(Action action)
+        {
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "DialogForm").ToList())
+                        dialog.DialogResult = DialogResult.Cancel;
+                };
+                timer.Start();
+                action();
+            }
         }
 
         private static string Xml(Document document)
