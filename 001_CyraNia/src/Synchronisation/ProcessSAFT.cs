@@ -925,7 +925,7 @@ namespace CyraNia.Synchronisation
          d["ItemDelay"] = value.Checklists[checklist].GlobalItemDelay.ToString();
          d["Location"] = value.Checklists[checklist].Location.ToString(CultureInfo.InvariantCulture);
          d["LowLimitColumnPosition"] = value.Checklists[checklist].LowLimitColumnPosition.ToString();
-         d["MD5Hash"] = value.MD5ImageHash.ToString();
+         d["MD5Hash"] = Convert.ToBase64String(value.MD5ImageHash);
          d["NoteLimitColumnPosition"] = value.Checklists[checklist].NoteColumnPosition.ToString();
          d["NumberOfChecklists"] = value.NumberOfConfigurationsValid.ToString(CultureInfo.InvariantCulture);
          d["NumberOfHighAlarms"] = value.NumberOfHighAlarmsStored.ToString(CultureInfo.InvariantCulture);
@@ -1100,7 +1100,10 @@ namespace CyraNia.Synchronisation
                // The ten column slots all start at 0, meaning free.
                var columnNos = new int[10];
 
-               d = (Document)xs.Deserialize(SanityCheck(new StreamReader(filename)));
+               using (var streamReader = new StreamReader(filename))
+               {
+                  d = (Document)xs.Deserialize(SanityCheck(streamReader));
+               }
                
                InnerSendNewConfigurationToCyraNia(ue, d, checkListName, columnNos);
             }
@@ -1179,6 +1182,7 @@ namespace CyraNia.Synchronisation
          d.UserColumnNo = CheckColumnIsntDuplicated(d.UserColumnNo, 2, ref columnNos);
          d.DateTimeColumnNo = CheckColumnIsntDuplicated(d.DateTimeColumnNo, 0, ref columnNos);
          d.ItemColumnNo = CheckColumnIsntDuplicated(d.ItemColumnNo, 1, ref columnNos);
+         d.LowLimitColumnNo = CheckColumnIsntDuplicated(d.LowLimitColumnNo, 4, ref columnNos);
          // Only the reading column gets a second chance: after being pushed to -1 it takes the
          // first free slot among 0..6. Other columns left at -1 stay out of the layout.
          if (d.ReadingColumnNo == -1 && d.ReadingColumnNo.HasValue)
@@ -2102,13 +2106,17 @@ namespace CyraNia.Synchronisation
          Document d = new Document();
          XmlSerializer xs = Program.DocumentSerializer;
          var columnNos = new int[10];
-         d = (Document)xs.Deserialize(SanityCheck(new StreamReader(filename)));
+         using (var streamReader = new StreamReader(filename))
+         {
+            d = (Document)xs.Deserialize(SanityCheck(streamReader));
+         }
          d.HighLimitColumnNo = CheckColumnIsntDuplicated(d.HighLimitColumnNo, 3, ref columnNos);
          d.NotesColumnNo = CheckColumnIsntDuplicated(d.NotesColumnNo, 5, ref columnNos);
          d.ReadingColumnNo = CheckColumnIsntDuplicated(d.ReadingColumnNo, 4, ref columnNos);
          d.UserColumnNo = CheckColumnIsntDuplicated(d.UserColumnNo, 2, ref columnNos);
          d.DateTimeColumnNo = CheckColumnIsntDuplicated(d.DateTimeColumnNo, 0, ref columnNos);
          d.ItemColumnNo = CheckColumnIsntDuplicated(d.ItemColumnNo, 1, ref columnNos);
+         d.LowLimitColumnNo = CheckColumnIsntDuplicated(d.LowLimitColumnNo, 4, ref columnNos);
          if (d.ReadingColumnNo == -1 && d.ReadingColumnNo.HasValue)
          {
             for (var j = 0; j < 7; j++)
@@ -2146,8 +2154,8 @@ namespace CyraNia.Synchronisation
 
       /// <summary>
       /// Embedded checklists, those without a file name, are taken as they are, with no column or
-      /// unit adjustment. Documents are numbered 1..n in list order. All are sent with the first
-      /// file's image hash, and only checklist 1 carries the core configuration and image.
+      /// unit adjustment. Documents are numbered 1..n in list order. All are sent with the hash of
+      /// the first document's image, and only checklist 1 carries the core configuration and image.
       /// </summary>
       internal void SendMultipleChecklists(List<SendMultipleCheckLists.DisplayPathItem> list)
       {
@@ -2181,6 +2189,14 @@ namespace CyraNia.Synchronisation
             }
          }
          i = 0;
+         // Checklist 1 carries the image, embedded or from a file, so its image gives the hash.
+         if (docs.Count > 0)
+         {
+            using (var md5 = MD5.Create())
+            {
+               firstHash = md5.ComputeHash(docs[0].Value.HeaderImage);
+            }
+         }
          // The device name, trim and trim time are read before sending. If that fails, nothing is
          // sent.
          var ue = GetUpdateStatisticsEventArgs();

@@ -104,6 +104,8 @@ namespace CyraNia.Synchronisation
 
             public int CompareTo(IChecklistItem other)
             {
+                // Any item sorts after null, so it never equals null.
+                if (other == null) return 1;
                 var nameValue = String.CompareOrdinal(Name, other.Name);
                 if (nameValue == 0)
                 {
@@ -116,7 +118,7 @@ namespace CyraNia.Synchronisation
             public int CompareTo(object obj)
             {
                 var otherChecklist = obj as IChecklistItem;
-                if (otherChecklist == null)
+                if (otherChecklist == null && obj != null)
                 {
                     // Objects that are not checklist items are ordered by hash code only.
                     return GetHashCode().CompareTo(obj.GetHashCode());

@@ -14,6 +14,8 @@ namespace CyraNia.Synchronisation {
    /// from the SAF-T format to a standard C# format
    /// </summary>
    internal class RetrievedCyraNiaInformation : IProcessSAFT {
+      private static readonly NLog.Logger Log = NLog.LogManager.GetLogger( "RetrievedCyraNiaInformation" );
+
       /// <summary>
       /// Instrument-level values. Those with private setters are filled only by the
       /// LoadDataFromPacket overloads below.
@@ -301,7 +303,8 @@ namespace CyraNia.Synchronisation {
                }
             }
          }
-         catch {
+         catch ( Exception exception ) {
+            Log.LogSafTException( exception );
          }
       }
 
@@ -315,7 +318,8 @@ namespace CyraNia.Synchronisation {
 
          for ( Int32 i = 0; i < value.NumberOfConfigurationsValid; i++ ) {
             ChecklistPosition which = ChecklistPosition.One;
-            switch ( i ) {
+            // i is 0-based and the positions are numbered as checklists are, from 1.
+            switch ( i + 1 ) {
             case 2:
                which = ChecklistPosition.Two;
                break;
@@ -335,7 +339,7 @@ namespace CyraNia.Synchronisation {
                which = ChecklistPosition.Seven;
                break;
             }
-            CheckLists[ which ] = new RetrievedCyraNiaChecklist( i );
+            CheckLists[ which ] = new RetrievedCyraNiaChecklist( i + 1 );
             // The delay and raw-item stores are keyed by the 0-based index i. Later lookups use
             // ChecklistNumber - 1.
             if ( !protocol0302Delay.ContainsKey( i ) ) {

@@ -988,8 +988,8 @@ namespace CyraNia.Synchronisation {
                         this.ForceUpdate();
                     }
                 }
-                catch (Exception ) {
-                    // ignored
+                catch (Exception exception) {
+                    NLog.LogManager.GetCurrentClassLogger().ErrorException(exception.Message, exception);
                 }
             });
             sdaThread.IsBackground = true;
@@ -1258,12 +1258,13 @@ namespace CyraNia.Synchronisation {
 
         /// <summary>
         /// When a device is already attached at load and no arrival is being handled, the window is
-        /// shown and a sync started.
+        /// shown and a sync started; the start check is then stopped, so it starts no second one.
         /// </summary>
         private void NewSyncProgress_Load(object sender, EventArgs e) {
             if (!showingForDeviceArrival) {
                 var devices = HIDPort.GetActiveDevices(0x0483, 0xA07A);
                 if (devices.Count > 0) {
+                    CheckForDeviceArrivalOnStart.Enabled = false;
                     MakeVisible(true);
                     SynchronisationDeviceArrived(sender, e);
                 }
