@@ -59,12 +59,10 @@ namespace CyraNia
                 {
                     if (fs != null)
                     {
-                        // fs.Length requires a seekable stream, and the whole content is buffered
-                        // in memory at once. A null stream leaves the temp file empty but the
-                        // dialog still opens.
-                        var data = new byte[fs.Length];
-                        fs.Read(data, 0, data.Length);
-                        tempFile.Write(data, 0, data.Length);
+                        // Copies from the stream's position to its end, however many reads that
+                        // takes. A null stream leaves the temp file empty but the dialog still
+                        // opens.
+                        fs.CopyTo(tempFile);
                         // Closed before the dialog reads the file; the enclosing using disposes it
                         // again without effect.
                         tempFile.Close();

@@ -188,7 +188,8 @@ namespace CyraNia
             Document retVal = new Document();
             var s = Program.DocumentSerializer;
             // The file is read again on every call, with the same cleanup as for loading.
-            retVal = (Document)s.Deserialize(SanityCheck(new StreamReader(filename.FileName)));
+            using (var reader = new StreamReader(filename.FileName))
+                retVal = (Document)s.Deserialize(SanityCheck(reader));
             foreach (DocumentItem item in retVal.Items)
             {
                 if (item.Name.Length >= 16)
@@ -266,9 +267,9 @@ namespace CyraNia
                 SavedLocation2= SavedLocation1;
                 SavedLocation1 = directory;
             }
-            catch
+            catch (Exception ex)
             {
-                //ignored
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -284,7 +285,8 @@ namespace CyraNia
             }
             Document retVal = null;
             var s = Program.DocumentSerializer;
-            retVal = (Document)s.Deserialize(SanityCheck(new StreamReader(filename.FileName)));
+            using (var reader = new StreamReader(filename.FileName))
+                retVal = (Document)s.Deserialize(SanityCheck(reader));
             return retVal.Users.Count;
         }
 
@@ -346,75 +348,82 @@ namespace CyraNia
         /// </summary>
         private void addItem_Click(object sender, EventArgs e)
         {
-            foreach (object selectedItem in listBox1.SelectedItems)
+            try
             {
-                if(added300itemChecklist)
+                foreach (object selectedItem in listBox1.SelectedItems)
                 {
-                    return;
-                }
-                // Once seven are listed, the remaining selected entries are skipped without a
-                // message.
-                if (listBox2.Items.Count>=7)
-                {
-                    continue;
-                }
-                DisplayPathItem filename = selectedItem as DisplayPathItem;
-                if (filename != null)
-                {
-                    string possibleExistingName = string.Empty;
-                    if (!string.IsNullOrEmpty(filename.FileName))
+                    if(added300itemChecklist)
                     {
-                        possibleExistingName = Path.GetFileName(filename.FileName);
+                        return;
                     }
-                    else
+                    // Once seven are listed, the remaining selected entries are skipped without a
+                    // message.
+                    if (listBox2.Items.Count>=7)
                     {
-                        possibleExistingName = filename.EmbeddedChecklistName;
+                        continue;
                     }
-                    foreach (object item in listBox2.Items)
+                    DisplayPathItem filename = selectedItem as DisplayPathItem;
+                    if (filename != null)
                     {
-                        DisplayPathItem existingItem = (DisplayPathItem) item;
-                        // Files are compared by file name with extension and embedded checklists
-                        // by their name, both ordinal and case-sensitive.
-                        string existingFileName = !string.IsNullOrEmpty(existingItem.FileName) ? Path.GetFileName(existingItem.FileName) : existingItem.EmbeddedChecklistName;
-                        if (string.CompareOrdinal(existingFileName,possibleExistingName) == 0)
+                        string possibleExistingName = string.Empty;
+                        if (!string.IsNullOrEmpty(filename.FileName))
                         {
-                            MessageBox.Show("A checklist with that name is already in the list of checklists to send");
-                            return;
+                            possibleExistingName = Path.GetFileName(filename.FileName);
                         }
-                    }
-                    int numberOfItems = GetNumberOfItems(filename);
-                    if(numberOfItems < 1)
-                    {
-                        MessageBox.Show(possibleExistingName+" has 0 items in it and is incompatible with a CyraNia®. Please add items and try again.");
-                        return;
-                    }
-                    int numberOfUsers = GetNumberOfUsers(filename);
-                    if(numberOfUsers < 1)
-                    {
-                        MessageBox.Show(possibleExistingName +" has 0 users in it and is incompatible with a CyraNia®. Please add users and try again.");
-                        return;
-                    }
-
-                        if (numberOfItems > 250)
+                        else
                         {
-                            if(listBox2.Items.Count>0)
+                            possibleExistingName = filename.EmbeddedChecklistName;
+                        }
+                        foreach (object item in listBox2.Items)
+                        {
+                            DisplayPathItem existingItem = (DisplayPathItem) item;
+                            // Files are compared by file name with extension and embedded checklists
+                            // by their name, both ordinal and case-sensitive.
+                            string existingFileName = !string.IsNullOrEmpty(existingItem.FileName) ? Path.GetFileName(existingItem.FileName) : existingItem.EmbeddedChecklistName;
+                            if (string.CompareOrdinal(existingFileName,possibleExistingName) == 0)
                             {
-                                MessageBox.Show("You have tried to add a checklist with "+numberOfItems+" in it, but in order to send a checklist with "+numberOfItems+" items in it to the CyraNia it needs to be the only checklist. This CyraNia only supports multiple checklists for checklists with 250 or less items");
+                                MessageBox.Show("A checklist with that name is already in the list of checklists to send");
                                 return;
                             }
-                            // Reached only while the list is empty. After the flag is set, the
-                            // next pass of the loop returns, so nothing else can be added.
-                            MessageBox.Show(possibleExistingName + " contains " + numberOfItems + " items, which is more than the 250 items supported by CyraNia in multiple-checklists mode. You will not be able to add additional checklists", "CyraNia many items warning", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                            listBox2.Items.Add(selectedItem);
-                            added300itemChecklist = true;
-                            addItem.Enabled = false;
-                            continue;
                         }
-                    listBox2.Items.Add(selectedItem);
+                        int numberOfItems = GetNumberOfItems(filename);
+                        if(numberOfItems < 1)
+                        {
+                            MessageBox.Show(possibleExistingName+" has 0 items in it and is incompatible with a CyraNia®. Please add items and try again.");
+                            return;
+                        }
+                        int numberOfUsers = GetNumberOfUsers(filename);
+                        if(numberOfUsers < 1)
+                        {
+                            MessageBox.Show(possibleExistingName +" has 0 users in it and is incompatible with a CyraNia®. Please add users and try again.");
+                            return;
+                        }
+
+                            if (numberOfItems > 250)
+                            {
+                                if(listBox2.Items.Count>0)
+                                {
+                                    MessageBox.Show("You have tried to add a checklist with "+numberOfItems+" in it, but in order to send a checklist with "+numberOfItems+" items in it to the CyraNia it needs to be the only checklist. This CyraNia only supports multiple checklists for checklists with 250 or less items");
+                                    return;
+                                }
+                                // Reached only while the list is empty. After the flag is set, the
+                                // next pass of the loop returns, so nothing else can be added.
+                                MessageBox.Show(possibleExistingName + " contains " + numberOfItems + " items, which is more than the 250 items supported by CyraNia in multiple-checklists mode. You will not be able to add additional checklists", "CyraNia many items warning", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                                listBox2.Items.Add(selectedItem);
+                                added300itemChecklist = true;
+                                addItem.Enabled = false;
+                                continue;
+                            }
+                        listBox2.Items.Add(selectedItem);
+                    }
                 }
             }
-            SendButton.Enabled = listBox2.Items.Count > 0;
-            RemoveAllButton.Enabled = listBox2.Items.Count>0;
+            finally
+            {
+                // Also after a refused checklist, so the ones already listed can be sent.
+                SendButton.Enabled = listBox2.Items.Count > 0;
+                RemoveAllButton.Enabled = listBox2.Items.Count>0;
+            }
         }
 
         /// <summary>

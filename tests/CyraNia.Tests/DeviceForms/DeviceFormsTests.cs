@@ -15,8 +15,9 @@ namespace CyraNia.Tests.DeviceForms
     /// <summary>
     /// The editor's device forms on the stand-in instrument: checklists sent through
     /// ConfirmSendChecklist and MultipleChecklistStatus come back through ImportFile as the same
-    /// Documents; ChangeDeviceName renames the device and ConfigureDevice shows the new name;
-    /// ProductionSupport sends through ConfirmSendChecklist for other programs.
+    /// Documents; SendMultipleCheckLists keeps what it listed ready to send; ChangeDeviceName
+    /// renames the device and ConfigureDevice shows the new name; ProductionSupport sends through
+    /// ConfirmSendChecklist for other programs.
     /// </summary>
     [Collection("Device")]
     public class DeviceFormsTests : IDisposable
@@ -141,6 +142,26 @@ namespace CyraNia.Tests.DeviceForms
             }
         }
 
+        /// <summary>
+        /// A checklist refused after another was added leaves the added one ready to send.
+        /// </summary>
+        [Fact]
+        public void SendMultipleCheckLists_AChecklistRefusedAfterAnotherLeavesSendEnabled()
+        {
+            var empty = Checklist("Bistro", "Cara");
+            empty.Items.Clear();
+            using (var form = new SendMultipleCheckLists())
+            {
+                form.PreloadFiles(new List<string> { Save(Checklist("Acme", "Anna"), folder.Path, "Kitchen"), Save(empty, folder.Path, "Bar") });
+                var list = Find<ListBox>(form, "listBox1");
+                list.SetSelected(0, true);
+                list.SetSelected(1, true);
+                Assert.Single(AnswerMessageBoxes(DialogResult.OK, () => Call(form, "addItem_Click", form, EventArgs.Empty)));
+                Assert.True(Find<Button>(form, "SendButton").Enabled);
+                Assert.True(Find<Button>(form, "RemoveAllButton").Enabled);
+            }
+        }
+
         [Fact]
         public void ChangeDeviceName_RenamesTheDeviceAndConfigureDeviceShowsIt()
         {
@@ -191,7 +212,8 @@ namespace CyraNia.Tests.DeviceForms
 
         /// <summary>
         /// Another program finds the attached device by its serial number and sends it a
-        /// checklist from a stream; with no device attached there is none to find.
+        /// checklist from a stream, from the stream's position on; with no device attached there
+        /// is none to find.
         /// </summary>
         [Fact]
         public void ProductionSupport_SendsAChecklistFromAStreamToTheConnectedDevice()
@@ -200,8 +222,12 @@ namespace CyraNia.Tests.DeviceForms
             Assert.Null(support.GetFirstConnectedDevice());
             var sent = Checklist("Acme", "Anna");
             using (new StandInDevice(0x0302).With("SerialNumber", "CN7654321").Attach())
-            using (var stream = File.OpenRead(Save(sent, folder.Path, "Kitchen")))
+            using (var stream = new MemoryStream())
             {
+                // The checklist follows what the program has already read from its stream.
+                stream.WriteByte(0);
+                Program.DocumentSerializer.Serialize(stream, sent);
+                stream.Position = 1;
                 Assert.Equal("CN7654321", support.GetConnectedDeviceSerialNumber());
 
                 ShowUntilDone(() => support.SendChecklistThroughUI(stream));
