@@ -47,7 +47,16 @@ namespace CyraNia
                 var stream = theStream;
                 if (stream != null)
                 {
-                    stream.EndRead(ar);
+                    try
+                    {
+                        stream.EndRead(ar);
+                    }
+                    catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException)
+                    {
+                        // The device was closed (CloseDevice, Dispose) or removed while this read
+                        // was pending, so reading ends here.
+                        return;
+                    }
                     // The next read, started just below, reuses readBuffer.
                     var info = new ReportReceivedEventArgs(readBuffer);
                     ReceivedPacket?.Invoke(this, new DataEventArgs<GenericPacketAsBytes>(new GenericPacketAsBytes(info.ReportNo, info.GetReport())));
@@ -89,12 +98,12 @@ namespace CyraNia
             get { return (uint)_thePort.VendorId; }
         }
 
-        internal static int GetMaxBufferLength(Func<SafeFileHandle> hidHandle)
+        internal static int GetMaxBufferLength(Func<SafeFileHandle> hidHandle, bool outputReport = false)
         {
-            // After the first success, every port gets the cached length without its own handle
-            // being queried.
+            // After the first success, every port gets the cached input (or output) report length
+            // without its own handle being queried.
             if (maxBufferLength > 0)
-                return maxBufferLength;
+                return outputReport ? maxOutputLength : maxBufferLength;
             var v = hidHandle();
             if (v == null)
                 return 0;
@@ -108,7 +117,8 @@ namespace CyraNia
                     HidP_GetCaps(lpData, ref myCapabilities);
                     HidD_FreePreparsedData(ref lpData);
                     maxBufferLength = myCapabilities.InputReportByteLength;
-                    return myCapabilities.InputReportByteLength;
+                    maxOutputLength = myCapabilities.OutputReportByteLength;
+                    return outputReport ? maxOutputLength : maxBufferLength;
                 }
                 else
                 {
@@ -126,10 +136,10 @@ namespace CyraNia
         {
             if (Log.IsTraceEnabled)
                 Log.Trace($"Sent: {reportId}-{BitConverter.ToString(payload)}");
-            // Always sends a full report-length buffer: report ID in byte 0, payload from byte 1,
-            // zero padded. With 65 bytes, at most 64 payload bytes fit. A longer payload makes
-            // Array.Copy throw.
-            var buffer = new byte[GetMaxBufferLength(() => theStream.SafeFileHandle)];
+            // Always sends a full output-report-length buffer: report ID in byte 0, payload from
+            // byte 1, zero padded. With 65 bytes, at most 64 payload bytes fit. A longer payload
+            // makes Array.Copy throw.
+            var buffer = new byte[GetMaxBufferLength(() => theStream.SafeFileHandle, true)];
             buffer[0] = ((byte)reportId);
             Array.Copy(payload, 0, buffer, 1, payload.Length);
             if (theStream.CanWrite)
@@ -160,5 +170,6 @@ namespace CyraNia
         public event EventHandler<DataEventArgs<GenericPacketAsBytes>> ReceivedPacket;
         private byte[] readBuffer;
         private static int maxBufferLength;
+        private static int maxOutputLength;
     }
 }

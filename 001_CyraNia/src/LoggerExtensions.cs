@@ -27,7 +27,7 @@ namespace CyraNia
                 exceptionStringBuilder.AppendLine("    inner exception of type:   " + exception.InnerException.GetType().ToString());
                 exceptionStringBuilder.AppendLine("        message: " + exception.InnerException.Message);
                 exceptionStringBuilder.AppendLine("        source:  " + exception.InnerException.Source);
-                exceptionStringBuilder.AppendLine("        target site:" + exception.TargetSite);
+                exceptionStringBuilder.AppendLine("        target site:" + exception.InnerException.TargetSite);
                 exceptionStringBuilder.AppendLine("        stack:   " + GetBackTraceData(exception.InnerException));
             }
             // Logged at Error level, the only level the error-tracker target in this program
@@ -53,6 +53,8 @@ namespace CyraNia
                     if (!String.IsNullOrEmpty(file)) file = System.Net.WebUtility.HtmlEncode(file);
                     var encodedFile = (file ?? "Unknown file").Replace(@"\\", @"\\\\");
                     var method = frame.GetMethod();
+                    // One frame to a line.
+                    if (stringBuilder.Length > 0) stringBuilder.AppendLine();
                     stringBuilder.AppendFormat("{2} in {0} at {1}", encodedFile, frame.GetFileLineNumber(), method);
                 }
             }

@@ -211,7 +211,7 @@ namespace CyraNia
                 {
                     // The first argument is matched with Contains on its lower-case form, so the
                     // order of these checks matters. An argument containing both "open" and "sync"
-                    // is treated as open.
+                    // is treated as open when a file follows it.
                     if (arguments[1].ToLowerInvariant().Contains("resetpassword"))
                     {
                         appLog.Debug("Resetting advanced tools password");
@@ -219,10 +219,10 @@ namespace CyraNia
                         // any window.
                         Settings.AdvancedPassword = string.Empty;
                     }
-                    else if (arguments[1].ToLowerInvariant().Contains("open"))
+                    else if (arguments[1].ToLowerInvariant().Contains("open") && arguments.Length > 2)
                     {
-                        // "open" needs a second argument. Without one, arguments[2] throws
-                        // IndexOutOfRangeException, which is reported by GlobalExceptionHandler.
+                        // "open" needs a second argument, the file. Without one, the checks below
+                        // run and, for plain "open", end in the list of valid options.
                         appLog.Debug("Opening " + arguments[2]);
                         if (Environment.OSVersion.Version.Major >= 6)
                         {
@@ -383,13 +383,30 @@ namespace CyraNia
                 try
                 {
                     // A separate STA thread is used because this handler may be reached from a
-                    // worker thread that is not STA. Join waits until the copy finishes.
-                    var thread = new Thread(DoLoadClipboard);
+                    // worker thread that is not STA. Join waits until the copy finishes; what the
+                    // copy throws there is thrown again here, so the failure message is shown.
+                    Exception copyError = null;
+                    var thread = new Thread(value =>
+                    {
+                        try
+                        {
+                            DoLoadClipboard(value);
+                        }
+                        catch (Exception err)
+                        {
+                            copyError = err;
+                        }
+                    });
 
                     // Set thread apartment state as STA
                     thread.SetApartmentState(ApartmentState.STA);
                     thread.Start(errorMessage.ToString());
                     thread.Join();
+                    if (copyError != null)
+                    {
+                        throw copyError;
+                    }
+
                     MessageBox.Show(@"The error message has been successfully copied to the clipboard.");
                 }
                 catch

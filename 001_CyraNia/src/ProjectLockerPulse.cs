@@ -10,6 +10,7 @@ using System.Collections;
 using System.Xml;
 using NLog;
 using NLog.Targets;
+using System.Security;
 using System.Security.Principal;
 
 namespace CyraNia
@@ -50,7 +51,7 @@ namespace CyraNia
             {
                 // First convert the XML document to raw data so the string 
                 // can be sent via HTTP.
-                byte[] btSendData = Encoding.ASCII.GetBytes(v_objXMLDoc);
+                byte[] btSendData = Encoding.UTF8.GetBytes(v_objXMLDoc);
 
                 // Set up the HTTP request to post the XML.
                 objHTTPRequest.Method = "POST";
@@ -129,7 +130,7 @@ namespace CyraNia
                 exceptionStringBuilder.AppendLine("    inner exception of type:   " + exception.InnerException.GetType().ToString());
                 exceptionStringBuilder.AppendLine("        message: " + exception.InnerException.Message);
                 exceptionStringBuilder.AppendLine("        source:  " + exception.InnerException.Source);
-                exceptionStringBuilder.AppendLine("        target site:" + exception.TargetSite);
+                exceptionStringBuilder.AppendLine("        target site:" + exception.InnerException.TargetSite);
                 exceptionStringBuilder.AppendLine("        stack:   " + GetBackTraceDataX(exception.InnerException));
             }
             return exceptionStringBuilder.ToString();
@@ -152,6 +153,8 @@ namespace CyraNia
                     if (!String.IsNullOrEmpty(file)) file = System.Net.WebUtility.HtmlEncode(file);
                     var encodedFile = (file ?? "Unknown file").Replace(@"\\", @"\\\\");
                     var method = frame.GetMethod();
+                    // One frame to a line.
+                    if (stringBuilder.Length > 0) stringBuilder.AppendLine();
                     stringBuilder.AppendFormat("{2} in {0} at {1}", encodedFile, frame.GetFileLineNumber(), method);
                 }
             }
@@ -196,9 +199,9 @@ namespace CyraNia
         /// </summary>
         private string GetNoticeData(string APIKey, Exception ex)
         {
-            // ex must be a thrown, non-null exception: the request and error sections read its
-            // TargetSite, declaring type and stack frames. The API key travels inside the notice
-            // body.
+            // ex must not be null: the request and error sections read its TargetSite, declaring
+            // type and stack frames, which are empty for an exception that was never thrown. The
+            // API key travels inside the notice body.
             var stringBuilder = new StringBuilder();
             stringBuilder.AppendLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
             stringBuilder.AppendLine("<notice version=\"version1\">");
@@ -239,10 +242,10 @@ namespace CyraNia
             stringBuilder.AppendLine(GetCGIData(hashtableCGIData));
             stringBuilder.AppendLine(GetSessionData(hashtableSessionData));
             stringBuilder.AppendLine(GetParamsData(hashtableParamsData));
-            // TargetSite is null for an exception that was never thrown, which would make this
-            // line throw.
-            stringBuilder.AppendLine("<action>" + ex.TargetSite.ToString() + "</action>");
-            stringBuilder.AppendLine("<component>" + ex.TargetSite.DeclaringType.FullName + "</component>");
+            // TargetSite is null for an exception that was never thrown; both elements are then
+            // empty. Names of generated methods and classes hold angle brackets, so both are escaped.
+            stringBuilder.AppendLine("<action>" + SecurityElement.Escape(ex.TargetSite?.ToString()) + "</action>");
+            stringBuilder.AppendLine("<component>" + SecurityElement.Escape(ex.TargetSite?.DeclaringType.FullName) + "</component>");
             stringBuilder.AppendLine("<url>request-url</url>");
             stringBuilder.AppendLine("</request>");
             return stringBuilder.ToString();
@@ -255,7 +258,7 @@ namespace CyraNia
             stringBuilder.AppendLine("<cgi-data>");
             foreach (DictionaryEntry de in hashtableCGIData)
             {
-                stringBuilder.AppendLine("<var key=\"" + de.Key.ToString() + "\">" + de.Value.ToString() + "</var>");
+                stringBuilder.AppendLine("<var key=\"" + SecurityElement.Escape(de.Key.ToString()) + "\">" + SecurityElement.Escape(de.Value.ToString()) + "</var>");
             }
             stringBuilder.AppendLine("</cgi-data>");
             return stringBuilder.ToString();
@@ -268,7 +271,7 @@ namespace CyraNia
             stringBuilder.AppendLine("<session>");
             foreach (DictionaryEntry de in hashtableSessionData)
             {
-                stringBuilder.AppendLine("<var key=\"" + de.Key.ToString() + "\">" + de.Value.ToString() + "</var>");
+                stringBuilder.AppendLine("<var key=\"" + SecurityElement.Escape(de.Key.ToString()) + "\">" + SecurityElement.Escape(de.Value.ToString()) + "</var>");
             }
             stringBuilder.AppendLine("</session>");
             return stringBuilder.ToString();
@@ -281,7 +284,7 @@ namespace CyraNia
             stringBuilder.AppendLine("<params>");
             foreach (DictionaryEntry de in hashtableParamsData)
             {
-                stringBuilder.AppendLine("<var key=\"" + de.Key.ToString() + "\">" + de.Value.ToString() + "</var>");
+                stringBuilder.AppendLine("<var key=\"" + SecurityElement.Escape(de.Key.ToString()) + "\">" + SecurityElement.Escape(de.Value.ToString()) + "</var>");
             }
             stringBuilder.AppendLine("</params>");
             return stringBuilder.ToString();
@@ -309,7 +312,7 @@ namespace CyraNia
             stringBuilder.AppendLine("<backtrace>");
             var stackTrace = new StackTrace(ex, true);
 
-            foreach (var frame in stackTrace.GetFrames())
+            foreach (var frame in stackTrace.GetFrames() ?? new StackFrame[0])
             {
                 var file = HttpUtility.HtmlEncode(frame.GetFileName());
                 var encodedFile = (file ?? string.Empty).Replace(@"\\", @"\\\\");
@@ -325,7 +328,7 @@ namespace CyraNia
                 else
                 {
                     stringBuilder.AppendFormat("<line file=\"{0}\" number=\"{1}\" method=\"{2}\" />",
-                       encodedFile, frame.GetFileLineNumber(), HttpUtility.HtmlEncode(method.ToString()));
+                       encodedFile, frame.GetFileLineNumber(), HttpUtility.HtmlEncode(method?.ToString()));
                 }
             }
             stringBuilder.AppendLine("</backtrace>");
@@ -357,8 +360,9 @@ namespace CyraNia
                 if (!logEvent.FormattedMessage.ToLowerInvariant().Contains("projectlockerpulse"))
                 {
                     // Runs synchronously on the logging thread, so every error waits for the HTTP
-                    // post and any message box.
-                    PostXMLTransaction(PulseUrl, GetNoticeData(PulseKey, logEvent.Exception));
+                    // post and any message box. An error logged without an exception is reported
+                    // with its message.
+                    PostXMLTransaction(PulseUrl, GetNoticeData(PulseKey, logEvent.Exception ?? new Exception(logEvent.FormattedMessage)));
                 }
             }
         }

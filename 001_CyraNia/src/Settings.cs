@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using CyraNia.Editor;
 
 namespace CyraNia
@@ -315,7 +317,8 @@ namespace CyraNia
                         ret = (string)key.GetValue("AdvancedPassword", ret, Microsoft.Win32.RegistryValueOptions.None);
                     }
                 }
-                return ret;
+                // Stored protected, as the setter writes it; an empty value is no password.
+                return ret.Length == 0 ? ret : Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(ret), null, DataProtectionScope.CurrentUser));
             }
             set
             {
@@ -323,8 +326,10 @@ namespace CyraNia
                 {
                     if (key != null)
                     {
-                        // Stored as plain REG_SZ text under the user's settings key.
-                        key.SetValue("AdvancedPassword", value, Microsoft.Win32.RegistryValueKind.String);
+                        // Stored as the Base64 text of the password protected with the user's data
+                        // protection key, never as plain text. An empty value (no password, as
+                        // resetpassword sets it) is stored empty.
+                        key.SetValue("AdvancedPassword", value.Length == 0 ? value : Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(value), null, DataProtectionScope.CurrentUser)), Microsoft.Win32.RegistryValueKind.String);
                     }
                 }
             }
@@ -531,7 +536,8 @@ namespace CyraNia
 
             public bool Remove(KeyValuePair<byte[], byte[]> item)
             {
-                return Remove(item.Key);
+                // Only a stored pair with the same value is removed.
+                return Contains(item) && Remove(item.Key);
             }
 
             public IEnumerator<KeyValuePair<byte[], byte[]>> GetEnumerator()

@@ -92,8 +92,10 @@ namespace CyraNia.Synchronisation
             // cell's value is left as the notes details.
             base.Paint(graphics, topClip, topBounds, rowIndex, cellState, value, (object)myVal.RemedialChosen,
                            errorText, newlineStyle, advancedBorderStyle, paintParts);
+            // Each font made here is disposed after the paint that uses it.
+            newlineStyle.Font.Dispose();
    
-            newlineStyle.Font = new Font(newlineStyle.Font, FontStyle.Regular);
+            newlineStyle.Font = new Font(cellStyle.Font, FontStyle.Regular);
             newlineStyle.ForeColor = Color.Black;
             // The clip and bounds shift down by one band height so the notes draw in the lower
             // half.
@@ -101,6 +103,7 @@ namespace CyraNia.Synchronisation
             topBounds.Y += topBounds.Height;
             base.Paint(graphics, topClip, topBounds, rowIndex, cellState, value, (object)myVal.Notes,
                            errorText, newlineStyle, advancedBorderStyle, paintParts);
+            newlineStyle.Font.Dispose();
         }
 
         private void PaintWithPrompt(Graphics graphics, Rectangle clipBounds, 
@@ -119,6 +122,7 @@ namespace CyraNia.Synchronisation
                 // The prompt is only drawn; the cell's stored value is unchanged.
                 base.Paint(graphics, clipBounds, cellBounds, rowIndex, cellState, "Enter notes here", "Enter notes here",
                            errorText, newstyle, advancedBorderStyle, paintParts);
+                newstyle.Font.Dispose();
                 return;
             }
 
@@ -130,12 +134,15 @@ namespace CyraNia.Synchronisation
             newstyle.ForeColor = Color.Blue;
             base.Paint(graphics, topClip, topBounds, rowIndex, cellState, RemedialAction, RemedialAction,
                            errorText, newstyle, advancedBorderStyle, paintParts);
-            newstyle.Font = new Font(newstyle.Font, FontStyle.Italic);
+            // Each font made here is disposed after the paint that uses it.
+            newstyle.Font.Dispose();
+            newstyle.Font = new Font(cellStyle.Font, FontStyle.Italic);
             newstyle.ForeColor = Color.LightGray;
             topClip.Y += topClip.Height;
             topBounds.Y += topBounds.Height;
             base.Paint(graphics, topClip, topBounds, rowIndex, cellState, "Enter notes here", "Enter notes here",
                            errorText, newstyle, advancedBorderStyle, paintParts);
+            newstyle.Font.Dispose();
         }
     }
 

@@ -1,8 +1,11 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
+using Microsoft.Win32;
 using Xunit;
 
 namespace CyraNia.Tests.App
@@ -10,7 +13,9 @@ namespace CyraNia.Tests.App
     /// <summary>
     /// Starts CyraNia.exe the way a user does, each test with a HOME of its own, so that its
     /// registry (file-backed under Mono, in HOME/.mono/registry) and its Documents start empty and
-    /// no other test's settings reach it. The starts used here end without a window.
+    /// no other test's settings reach it. The starts used here end without a window. Also, in
+    /// this process, the advanced-tools password that resetpassword clears and the notice of the
+    /// error-tracker target that a start may add.
     /// </summary>
     public class ProgramStartTests : IDisposable
     {
@@ -54,6 +59,39 @@ namespace CyraNia.Tests.App
 
             Assert.Equal(chosen, Value("SelectedFile"));
             Assert.False(File.Exists(Path.Combine(home.Path, "CyraNia", "default.saft")));
+        }
+
+        [Fact]
+        public void AdvancedPasswordIsStoredProtectedAndReadBack()
+        {
+            try
+            {
+                Settings.AdvancedPassword = "secret";
+
+                using (var key = Registry.CurrentUser.OpenSubKey(@"Software\TORLANOR Ltd\SAFT\Settings"))
+                    Assert.DoesNotContain("secret", (string)key.GetValue("AdvancedPassword"));
+                Assert.Equal("secret", Settings.AdvancedPassword);
+            }
+            finally
+            {
+                Settings.AdvancedPassword = string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// The request and error parts of the notice (its user part needs Windows) for an error
+        /// logged with only a message, as the target's Write hands it on, with request values
+        /// holding XML's special characters.
+        /// </summary>
+        [Fact]
+        public void ErrorNoticeOfAMessageOnlyErrorIsWellFormed()
+        {
+            var pulse = new ProjectLockerPulse { hashtableCGIData = new Hashtable { { "query", "a=1&b=<2>" } }, hashtableParamsData = new Hashtable { { "name", "\"Anna's\"" } } };
+            Func<string, XElement> part = name => XElement.Parse((string)typeof(ProjectLockerPulse).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(pulse, new object[] { new Exception("Fridge too warm") }));
+
+            Assert.Equal(new[] { "a=1&b=<2>", "\"Anna's\"" }, part("GetRequestData").Descendants("var").Select(v => v.Value));
+            Assert.Equal("Fridge too warm", (string)part("GetErrorData").Element("message"));
         }
 
         public void Dispose()
