@@ -635,6 +635,7 @@ namespace CyraNia.Editor
             document.UserColumnNo = CheckColumnIsntDuplicated(document.UserColumnNo, 2, ref columnNos);
             document.DateTimeColumnNo = CheckColumnIsntDuplicated(document.DateTimeColumnNo, 0, ref columnNos);
             document.ItemColumnNo = CheckColumnIsntDuplicated(document.ItemColumnNo, 1, ref columnNos);
+            document.LowLimitColumnNo = CheckColumnIsntDuplicated(document.LowLimitColumnNo, 4, ref columnNos);
             // ReSharper disable RedundantBoolCompare
             if (document.ReadingColumnNo == -1 && document.ReadingColumnNo.HasValue == true)
                 // ReSharper restore RedundantBoolCompare

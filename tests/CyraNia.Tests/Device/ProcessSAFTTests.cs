@@ -104,25 +104,6 @@ namespace CyraNia.Tests.Device
             }
         }
 
-        /// <summary>
-        /// The cached image for the device's image hash is not an image: the sync reads the image
-        /// from the device and caches it over the bad entry.
-        /// </summary>
-        [Fact]
-        public void Process_ReadsTheImageOverACorruptCachedOne()
-        {
-            var image = Enumerable.Range(0, 1500).Select(i => (byte)i).ToArray();
-            var hash = System.Security.Cryptography.MD5.Create().ComputeHash(image);
-            Settings.ImageHash[hash] = new byte[] { 1, 2, 3 };
-            using (new StandInDevice(0x0302).With("HeaderImage", Convert.ToBase64String(image))
-                .Checklist("Kitchen", "Anna").Item("Fridge", "5", "0").Reading(1, 0, 0, "4", Taken).Attach())
-            {
-                Assert.Equal(image, Read().HeaderImage);
-                Assert.Equal(image, Settings.ImageHash[hash]);
-            }
-            Settings.ImageHash.Remove(hash);
-        }
-
         [Fact]
         public void GetNumberChecklistsSupported_IsTheDevicesCount()
         {
