@@ -74,9 +74,10 @@ namespace CyraNia.Tests
         }
 
         /// <summary>
-        /// Runs action, answering every message box it shows; returns their titles.
+        /// Runs action, answering every message box (or, with "DialogForm", file dialog) it shows;
+        /// returns their titles.
         /// </summary>
-        public static List<string> AnswerMessageBoxes(DialogResult answer, Action action)
+        public static List<string> AnswerMessageBoxes(DialogResult answer, Action action, string formType = "MessageBoxForm")
         {
             var boxes = new HashSet<Form>();
             var titles = new List<string>();
@@ -84,7 +85,7 @@ namespace CyraNia.Tests
             {
                 timer.Tick += (sender, e) =>
                 {
-                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && boxes.Add(f)).ToList())
+                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == formType && boxes.Add(f)).ToList())
                     {
                         titles.Add(box.Text);
                         box.DialogResult = answer;

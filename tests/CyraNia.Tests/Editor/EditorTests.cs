@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
 using CyraNia.Editor;
 using CyraNia.Tests.Device;
@@ -172,13 +171,13 @@ namespace CyraNia.Tests.Editor
                 Field<TextBox>(child, "companyName").Text = "Acme Kitchens";
                 Call(editor, "OpenDocument", FullDocument(), other, string.Empty);
                 var bar = Field<Bar>(editor, "bar1");
-                AnswerMessageBoxes(DialogResult.Yes, () => CancelFileDialogs(() => bar.CloseDockTab(child.DockContainer)));
+                AnswerMessageBoxes(DialogResult.Yes, () => AnswerMessageBoxes(DialogResult.Cancel, () => bar.CloseDockTab(child.DockContainer), "DialogForm"));
 
                 var saved = name == "checklist";
                 Assert.Equal(saved, File.Exists(file) && File.ReadAllText(file).Contains("Acme Kitchens"));
                 Assert.Equal(!saved, bar.Items.Contains(child.DockContainer) && child.IsDirty);
                 var closing = new FormClosingEventArgs(CloseReason.UserClosing, false);
-                AnswerMessageBoxes(DialogResult.Yes, () => CancelFileDialogs(() => Call(editor, "CyraNiaNonRibbon_FormClosing", editor, closing)));
+                AnswerMessageBoxes(DialogResult.Yes, () => AnswerMessageBoxes(DialogResult.Cancel, () => Call(editor, "CyraNiaNonRibbon_FormClosing", editor, closing), "DialogForm"));
                 Assert.Equal(!saved, closing.Cancel);
             }
         }
@@ -292,23 +291,6 @@ namespace CyraNia.Tests.Editor
             document.RemedialActions.Add("Re-cooled");
             document.YesNoRemedialActions.Add("Told manager");
             return document;
-        }
-
-        /// <summary>
-        /// Runs action, cancelling every file dialog it shows.
-        /// </summary>
-        private static void CancelFileDialogs(Action action)
-        {
-            using (var timer = new Timer { Interval = 50 })
-            {
-                timer.Tick += (sender, e) =>
-                {
-                    foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "DialogForm").ToList())
-                        dialog.DialogResult = DialogResult.Cancel;
-                };
-                timer.Start();
-                action();
-            }
         }
 
         private static string Xml(Document document)
