@@ -45,14 +45,14 @@ namespace CyraNia.Export
                   // extra step plus the loop's own step visit only the specifications at odd
                   // indices. With four entries, f takes the values 1 and 3.
                   f++; //not interested in the name as a general rule
-                  PdfDictionary names2 = filelist.GetAsDict(f);
-                  PdfDictionary refs = names2.GetAsDict(PdfName.EF);
+                  PdfDictionary fileSpec = filelist.GetAsDict(f);
+                  PdfDictionary refs = fileSpec.GetAsDict(PdfName.EF);
                   foreach (PdfName n in refs.Keys)
                   {
                     PrStream stream = (PrStream)PdfReader.GetPdfObject(refs.GetAsIndirectObject(n));
                     // The file name is read from the file specification under the same key as the
                     // stream in EF, so the extension check applies to that stream's name.
-                    String name = ((PdfString)names2.GetAsString(n)).ToString();
+                    String name = fileSpec.GetAsString(n).ToString();
                     string ext = Path.GetExtension(name);
                     // The extension is compared without regard to case, so ".SAFTRD" also matches.
                     if (!string.IsNullOrEmpty(ext)
@@ -242,9 +242,7 @@ namespace CyraNia.Export
                 }
                 else
                 {
-                  int value = TryParseInt(savedPacket[prop.Name]);
-                  int? metaValue = value;
-                  prop.SetValue(save, metaValue, null);
+                  prop.SetValue(save, TryParseInt(savedPacket[prop.Name]), null);
                 }
               }
               else if (prop.PropertyType == typeof(int))
@@ -521,9 +519,7 @@ namespace CyraNia.Export
                 }
                 else
                 {
-                  int value = TryParseInt(savedPacket[prop.Name]);
-                  int? metaValue = value;
-                  prop.SetValue(save, metaValue, null);
+                  prop.SetValue(save, TryParseInt(savedPacket[prop.Name]), null);
                 }
               }
               else if (prop.PropertyType == typeof(int))
@@ -781,9 +777,7 @@ namespace CyraNia.Export
                 }
                 else
                 {
-                  int value = TryParseInt(savedPacket[prop.Name]);
-                  int? metaValue = value;
-                  prop.SetValue(save, metaValue, null);
+                  prop.SetValue(save, TryParseInt(savedPacket[prop.Name]), null);
                 }
               }
               else if (prop.PropertyType == typeof(int))
