@@ -68,8 +68,8 @@ namespace CyraNia
         /// <summary>
         /// unitsAsString must name a UnitsType member or its number; Enum.Parse throws otherwise.
         /// </summary>
-        public SAFTRDItemStorage(string p, string unitsAsString)
-            : this(p, (SAFTconfigPacket.UnitsType)Enum.Parse(typeof(SAFTconfigPacket.UnitsType), unitsAsString))
+        public SAFTRDItemStorage(string value, string unitsAsString)
+            : this(value, (SAFTconfigPacket.UnitsType)Enum.Parse(typeof(SAFTconfigPacket.UnitsType), unitsAsString))
         {
         }
         #endregion
@@ -91,39 +91,39 @@ namespace CyraNia
         /// <summary>
         /// Convert a string into a temperature
         /// </summary>
-        private SAFTTemperature ParseTemperatureString(string p, SAFTconfigPacket.UnitsType units)
+        private SAFTTemperature ParseTemperatureString(string text, SAFTconfigPacket.UnitsType units)
         {
-            if (string.IsNullOrEmpty(p))
+            if (string.IsNullOrEmpty(text))
                 return SAFTTemperature.Error;
 
             // Must stay before the "yes" and "no" tests, since "Yes/No" contains both words.
-            if (p.ToLowerInvariant().Contains("es/no"))
+            if (text.ToLowerInvariant().Contains("es/no"))
                 return SAFTTemperature.YesNoItem;
 
-            if (p.ToLowerInvariant().Contains("yes"))
+            if (text.ToLowerInvariant().Contains("yes"))
                 return SAFTTemperature.Yes;
 
-            if (p.ToLowerInvariant().Contains("no"))
+            if (text.ToLowerInvariant().Contains("no"))
                 return SAFTTemperature.No;
 
             decimal value;
             // A first letter is taken as the unit letter: F or f means Fahrenheit, any other
             // Celsius. E.g. "F38" gives 38 °F and "C3.5" gives 3.5 °C. Parsing uses the current
             // culture's decimal separator.
-            if (Decimal.TryParse(p.Substring(1), out value))
+            if (Decimal.TryParse(text.Substring(1), out value))
             {
-                if (!Char.IsLetter(p[0])) // If it starts with a number or its sign we can assume it is in the hardware's units
+                if (!Char.IsLetter(text[0])) // If it starts with a number or its sign we can assume it is in the hardware's units
                 {
                     // Re-parses the whole text in the hardware units, so "38" becomes 38 and "-13"
                     // becomes -13, not the 8 or 13 left after the first character.
-                    Decimal.TryParse(p.Substring(0), out value);
+                    Decimal.TryParse(text.Substring(0), out value);
                     return new SAFTTemperature(value, units);
                 }
-                return (p[0] == 'F' || p[0] == 'f') ? new SAFTTemperature(value, SAFTconfigPacket.UnitsType.Fahrenheit) : new SAFTTemperature(value, SAFTconfigPacket.UnitsType.Celsius);
+                return (text[0] == 'F' || text[0] == 'f') ? new SAFTTemperature(value, SAFTconfigPacket.UnitsType.Fahrenheit) : new SAFTTemperature(value, SAFTconfigPacket.UnitsType.Celsius);
             }
             // Reached for one-character numbers such as "5", whose remainder after the first
             // character is empty.
-            if (Decimal.TryParse(p.Substring(0), out value))
+            if (Decimal.TryParse(text.Substring(0), out value))
             {
                 return new SAFTTemperature(value, units);
             }
@@ -173,8 +173,7 @@ namespace CyraNia
         /// </summary>
         public SAFTitemList.Item ToItem()
         {
-            var temp = new SAFTitemList.Item() { Name = Name, HighLimit = HighLimit, LowLimit = LowLimit };
-            return temp;
+            return new SAFTitemList.Item() { Name = Name, HighLimit = HighLimit, LowLimit = LowLimit };
         }
     }
 }
