@@ -694,8 +694,7 @@ namespace CyraNia.Export
 
             const string timeFormat = @"hh:mm:ss";
             string dateTimeFormat = @"dd/mm/yyyy " + timeFormat;
-            var f = Thread.CurrentThread.CurrentCulture.DateTimeFormat;
-            string md = f.MonthDayPattern.ToLowerInvariant();
+            string md = Thread.CurrentThread.CurrentCulture.DateTimeFormat.MonthDayPattern.ToLowerInvariant();
             // Picks day-first or month-first from the culture's month/day pattern. For example,
             // "MMMM dd" gives month-first and "dd MMMM" gives day-first. In an Excel number
             // format, "mm" after "dd/" or before "/dd" means month, and in "hh:mm:ss" it means
@@ -788,9 +787,9 @@ namespace CyraNia.Export
                 // Only on OS major version 6 or later does this look up which processes hold the
                 // file, so the message can name them.
                 if (Environment.OSVersion.Version.Major >= 6) {
-                    IList<Process> p =
+                    IList<Process> processesUsingFile =
                         ProcessSAFT.GetProcessesUsingFiles(new List<string> {exportFilename.Text});
-                    if (p.Count == 0) {
+                    if (processesUsingFile.Count == 0) {
                         MessageBox.Show(
                             Properties.Resources.ProcessSAFT_Save_CyraNia_encountered_an_error_saving_your_document__please_retry,
                             Properties.Resources.ProcessSAFT_Save_CyraNia_Error, MessageBoxButtons.OK,
@@ -801,7 +800,7 @@ namespace CyraNia.Export
                         sb.Append(
                             @"CyraNia encountered an error saving your document, the operating system reports it is open in ");
                         bool first = true;
-                        foreach (Process proc in p) {
+                        foreach (Process proc in processesUsingFile) {
                             if (first) {
                                 first = false;
                             }
@@ -815,7 +814,7 @@ namespace CyraNia.Export
                         sb.AppendLine(@"");
                         sb.Append(@"Please close the file in the other program");
                         // The plural "s" is added only when more than one process holds the file.
-                        if (p.Count > 1) {
+                        if (processesUsingFile.Count > 1) {
                             sb.Append(@"s");
                         }
                         sb.Append(
@@ -1768,11 +1767,11 @@ namespace CyraNia.Export
                 User = value.User;
             }
 
-            public ReadInRow(ConcurrentDictionary<string, string> entries, string s) {
+            public ReadInRow(ConcurrentDictionary<string, string> entries, string savedReading) {
                 // Fields are separated by "|~|" in this order: high, low, reading, item, user,
                 // note, taken-at, remedial action. Missing trailing fields keep their default
                 // values.
-                string[] parts = s.Split(new[] {"|~|"}, StringSplitOptions.None);
+                string[] parts = savedReading.Split(new[] {"|~|"}, StringSplitOptions.None);
                 if (parts.Length > 0) {
                     HighLimit = ParseTemperatureString(parts[0]);
                 }
@@ -1815,17 +1814,17 @@ namespace CyraNia.Export
 
             public string RemedialActionChosen { get; set; }
 
-            private SAFTTemperature ParseTemperatureString(string p) {
+            private SAFTTemperature ParseTemperatureString(string text) {
                 // The order of these checks matters. "yes/no" contains both "yes" and "no", so the
                 // yes/no marker must be tested first. After that, any text containing "yes"
                 // becomes Yes, and any other text containing "no" becomes No.
-                if (p.ToLowerInvariant().Contains(@"es/no")) {
+                if (text.ToLowerInvariant().Contains(@"es/no")) {
                     return SAFTTemperature.YesNoItem;
                 }
-                if (p.ToLowerInvariant().Contains(@"yes")) {
+                if (text.ToLowerInvariant().Contains(@"yes")) {
                     return SAFTTemperature.Yes;
                 }
-                if (p.ToLowerInvariant().Contains(@"no")) {
+                if (text.ToLowerInvariant().Contains(@"no")) {
                     return SAFTTemperature.No;
                 }
                 decimal value;
@@ -1833,9 +1832,9 @@ namespace CyraNia.Export
                 // invariant culture it is written with. 'F' or 'f' means Fahrenheit and any other
                 // letter means Celsius, so "F41.0" is 41.0 °F and "C5" is 5 °C. An empty string
                 // makes Substring(1) throw.
-                return decimal.TryParse(p.Substring(1), NumberStyles.Number, CultureInfo.InvariantCulture, out value)
+                return decimal.TryParse(text.Substring(1), NumberStyles.Number, CultureInfo.InvariantCulture, out value)
                            ? new SAFTTemperature(value,
-                                                 p[0] != 'F' && p[0] != 'f'
+                                                 text[0] != 'F' && text[0] != 'f'
                                                      ? SAFTconfigPacket.UnitsType.Celsius
                                                      : SAFTconfigPacket.UnitsType.Fahrenheit)
                            : SAFTTemperature.Error;
