@@ -646,15 +646,15 @@ namespace CyraNia.Export
 
             var sheet = workbook.Worksheets.Add(@"Details");
             // The header uses indices 0 to 12: Taken At, User, Item, High, Low, Reading, then
-            // Result at 0+6, then Note at Notes (7) through Footnote at 7+5. The AutoFit loop
+            // Result at 6, then Note at Notes (7) through Footnote at 7+5. The AutoFit loop
             // below covers exactly these 13 columns.
-            sheet.Cells[0, (int) XLSColumnTypes.NotPresent].Value = @"Taken At";
+            sheet.Cells[0, 0].Value = @"Taken At";
             sheet.Cells[0, 1].Value = @"User";
             sheet.Cells[0, 2].Value = @"Item";
             sheet.Cells[0, 3].Value = @"High Limit";
             sheet.Cells[0, 4].Value = @"Low Limit";
             sheet.Cells[0, 5].Value = uic ? @"Reading (°C)" : @"Reading (°F)";
-            sheet.Cells[0, (int) XLSColumnTypes.NotPresent + 6].Value = @"Result";
+            sheet.Cells[0, 6].Value = @"Result";
             sheet.Cells[0, (int) XLSColumnTypes.Notes].Value = @"Note";
             sheet.Cells[0, (int) XLSColumnTypes.Notes + 1].Value = @"Checklist";
             sheet.Cells[0, (int) XLSColumnTypes.Notes + 2].Value = @"Location";
@@ -707,12 +707,12 @@ namespace CyraNia.Export
                 // Dates in 2005 or earlier, including DateTime.MinValue from an unparsed
                 // timestamp, are written as ERROR. The date format is still applied to the cell.
                 if (row.TakenAt.Year > 2005) {
-                    sheet.Cells[rowIndex, (int) XLSColumnTypes.NotPresent].Value = row.TakenAt;
+                    sheet.Cells[rowIndex, 0].Value = row.TakenAt;
                 }
                 else {
-                    sheet.Cells[rowIndex, (int) XLSColumnTypes.NotPresent].Value = @"ERROR";
+                    sheet.Cells[rowIndex, 0].Value = @"ERROR";
                 }
-                sheet.Cells[rowIndex, (int) XLSColumnTypes.NotPresent].Style.NumberFormat = dateTimeFormat;
+                sheet.Cells[rowIndex, 0].Style.NumberFormat = dateTimeFormat;
                 sheet.Cells[rowIndex, 1].Value = row.User;
                 sheet.Cells[rowIndex, 2].Value = row.Item;
                 sheet.Cells[rowIndex, 3].Style.NumberFormat = "####0.0";
@@ -741,7 +741,7 @@ namespace CyraNia.Export
                 }
 
                 if (row.Reading.isReadingValid) {
-                    sheet.Cells[rowIndex, (int) XLSColumnTypes.NotPresent + 6].Value =
+                    sheet.Cells[rowIndex, 6].Value =
                         (row.Reading.ToDecimal() > row.LowLimit.ToDecimal()
                          && row.Reading.ToDecimal() < row.HighLimit.ToDecimal())
                             ? @"Pass"
@@ -749,11 +749,11 @@ namespace CyraNia.Export
                 }
                 else {
                     if (row.Reading.IsError)
-                        sheet.Cells[rowIndex, (int) XLSColumnTypes.NotPresent + 6].Value = @"Fail";
+                        sheet.Cells[rowIndex, 6].Value = @"Fail";
                     if (row.Reading.isYes)
-                        sheet.Cells[rowIndex, (int) XLSColumnTypes.NotPresent + 6].Value = @"Pass";
+                        sheet.Cells[rowIndex, 6].Value = @"Pass";
                     if (row.Reading.isNo)
-                        sheet.Cells[rowIndex, (int) XLSColumnTypes.NotPresent + 6].Value = @"Fail";
+                        sheet.Cells[rowIndex, 6].Value = @"Fail";
                 }
 
                 // Rows built from a saved report never set RemedialActionChosen. Their Note
@@ -1856,7 +1856,7 @@ namespace CyraNia.Export
         #region Nested type: XlSColumnTypes
 
         /// <summary>
-        /// Only NotPresent (0) and Notes (7) are used, as base column indices in the export.
+        /// Only Notes (7) is used, as a base column index in the export.
         /// </summary>
         internal enum XLSColumnTypes {
             NotPresent,
