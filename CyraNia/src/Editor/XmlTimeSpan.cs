@@ -5,7 +5,7 @@ namespace CyraNia.Editor
 	public class XmlTimeSpan
 	{
 		private TimeSpan		m_value		= TimeSpan.Zero;
-		private const long TICKS_PER_MS	= 10 * 1000;
+		private const long TICKS_PER_MS	= TimeSpan.TicksPerMillisecond;
 
 		public XmlTimeSpan( )
 		{
@@ -17,7 +17,7 @@ namespace CyraNia.Editor
 		}
 
 		[System.Xml.Serialization.XmlText]
-		public long Default
+		public long Milliseconds
 		{
 			get
 			{
