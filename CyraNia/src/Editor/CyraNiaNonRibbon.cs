@@ -889,14 +889,14 @@ namespace CyraNia.Editor
                 DockContainerItem dci;
                 dci = (DockContainerItem)bar1.Items[bar1.SelectedDockTab];
 
-                var sftlfc = dci.Control.Controls[0] as CyraNiaFileChild;
-                if (sftlfc != null)
+                var fileChild = dci.Control.Controls[0] as CyraNiaFileChild;
+                if (fileChild != null)
                 {
                     // The selected tab is serialised to a temporary file and sent from there. Its
                     // saved file is passed only as the name.
                     string filename = Path.GetTempFileName();
                     Document d = new Document();
-                    sftlfc.SaveToDocument(d);
+                    fileChild.SaveToDocument(d);
                     var serializer = Program.DocumentSerializer;
                     try
                     {
@@ -915,7 +915,7 @@ namespace CyraNia.Editor
 
                     try
                     {
-                        using (ConfirmSendChecklist confirm = new ConfirmSendChecklist(null, filename, sftlfc.Filename))
+                        using (ConfirmSendChecklist confirm = new ConfirmSendChecklist(null, filename, fileChild.Filename))
                             confirm.ShowDialog();
                     }
                     catch (Exception)
@@ -1057,10 +1057,10 @@ namespace CyraNia.Editor
         /// </summary>
         private void TabClosing(object sender, DockTabClosingEventArgs e)
         {
-            CyraNiaFileChild stlf = e.DockContainerItem.Control.Controls[0] as CyraNiaFileChild;
-            if (stlf != null)
+            CyraNiaFileChild fileChild = e.DockContainerItem.Control.Controls[0] as CyraNiaFileChild;
+            if (fileChild != null)
             {
-                if (!stlf.IsDirty)
+                if (!fileChild.IsDirty)
                     e.RemoveDockTab = true;
                 else
                 {
@@ -1075,7 +1075,7 @@ namespace CyraNia.Editor
                         bar1.SelectedDockContainerItem = e.DockContainerItem;
                         SaveCommand_Executed(sender, e);
                         // A cancelled Save As or a failed write leaves it dirty, and open.
-                        e.Cancel = stlf.IsDirty;
+                        e.Cancel = fileChild.IsDirty;
                     }
                     if (!e.Cancel)
                         e.RemoveDockTab = true;
@@ -1113,13 +1113,13 @@ namespace CyraNia.Editor
         /// </summary>
         private void CyraNiaNonRibbon_FormClosing(object sender, FormClosingEventArgs e)
         {
-            int savedCount = bar1.Items.OfType<DockContainerItem>().Select(dci => dci.Control.Controls[0])
+            int unsavedCount = bar1.Items.OfType<DockContainerItem>().Select(dci => dci.Control.Controls[0])
                     .OfType<CyraNiaFileChild>().Count(child => child.IsDirty);
 
-            if (savedCount > 0)
+            if (unsavedCount > 0)
             {
                 var result = MessageBox.Show(
-                    savedCount.ToString(CultureInfo.InvariantCulture) + " document" + (savedCount > 1 ? "s have" : " has") +
+                    unsavedCount.ToString(CultureInfo.InvariantCulture) + " document" + (unsavedCount > 1 ? "s have" : " has") +
                     " unsaved changes. Do you want to save the changes before closing the application?",
                     "Unsaved Changes", MessageBoxButtons.YesNoCancel,
                     MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
