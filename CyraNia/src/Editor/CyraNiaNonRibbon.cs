@@ -203,7 +203,7 @@ namespace CyraNia.Editor
         {
             CyraNiaFileChild fileChild = null;
 
-            int iFoundPorts = CyraNia.Synchronisation.HIDPort.GetActiveDevices(1155u, 41082u).Count;
+            int iFoundPorts = CyraNia.Synchronisation.HIDPort.GetActiveDevices(0x0483u, 0xA07Au).Count;
 
             bool editing = false;
             // Starts as true so Send stays off when no checklist tab is selected.
@@ -828,7 +828,7 @@ namespace CyraNia.Editor
         private void SendCheckListCommand_Executed(object sender, EventArgs e)
         {
             // Are the CyraNias connected?
-            IList<HIDPortInfo> availablePorts = CyraNia.Synchronisation.HIDPort.GetActiveDevices(1155u, 41082u);
+            IList<HIDPortInfo> availablePorts = CyraNia.Synchronisation.HIDPort.GetActiveDevices(0x0483u, 0xA07Au);
             if (availablePorts.Count < 1)
                 return;
             int numChecklists = 1;
@@ -1016,7 +1016,7 @@ namespace CyraNia.Editor
 
         private void ConfigureCyraNia_Executed(object sender, EventArgs e)
         {
-            IList<HIDPortInfo> availablePorts = CyraNia.Synchronisation.HIDPort.GetActiveDevices(1155u, 41082u);
+            IList<HIDPortInfo> availablePorts = CyraNia.Synchronisation.HIDPort.GetActiveDevices(0x0483u, 0xA07Au);
 
             if (availablePorts.Count > 0)
                 using (ConfigureDevice device = new ConfigureDevice(availablePorts[0]))
