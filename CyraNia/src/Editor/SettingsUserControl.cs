@@ -128,10 +128,10 @@ namespace CyraNia.Editor
             purgeAfterDownload.Checked = ! RevisedSyncProgress.DoNotEraseOldReadings;
         }
 
-        void MoveToSlot(OrderItem orderItem, int p)
+        void MoveToSlot(OrderItem orderItem, int slot)
         {
             Control savePosition=null, anchor =null;
-            switch (p)
+            switch (slot)
                 {
                 case 1:
                     savePosition = savePosition1;
