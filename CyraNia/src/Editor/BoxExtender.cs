@@ -169,27 +169,27 @@ namespace CyraNia.Editor
             // concurrent subscriptions are not lost. Remove works the same way.
             add
             {
-                EventHandler handler2;
-                EventHandler eventHandler = this.textChangedHandler;
+                EventHandler expected;
+                EventHandler current = this.textChangedHandler;
                 do
                 {
-                    handler2 = eventHandler;
-                    EventHandler handler3 = (EventHandler)Delegate.Combine(handler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler>(ref this.textChangedHandler, handler3, handler2);
+                    expected = current;
+                    EventHandler updated = (EventHandler)Delegate.Combine(expected, value);
+                    current = Interlocked.CompareExchange<EventHandler>(ref this.textChangedHandler, updated, expected);
                 }
-                while (eventHandler != handler2);
+                while (current != expected);
             }
             remove
             {
-                EventHandler handler2;
-                EventHandler eventHandler = this.textChangedHandler;
+                EventHandler expected;
+                EventHandler current = this.textChangedHandler;
                 do
                 {
-                    handler2 = eventHandler;
-                    EventHandler handler3 = (EventHandler)Delegate.Remove(handler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler>(ref this.textChangedHandler, handler3, handler2);
+                    expected = current;
+                    EventHandler updated = (EventHandler)Delegate.Remove(expected, value);
+                    current = Interlocked.CompareExchange<EventHandler>(ref this.textChangedHandler, updated, expected);
                 }
-                while (eventHandler != handler2);
+                while (current != expected);
             }
         }
 
