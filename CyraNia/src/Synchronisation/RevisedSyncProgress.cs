@@ -707,7 +707,7 @@ namespace CyraNia.Synchronisation {
         /// With sync disabled only the display changes. The window isn't shown and nothing is read
         /// from the device.
         /// </summary>
-        private void SynchronisationDeviceArrived(object sender, EventArgs ex) {
+        private void SynchronisationDeviceArrived(object sender, EventArgs e) {
             if (Settings.DoNotSync) {
                 Log.Debug("Doing nothing as sync disabled");
                 this.displayState = StateOfDisplay.ConnectedDisabled;
@@ -970,7 +970,7 @@ namespace CyraNia.Synchronisation {
                                         Log.Info("Prompting for needs a new config - Date/Time fail");
                                         if (MessageBox.Show(this.GetThisOnThread(),
                                             Resources.RevisedSyncProgress_SynchronisationDeviceArrived_After_battery_replacement__the_CyraNia_needs_reconfiguring__Please_choose_a_configuration_in_the_following_window___) == DialogResult.OK) {
-                                            this.SendNewChecklist_Click(sender, ex);
+                                            this.SendNewChecklist_Click(sender, e);
                                         }
                                     }
                                     showingForDeviceArrival = false;
@@ -1032,13 +1032,13 @@ namespace CyraNia.Synchronisation {
         /// C:\Readings\&lt;instrument name&gt;\&lt;checklist name&gt;. Names go in unchanged, so a
         /// character not allowed in paths makes CreateDirectory throw, and the callers catch that.
         /// </summary>
-        private string ApplySortOrderToDirectory(string p, ProcessSAFT process, ChecklistPosition checklistNumber) {
+        private string ApplySortOrderToDirectory(string saveDirectory, ProcessSAFT process, ChecklistPosition checklistNumber) {
             var sb = new StringBuilder();
-            if (!Directory.Exists(p)) {
-                Directory.CreateDirectory(p);
+            if (!Directory.Exists(saveDirectory)) {
+                Directory.CreateDirectory(saveDirectory);
             }
 
-            sb.Append(@p);
+            sb.Append(saveDirectory);
             if (Settings.OrderSlot1 != CyraNia.Editor.SettingsUserControl.OrderItem.Unknown) {
                 sb.Append(Path.DirectorySeparatorChar);
                 sb.Append(GetSortOrderItem(Settings.OrderSlot1, process, checklistNumber));
@@ -1134,16 +1134,16 @@ namespace CyraNia.Synchronisation {
             // Fires for any change in a USB controller association, polled every second. The
             // handler runs on a WMI thread, not the UI thread.
             this.eventWatcher.EventArrived += (sender, e) => {
-                var obj = e.NewEvent["TargetInstance"] as ManagementBaseObject;
-                if (obj != null) {
-                    using (var usb = new ManagementObject(obj["Dependent"].ToString())) {
+                var targetInstance = e.NewEvent["TargetInstance"] as ManagementBaseObject;
+                if (targetInstance != null) {
+                    using (var usb = new ManagementObject(targetInstance["Dependent"].ToString())) {
                         if (usb != null) {
                             try {
                                 if (usb.GetPropertyValue("DeviceID").ToString() != string.Empty) {
-                                    var info = usb.GetPropertyValue("DeviceID").ToString();
+                                    var deviceId = usb.GetPropertyValue("DeviceID").ToString();
                                     // The DeviceID prefix is compared in lower case. Only a match
                                     // raises DeviceArrived.
-                                    if (info.ToLowerInvariant().StartsWith("usb\\vid_0483&pid_a07a"))
+                                    if (deviceId.ToLowerInvariant().StartsWith("usb\\vid_0483&pid_a07a"))
                                         this.DeviceArrived?.Invoke(this, new EventArgs());
                                 }
                             }
@@ -1188,12 +1188,12 @@ namespace CyraNia.Synchronisation {
             MakeVisible(false);
         }
 
-        internal void SetVisible(bool p) {
+        internal void SetVisible(bool value) {
             if (this.InvokeRequired) {
-                this.BeginInvoke(new Action<bool>(SetVisible), p);
+                this.BeginInvoke(new Action<bool>(SetVisible), value);
                 return;
             }
-            this.Visible = p;
+            this.Visible = value;
         }
         void MakeVisible(bool value) {
             if (this.InvokeRequired) {
@@ -1411,22 +1411,22 @@ namespace CyraNia.Synchronisation {
         }
 
         private void EditExisting_Click(object sender, EventArgs e) {
-            using (var asm = new CyraNiaNonRibbon()) {
-                asm.InitialAction = CyraNiaNonRibbon.InitialActionType.Import;
-                asm.ShowDialog();
+            using (var editor = new CyraNiaNonRibbon()) {
+                editor.InitialAction = CyraNiaNonRibbon.InitialActionType.Import;
+                editor.ShowDialog();
             }
         }
 
         private void CreateNew_Click(object sender, EventArgs e) {
-            using (var asm = new CyraNiaNonRibbon()) {
-                asm.InitialAction = CyraNiaNonRibbon.InitialActionType.New;
-                asm.ShowDialog();
+            using (var editor = new CyraNiaNonRibbon()) {
+                editor.InitialAction = CyraNiaNonRibbon.InitialActionType.New;
+                editor.ShowDialog();
             }
         }
 
         private void settingsContextMenuItem_Click(object sender, EventArgs e) {
-            using (var asm = new SettingsForm()) {
-                asm.ShowDialog();
+            using (var settings = new SettingsForm()) {
+                settings.ShowDialog();
             }
         }
 
