@@ -749,7 +749,7 @@ namespace CyraNia.Synchronisation {
                                 // starts and first byte 2 once exports are done or when there were
                                 // no readings. The other 127 bytes stay zero.
                                 outputReport[0] = 1;
-                                activedevice.WriteReport(12, outputReport);
+                                activedevice.WriteReport((uint)CyraNiaPacketTypes.SignalPCCommunicating, outputReport);
                                 // get all the data
                                 using (var process = new ProcessSAFT(new CyraNiaPort(activedevice), true)) {
                                     process.UpdateText += this.UpdateText;
@@ -926,7 +926,7 @@ namespace CyraNia.Synchronisation {
 
                                         // send confirmation of exports
                                         outputReport[0] = 2;
-                                        activedevice.WriteReport(12, outputReport);
+                                        activedevice.WriteReport((uint)CyraNiaPacketTypes.SignalPCCommunicating, outputReport);
 
                                         // The configuration is sent back only when the device
                                         // needs no new configuration and the keep-readings flag is
@@ -955,7 +955,7 @@ namespace CyraNia.Synchronisation {
                                         Log.Info("CyraNia had no saved readings");
                                         // we have nothing to tidy up
                                         outputReport[0] = 2;
-                                        activedevice.WriteReport(12, outputReport);
+                                        activedevice.WriteReport((uint)CyraNiaPacketTypes.SignalPCCommunicating, outputReport);
                                         activedevice.CloseDevice();
 
                                         process.Progress -= Progress;
@@ -1338,14 +1338,14 @@ namespace CyraNia.Synchronisation {
         }
 
         /// <summary>
-        /// Only protocol version 770 asks the device how many checklists it takes. Every other
+        /// Only protocol version 0x0302 asks the device how many checklists it takes. Every other
         /// version counts as one.
         /// </summary>
         private static int GetNumberOfChecklistsSupported(HIDPortInfo port) {
             int result;
             using (var cyraNiaPort = new CyraNiaPort(new HIDPort(port))) {
                 switch (cyraNiaPort.ProtocolVersion) {
-                    case 770:
+                    case 0x0302:
                         using (var process = new ProcessSAFT(cyraNiaPort, false)) {
                             result = process.GetNumberChecklistsSupported();
                         }
