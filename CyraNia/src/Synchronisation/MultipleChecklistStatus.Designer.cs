@@ -37,40 +37,40 @@ namespace CyraNia.Synchronisation
             }
         }
 
-        private void UpdateText(Label label, string p)
+        private void UpdateText(Label label, string text)
         {
             if(label.InvokeRequired)
             {
 // ReSharper disable RedundantTypeArgumentsOfMethod - it's all to do with the ambiguous invocation of a method with a delegate function.
-                label.BeginInvoke(new Action<Label, string>(UpdateText), label, p);
+                label.BeginInvoke(new Action<Label, string>(UpdateText), label, text);
 // ReSharper restore RedundantTypeArgumentsOfMethod
             }
             else
             {
-                label.Text = p;
+                label.Text = text;
             }
         }
-        private void UpdateProgressValue(ProgressBar progressBar, int p)
+        private void UpdateProgressValue(ProgressBar progressBar, int value)
         {
             if (progressBar.InvokeRequired)
             {
 // ReSharper disable RedundantTypeArgumentsOfMethod - it's all to do with the ambiguous invocation of a method with a delegate function.
-                progressBar.BeginInvoke(new Action<ProgressBar, int>(UpdateProgressValue), progressBar, p);
+                progressBar.BeginInvoke(new Action<ProgressBar, int>(UpdateProgressValue), progressBar, value);
 // ReSharper restore RedundantTypeArgumentsOfMethod
             }
             else
             {
-                if(p > progressBar.Maximum)
+                if(value > progressBar.Maximum)
                 {
                     progressBar.Value = progressBar.Maximum;
                 }
-                else if (p < progressBar.Minimum)
+                else if (value < progressBar.Minimum)
                 {
                     progressBar.Value = progressBar.Minimum;
                 }
                 else
                 {
-                    progressBar.Value = p;
+                    progressBar.Value = value;
                 }
             }
         }
