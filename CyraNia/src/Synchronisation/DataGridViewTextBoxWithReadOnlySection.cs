@@ -16,10 +16,7 @@ namespace CyraNia.Synchronisation
 
         public override object Clone()
         {
-            DataGridViewTextBoxWithReadOnlySection cell =
-                (DataGridViewTextBoxWithReadOnlySection)base.Clone();
-
-            return cell;
+            return base.Clone();
         }
 
         protected override void Paint(Graphics graphics,
@@ -90,7 +87,7 @@ namespace CyraNia.Synchronisation
             newlineStyle.ForeColor = Color.Blue;
             // The remedial text is passed as the formatted value, and that is the text drawn; the
             // cell's value is left as the notes details.
-            base.Paint(graphics, topClip, topBounds, rowIndex, cellState, value, (object)myVal.RemedialChosen,
+            base.Paint(graphics, topClip, topBounds, rowIndex, cellState, value, myVal.RemedialChosen,
                            errorText, newlineStyle, advancedBorderStyle, paintParts);
             // Each font made here is disposed after the paint that uses it.
             newlineStyle.Font.Dispose();
@@ -101,7 +98,7 @@ namespace CyraNia.Synchronisation
             // half.
             topClip.Y += topClip.Height;
             topBounds.Y += topBounds.Height;
-            base.Paint(graphics, topClip, topBounds, rowIndex, cellState, value, (object)myVal.Notes,
+            base.Paint(graphics, topClip, topBounds, rowIndex, cellState, value, myVal.Notes,
                            errorText, newlineStyle, advancedBorderStyle, paintParts);
             newlineStyle.Font.Dispose();
         }
