@@ -19,7 +19,7 @@ namespace CyraNia.Synchronisation
         {
             try
             {
-                bf = BaseFont.CreateFont("Helvetica", BaseFont.WINANSI, false);
+                bf = BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.WINANSI, BaseFont.NOT_EMBEDDED);
                 cb = writer.DirectContent;
                 template = cb.CreateTemplate(50, 50);
             }
