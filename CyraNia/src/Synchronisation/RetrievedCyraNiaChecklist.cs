@@ -5,9 +5,9 @@ namespace CyraNia.Synchronisation
 {
     internal class RetrievedCyraNiaChecklist : IProcessSAFTChecklist
     {
-        public RetrievedCyraNiaChecklist(int value)
+        public RetrievedCyraNiaChecklist(int checklistNumber)
         {
-            ChecklistNumber = value;
+            ChecklistNumber = checklistNumber;
             // The arrays are fixed length and start with null entries, so reading code fills slots
             // by index rather than adding.
             HeaderLines = new string[4];
@@ -18,8 +18,8 @@ namespace CyraNia.Synchronisation
             Items = new List<IChecklistItem>(300);
         }
 
-        public RetrievedCyraNiaChecklist(int value, bool comingFromImport)
-            : this(value)
+        public RetrievedCyraNiaChecklist(int checklistNumber, bool comingFromImport)
+            : this(checklistNumber)
         {
             // A list replaces the fixed 100-slot array so imported names can be added; adding to
             // an array through IList throws.
@@ -117,13 +117,13 @@ namespace CyraNia.Synchronisation
 
             public int CompareTo(object obj)
             {
-                var otherChecklist = obj as IChecklistItem;
-                if (otherChecklist == null && obj != null)
+                var otherItem = obj as IChecklistItem;
+                if (otherItem == null && obj != null)
                 {
                     // Objects that are not checklist items are ordered by hash code only.
                     return GetHashCode().CompareTo(obj.GetHashCode());
                 }
-                return CompareTo(otherChecklist);
+                return CompareTo(otherItem);
             }
 
             public override string ToString()
