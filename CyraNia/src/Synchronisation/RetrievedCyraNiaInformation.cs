@@ -362,7 +362,7 @@ namespace CyraNia.Synchronisation {
          this.Calibration0 = value.Calibration0Value;
          this.Calibration1000 = value.Calibration1000Value;
          this.CalibrationCJC = value.CalibrationCJCValue;
-         this.DateFormat = ( SAFTconfigPacket.DateFormat )value.DateFormat;
+         this.DateFormat = value.DateFormat;
          this.ReportedImageSize = value.ImageLength;
          this.InstrumentFirmwareVersion = value.DeviceFirmwareVersion;
          this.InstrumentName = value.DeviceName;
@@ -372,19 +372,19 @@ namespace CyraNia.Synchronisation {
          this.LastSensor1RawRead = value.LastInput1RawRead;
          this.LastTurnOnTime = value.LastTurnOnTime;
          this.MD5ImageHash = value.MD5ImageHash;
-         this.MeasurementUnits = ( SAFTconfigPacket.UnitsType )value.MeasurementUnits;
-         this.TotalNumberOfConfigurationsSupported = ( Byte )value.NumberOfConfigurationsSupported;
-         this.NumberOfConfigurationsValid = ( Byte )value.NumberOfConfigurationsValid;
-         this.NumberOfHighAlarmsStored = ( UInt16 )value.NumberOfHighAlarmsLogged;
-         this.NumberOfLowAlarmsStored = ( UInt16 )value.NumberOfLowAlarmsLogged;
-         this.NumberOfNoReadingsStored = ( UInt16 )value.NumberOfNoItemsLogged;
-         this.NumberOfReadingsStored = ( UInt16 )value.NumberOfReadingsStored;
+         this.MeasurementUnits = value.MeasurementUnits;
+         this.TotalNumberOfConfigurationsSupported = value.NumberOfConfigurationsSupported;
+         this.NumberOfConfigurationsValid = value.NumberOfConfigurationsValid;
+         this.NumberOfHighAlarmsStored = value.NumberOfHighAlarmsLogged;
+         this.NumberOfLowAlarmsStored = value.NumberOfLowAlarmsLogged;
+         this.NumberOfNoReadingsStored = value.NumberOfNoItemsLogged;
+         this.NumberOfReadingsStored = value.NumberOfReadingsStored;
          this.PCSoftwareVersion = value.PCSoftwareVersion;
          this.RealTimeClock = value.RealTimeClock;
          this.SelectedChecklist = value.SelectedChecklist;
          this.SelectedUser = value.SelectedUser;
          this.SelectedItem = value.SelectedItem;
-         this.TimeFormat = ( SAFTconfigPacket.TimeFormat )value.TimeFormat;
+         this.TimeFormat = value.TimeFormat;
          this.InstrumentTrim = value.Trim;
          // One null slot per stored reading, so saved-item packets can write by absolute reading
          // index.
@@ -405,14 +405,14 @@ namespace CyraNia.Synchronisation {
             this.MapOfSavedItems[ value.IndexOfFirstItem + i ].ChecklistName = this.CheckLists[ ChecklistPosition.One ].ChecklistName;
             // A user ID at or past NumberUsersValid gives an empty user name.
             this.MapOfSavedItems[ value.IndexOfFirstItem + i ].User = ( value.ListOfItems[ i ].UserID < this.CheckLists[ ChecklistPosition.One ].NumberUsersValid ) ? this.CheckLists[ ChecklistPosition.One ].UserNames[ ( Int32 )value.ListOfItems[ i ].UserID ] : String.Empty;
-            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].Reading = ( SAFTTemperature )value.ListOfItems[ i ].Reading;
+            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].Reading = value.ListOfItems[ i ].Reading;
             if ( value.ListOfItems[ i ].SavedAt != null ) {
                this.MapOfSavedItems[ value.IndexOfFirstItem + i ].TakenAt = ( DateTime )value.ListOfItems[ i ].SavedAt;
                this.MapOfSavedItems[ value.IndexOfFirstItem + i ].TakenAtString = this.MakeDateString( this.MapOfSavedItems[ value.IndexOfFirstItem + i ].TakenAt );
             }
             this.MapOfSavedItems[ value.IndexOfFirstItem + i ].ChecklistNumber = ChecklistPosition.One;
             this.MapOfSavedItems[ value.IndexOfFirstItem + i ].Notes = String.Empty;
-            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].ReadingNo = ( Int32 )( i + value.IndexOfFirstItem );
+            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].ReadingNo = i + value.IndexOfFirstItem;
             this.MapOfSavedItems[ value.IndexOfFirstItem + i ].RemedialChosen = String.Empty;
          }
       }
@@ -600,7 +600,7 @@ namespace CyraNia.Synchronisation {
 
                // This can happen if we have a stop button pressed before we finish downloading all the items as the original number of reading is cached
                // This really should only go with the Large packets and can/will happen due to the original design
-               if ( ( ( Int32 )( value.IndexOfFirstItem + i ) ) < this.MapOfSavedItems.Count ) {
+               if ( ( value.IndexOfFirstItem + i ) < this.MapOfSavedItems.Count ) {
                   // Slots start as null after the core config load and are created here on first
                   // use. CountNonNullSavedItems therefore counts the readings received so far.
                   if ( this.MapOfSavedItems[ value.IndexOfFirstItem + i ] == null ) {
@@ -654,14 +654,14 @@ namespace CyraNia.Synchronisation {
                      }
                   }
                   this.MapOfSavedItems[ value.IndexOfFirstItem + i ].User = ( value.ListOfItems[ i ].UserID < CheckLists[ clp ].NumberUsersValid ) ? CheckLists[ clp ].UserNames[ ( Int32 )value.ListOfItems[ i ].UserID ] : String.Empty;
-                  this.MapOfSavedItems[ value.IndexOfFirstItem + i ].Reading = ( SAFTTemperature )value.ListOfItems[ i ].Reading;
+                  this.MapOfSavedItems[ value.IndexOfFirstItem + i ].Reading = value.ListOfItems[ i ].Reading;
                   if ( value.ListOfItems[ i ].SavedAt != null ) {
                      this.MapOfSavedItems[ value.IndexOfFirstItem + i ].TakenAt = ( DateTime )value.ListOfItems[ i ].SavedAt;
                      this.MapOfSavedItems[ value.IndexOfFirstItem + i ].TakenAtString = this.MakeDateString( this.MapOfSavedItems[ value.IndexOfFirstItem + i ].TakenAt );
                   }
                   this.MapOfSavedItems[ value.IndexOfFirstItem + i ].ChecklistNumber = clp;
                   this.MapOfSavedItems[ value.IndexOfFirstItem + i ].Notes = String.Empty;
-                  this.MapOfSavedItems[ value.IndexOfFirstItem + i ].ReadingNo = ( Int32 )( i + value.IndexOfFirstItem );
+                  this.MapOfSavedItems[ value.IndexOfFirstItem + i ].ReadingNo = i + value.IndexOfFirstItem;
 
                   // Yes/no items take their remedial text from the yes/no list and all others from
                   // the temperature list. A remedial number at or past the valid count gives an
@@ -728,18 +728,18 @@ namespace CyraNia.Synchronisation {
             }
 
             this.MapOfSavedItems[ value.IndexOfFirstItem + i ].ChecklistName = this.CheckLists[ ChecklistPosition.One ].ChecklistName;
-            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].HighLimit = ( value.ListOfItems[ i ].ItemID < this.CheckLists[ ChecklistPosition.One ].NumberItemsValid ) ? this.CheckLists[ ChecklistPosition.One ].Items[ ( Int32 )value.ListOfItems[ i ].ItemID ].HighLimit : SAFTTemperature.Error;
-            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].LowLimit = ( value.ListOfItems[ i ].ItemID < this.CheckLists[ ChecklistPosition.One ].NumberItemsValid ) ? this.CheckLists[ ChecklistPosition.One ].Items[ ( Int32 )value.ListOfItems[ i ].ItemID ].LowLimit : SAFTTemperature.Error;
-            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].Item = ( value.ListOfItems[ i ].ItemID < this.CheckLists[ ChecklistPosition.One ].NumberItemsValid ) ? this.CheckLists[ ChecklistPosition.One ].Items[ ( Int32 )value.ListOfItems[ i ].ItemID ].Name : String.Empty;
+            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].HighLimit = ( value.ListOfItems[ i ].ItemID < this.CheckLists[ ChecklistPosition.One ].NumberItemsValid ) ? this.CheckLists[ ChecklistPosition.One ].Items[ value.ListOfItems[ i ].ItemID ].HighLimit : SAFTTemperature.Error;
+            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].LowLimit = ( value.ListOfItems[ i ].ItemID < this.CheckLists[ ChecklistPosition.One ].NumberItemsValid ) ? this.CheckLists[ ChecklistPosition.One ].Items[ value.ListOfItems[ i ].ItemID ].LowLimit : SAFTTemperature.Error;
+            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].Item = ( value.ListOfItems[ i ].ItemID < this.CheckLists[ ChecklistPosition.One ].NumberItemsValid ) ? this.CheckLists[ ChecklistPosition.One ].Items[ value.ListOfItems[ i ].ItemID ].Name : String.Empty;
             this.MapOfSavedItems[ value.IndexOfFirstItem + i ].User = ( value.ListOfItems[ i ].UserID < this.CheckLists[ ChecklistPosition.One ].NumberUsersValid ) ? this.CheckLists[ ChecklistPosition.One ].UserNames[ ( Int32 )value.ListOfItems[ i ].UserID ] : String.Empty;
-            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].Reading = ( SAFTTemperature )value.ListOfItems[ i ].Reading;
+            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].Reading = value.ListOfItems[ i ].Reading;
             if ( value.ListOfItems[ i ].SavedAt != null ) {
                this.MapOfSavedItems[ value.IndexOfFirstItem + i ].TakenAt = ( DateTime )value.ListOfItems[ i ].SavedAt;
                this.MapOfSavedItems[ value.IndexOfFirstItem + i ].TakenAtString = this.MakeDateString( this.MapOfSavedItems[ value.IndexOfFirstItem + i ].TakenAt );
             }
             this.MapOfSavedItems[ value.IndexOfFirstItem + i ].ChecklistNumber = clp;
             this.MapOfSavedItems[ value.IndexOfFirstItem + i ].Notes = String.Empty;
-            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].ReadingNo = ( Int32 )( i + value.IndexOfFirstItem );
+            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].ReadingNo = i + value.IndexOfFirstItem;
             this.MapOfSavedItems[ value.IndexOfFirstItem + i ].RemedialChosen = ( value.ListOfItems[ i ].RemedialNumber < this.CheckLists[ ChecklistPosition.One ].NumberTemperatureCorrectiveItemsValid ) ? this.CheckLists[ ChecklistPosition.One ].TemperatureCorrectiveActions[ ( Int32 )value.ListOfItems[ i ].RemedialNumber ] : String.Empty;
             this.MapOfSavedItems[ value.IndexOfFirstItem + i ].ChecklistName = this.CheckLists[ ChecklistPosition.One ].ChecklistName;
          }
@@ -750,14 +750,14 @@ namespace CyraNia.Synchronisation {
          for ( Int32 i = 0; i < value.NumberOfItemsInPacket; i++ ) {
             this.MapOfSavedItems[ value.IndexOfFirstItem + i ].Item = ( value.ListOfItems[ i ].ItemID < this.CheckLists[ ChecklistPosition.One ].NumberItemsValid ) ? this.CheckLists[ ChecklistPosition.One ].Items[ ( Int32 )value.ListOfItems[ i ].ItemID ].Name : String.Empty;
             this.MapOfSavedItems[ value.IndexOfFirstItem + i ].User = ( value.ListOfItems[ i ].UserID < this.CheckLists[ ChecklistPosition.One ].NumberUsersValid ) ? this.CheckLists[ ChecklistPosition.One ].UserNames[ ( Int32 )value.ListOfItems[ i ].UserID ] : String.Empty;
-            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].Reading = ( SAFTTemperature )value.ListOfItems[ i ].Reading;
+            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].Reading = value.ListOfItems[ i ].Reading;
             if ( value.ListOfItems[ i ].SavedAt != null ) {
                this.MapOfSavedItems[ value.IndexOfFirstItem + i ].TakenAt = ( DateTime )value.ListOfItems[ i ].SavedAt;
                this.MapOfSavedItems[ value.IndexOfFirstItem + i ].TakenAtString = this.MakeDateString( this.MapOfSavedItems[ value.IndexOfFirstItem + i ].TakenAt );
             }
             this.MapOfSavedItems[ value.IndexOfFirstItem + i ].ChecklistNumber = ChecklistPosition.One;
             this.MapOfSavedItems[ value.IndexOfFirstItem + i ].Notes = String.Empty;
-            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].ReadingNo = ( Int32 )( i + value.IndexOfFirstItem );
+            this.MapOfSavedItems[ value.IndexOfFirstItem + i ].ReadingNo = i + value.IndexOfFirstItem;
             this.MapOfSavedItems[ value.IndexOfFirstItem + i ].RemedialChosen = String.Empty;
          }
       }
@@ -853,7 +853,7 @@ namespace CyraNia.Synchronisation {
          // This assumes UserNames is already sized to hold IndexOfFirstUser +
          // NumberOfUsersInPacket entries.
          for ( Int32 i = 0; i < value.NumberOfUsersInPacket; i++ ) {
-            this.CheckLists[ ChecklistPosition.One ].UserNames[ (Int32)( i + value.IndexOfFirstUser ) ] = value.Users[ i ];
+            this.CheckLists[ ChecklistPosition.One ].UserNames[ i + value.IndexOfFirstUser ] = value.Users[ i ];
          }
          this.CheckLists[ ChecklistPosition.One ].HeaderLines[ 0 ] = value.HeaderLine1;
          this.CheckLists[ ChecklistPosition.One ].HeaderLines[ 1 ] = value.HeaderLine2;
