@@ -907,10 +907,7 @@ namespace CyraNia.Synchronisation
          d["HeaderLine2"] = value.Checklists[checklist].HeaderLines[1];
          d["HeaderLine3"] = value.Checklists[checklist].HeaderLines[2];
          d["HeaderLine4"] = value.Checklists[checklist].HeaderLines[3];
-         using (var ms = new MemoryStream())
-         {
-            d["Image"] = Convert.ToBase64String(value.HeaderImage);
-         }
+         d["Image"] = Convert.ToBase64String(value.HeaderImage);
          d["BatteryLevel"] = value.BatteryLevelPercentage.ToString(CultureInfo.InvariantCulture);
          d["CompanyName"] = value.Checklists[checklist].Company.ToString(CultureInfo.InvariantCulture);
          d["ConfigurationName"] = value.Checklists[checklist].ChecklistName.ToString(CultureInfo.InvariantCulture);
@@ -1446,7 +1443,7 @@ namespace CyraNia.Synchronisation
                                      ? SAFTconfigPacket.UnitsType.Farenheit
                                      : SAFTconfigPacket.UnitsType.Celsius,
                NumberOfConfigurationsValid = (byte) totalNumberOfDocuments,
-               PCSoftwareVersion = (Version) Assembly.GetExecutingAssembly().GetName().Version,
+               PCSoftwareVersion = Assembly.GetExecutingAssembly().GetName().Version,
                RealTimeClock = DateTime.Now,
                RequestSourceID = (uint)System.Diagnostics.Process.GetCurrentProcess().Id,
                SelectedChecklist = 0,
@@ -1461,7 +1458,7 @@ namespace CyraNia.Synchronisation
             port.UpdateDeviceWith(item);
                   
             progressNow += 1024;
-            ReportProgress((int)(((double)progressNow / (double)progressMax) * (double)100.0));
+            ReportProgress((int)(((double)progressNow / (double)progressMax) * 100.0));
            
          }
 
@@ -1470,7 +1467,7 @@ namespace CyraNia.Synchronisation
          port.UpdateDeviceWith(item2);
 
          progressNow += 1024;
-         ReportProgress((int)(((double)progressNow / (double)progressMax) * (double)100.0));
+         ReportProgress((int)(((double)progressNow / (double)progressMax) * 100.0));
          var iterator = 2;
          // Additional items go in batches of at most 42, each tagged with its first item number.
          // For example, 100 device items give packets starting at 2 (42 items), 44 (42 items) and
@@ -1503,7 +1500,7 @@ namespace CyraNia.Synchronisation
 
             iterator += itemCount;
             progressNow += 1024;
-            ReportProgress((int)(((double)progressNow / (double)progressMax) * (double)100.0));
+            ReportProgress((int)(((double)progressNow / (double)progressMax) * 100.0));
          }
          // Caching the sent image under its hash lets a later sync that reads the same hash from
          // the device use the cached bytes instead of downloading them.
@@ -1535,7 +1532,7 @@ namespace CyraNia.Synchronisation
                   port.UpdateDeviceWith(imageSend);
 
                   progressNow += 1024;
-                  ReportProgress((int)(((double)progressNow / (double)progressMax) * (double)100.0));
+                  ReportProgress((int)(((double)progressNow / (double)progressMax) * 100.0));
                   i += length;
                }
             }
@@ -1554,8 +1551,7 @@ namespace CyraNia.Synchronisation
                return String.Empty;
             else
             {
-               var length2 = value.Length - start;
-               return value.Substring(start, length2);
+               return value.Substring(start, value.Length - start);
 
             }
          }
@@ -1590,7 +1586,7 @@ namespace CyraNia.Synchronisation
                           GenerateExceptionReport = d.GenerateExceptionReport,
                           NumberOfItems = (uint)d.Items.Count,
                           NumberOfUsers = (uint) d.Users.Count,
-                          PCVersion = (Version) Assembly.GetExecutingAssembly().GetName().Version,
+                          PCVersion = Assembly.GetExecutingAssembly().GetName().Version,
                           Units = d.UnitsInF
                                      ? SAFTconfigPacket.UnitsType.Farenheit
                                      : SAFTconfigPacket.UnitsType.Celsius,
@@ -1645,7 +1641,7 @@ namespace CyraNia.Synchronisation
             item.FirmwareSupport = SAFTconfigPacket.CyraNiaExtendedSupport.RemedialsAndItemDelay;
             port.UpdateDeviceWith(item);
             progressNow += 128;
-            ReportProgress((int) (((double) progressNow/(double) progressMax)*(double) 100.0));
+            ReportProgress((int) (((double) progressNow/(double) progressMax)*100.0));
          }
          Thread.Sleep(100);
 
@@ -1672,7 +1668,7 @@ namespace CyraNia.Synchronisation
                port.UpdateDeviceWith(newPacket);
                progressNow += 128;
                ReportProgress(
-                  (int) (((double) progressNow/(double) progressMax)*(double) 100.0));
+                  (int) (((double) progressNow/(double) progressMax)*100.0));
             }
             pointInList += newPacket.NumberOfUsersInPacket;
          }
@@ -1692,7 +1688,7 @@ namespace CyraNia.Synchronisation
                             { 
                                CommandType = SAFTconfigPacket.WhatToDoWithPacket.Configuration,
                                IndexOfFirstItem = iterator,
-                               NumberOfItemsInPacket = (int)(byte)pointsInPacket
+                               NumberOfItemsInPacket = (byte)pointsInPacket
 
                             };
             for (int i = 0; i < newPacket.NumberOfItemsInPacket; i++)
@@ -1707,7 +1703,7 @@ namespace CyraNia.Synchronisation
 
                progressNow += 128;
                ReportProgress(
-                  (int) (((double) progressNow/(double) progressMax)*(double) 100.0));
+                  (int) (((double) progressNow/(double) progressMax)*100.0));
             }
             iterator += newPacket.NumberOfItemsInPacket;
          }
@@ -1724,7 +1720,7 @@ namespace CyraNia.Synchronisation
             port.UpdateDeviceWith(remedialAction);
             progressNow += 1024;
             ReportProgress(
-               (int) (((double) progressNow/(double) progressMax)*(double) 100.0));
+               (int) (((double) progressNow/(double) progressMax)*100.0));
          }
          Log.Debug("Sent Remedial Actions");
          Thread.Sleep(20);
@@ -1743,7 +1739,7 @@ namespace CyraNia.Synchronisation
             port.UpdateDeviceWith(packetHeaderInfoPacket);
             progressNow += 128;
             ReportProgress(
-               (int) (((double) progressNow/(double) progressMax)*(double) 100.0));
+               (int) (((double) progressNow/(double) progressMax)*100.0));
             Thread.Sleep(100);
          }
 
@@ -1769,7 +1765,7 @@ namespace CyraNia.Synchronisation
 
                progressNow += 1024;
                ReportProgress(
-                  (int) (((double) progressNow/(double) progressMax)*(double) 100.0));
+                  (int) (((double) progressNow/(double) progressMax)*100.0));
                imageOffset += length;
                // There is a 200 ms pause after each image chunk on this protocol.
                Thread.Sleep(200);
@@ -2178,13 +2174,11 @@ namespace CyraNia.Synchronisation
                // with a file.
                if (i++ == 0)
                {
-                  var vlD = PrepareDocumentForMultipleChecklists(item.FileName, ref firstHash, true, ref unsifInF);
-                  docs.Add(vlD);
+                  docs.Add(PrepareDocumentForMultipleChecklists(item.FileName, ref firstHash, true, ref unsifInF));
                }
                else
                {
-                  var vlD = PrepareDocumentForMultipleChecklists(item.FileName, ref nextHash, false, ref unsifInF);
-                  docs.Add(vlD);
+                  docs.Add(PrepareDocumentForMultipleChecklists(item.FileName, ref nextHash, false, ref unsifInF));
                }
             }
          }
