@@ -1120,30 +1120,30 @@ namespace CyraNia.Synchronisation
       {
          var checker = new ST7032Encoding();
 
-         var NumberOfUnmappableCharacters = new List<char>();
-         NumberOfUnmappableCharacters.AddRange(checker.CheckCanMap(d.CompanyName));
-         NumberOfUnmappableCharacters.AddRange(checker.CheckCanMap(ChecklistName));
+         var unmappableCharacters = new List<char>();
+         unmappableCharacters.AddRange(checker.CheckCanMap(d.CompanyName));
+         unmappableCharacters.AddRange(checker.CheckCanMap(ChecklistName));
          foreach (var userName in d.Users)
          {
-            NumberOfUnmappableCharacters.AddRange(checker.CheckCanMap(userName));
+            unmappableCharacters.AddRange(checker.CheckCanMap(userName));
          }
-         foreach (var itemName in d.Items)
+         foreach (var item in d.Items)
          {
-            NumberOfUnmappableCharacters.AddRange(checker.CheckCanMap(itemName.Name));
+            unmappableCharacters.AddRange(checker.CheckCanMap(item.Name));
          }
-         foreach (var itemName in d.RemedialActions)
+         foreach (var action in d.RemedialActions)
          {
-            NumberOfUnmappableCharacters.AddRange(checker.CheckCanMap(itemName));
+            unmappableCharacters.AddRange(checker.CheckCanMap(action));
          }
          // Each unmappable character is listed once per occurrence. The dialog defaults to No, so
          // the abandon path is the default answer.
-         if (NumberOfUnmappableCharacters.Count > 0)
+         if (unmappableCharacters.Count > 0)
          {
             var stringBuilder = new StringBuilder();
             stringBuilder.AppendLine(Resources.ProcessSAFT_SendNewConfigurationToCyraNia_The_following_characters_are_not_supported_on_the_CyraNia_and_will_not_be_displayed_correctly_);
             stringBuilder.AppendLine(String.Empty);
             var first = true;
-            foreach (var item in NumberOfUnmappableCharacters)
+            foreach (var character in unmappableCharacters)
             {
                if (first)
                {
@@ -1153,7 +1153,7 @@ namespace CyraNia.Synchronisation
                {
                   stringBuilder.Append(Resources.CommaSpaceItemSeperator);
                }
-               stringBuilder.Append(item);
+               stringBuilder.Append(character);
             }
             stringBuilder.AppendLine(Resources.FullStop);
             stringBuilder.AppendLine(String.Empty);
@@ -1346,7 +1346,7 @@ namespace CyraNia.Synchronisation
 
          // The checklist packet carries only device items 0 and 1. Items from index 2 onward
          // follow in SAFTChecklistAdditionalItems packets.
-         var item2 = new SAFTChecklistPacket
+         var checklistPacket = new SAFTChecklistPacket
             {
                CompanyName = d.CompanyName,
                ChecklistName = fileNameWithoutExtension,
@@ -1368,56 +1368,56 @@ namespace CyraNia.Synchronisation
          // in dict.
          for (int i = 0; i < d.Items.Count; i++)
          {
-            item2.SetItemDelay(dict[i], d.Items[i].ApplyGlobalDelayFlag);
+            checklistPacket.SetItemDelay(dict[i], d.Items[i].ApplyGlobalDelayFlag);
          }
          if (outputList.Count > 0)
          {
-            if (item2.Item0 == null)
-               item2.Item0 = new SAFTitemList.Item();
-            item2.Item0 = outputList[0];
+            if (checklistPacket.Item0 == null)
+               checklistPacket.Item0 = new SAFTitemList.Item();
+            checklistPacket.Item0 = outputList[0];
          }
          if (outputList.Count > 1)
          {
-            if (item2.Item1 == null)
-               item2.Item1 = new SAFTitemList.Item();
-            item2.Item1 = outputList[1];
+            if (checklistPacket.Item1 == null)
+               checklistPacket.Item1 = new SAFTitemList.Item();
+            checklistPacket.Item1 = outputList[1];
          }
-         item2.ItemColumnPosition = d.ItemColumnNo;
+         checklistPacket.ItemColumnPosition = d.ItemColumnNo;
 
-         item2.Location = d.Location;
-         item2.LowLimitColumnPosition = d.LowLimitColumnNo;
+         checklistPacket.Location = d.Location;
+         checklistPacket.LowLimitColumnPosition = d.LowLimitColumnNo;
 
-         item2.NoteLimitColumnPosition = d.NotesColumnNo;
+         checklistPacket.NoteLimitColumnPosition = d.NotesColumnNo;
 
-         item2.NumberOfItems = (UInt32)(outputList.Count);
-         item2.NumberOfTemperatureCorrectiveActions = (UInt32) d.RemedialActions.Count;
-         item2.NumberOfYesNoCorrectiveActions = (UInt32) d.YesNoRemedialActions.Count;
-         item2.NumberOfUsers = (UInt32)d.Users.Count;
-         item2.ReadingColumnPosition = d.ReadingColumnNo;
+         checklistPacket.NumberOfItems = (UInt32)(outputList.Count);
+         checklistPacket.NumberOfTemperatureCorrectiveActions = (UInt32) d.RemedialActions.Count;
+         checklistPacket.NumberOfYesNoCorrectiveActions = (UInt32) d.YesNoRemedialActions.Count;
+         checklistPacket.NumberOfUsers = (UInt32)d.Users.Count;
+         checklistPacket.ReadingColumnPosition = d.ReadingColumnNo;
             
 
          var loopStart = 0;
          foreach (var action in d.RemedialActions)
          {
-            item2.TemperatureCorrectiveActions[loopStart++] = action;
+            checklistPacket.TemperatureCorrectiveActions[loopStart++] = action;
          }
          loopStart = 0;
          foreach (var action in d.YesNoRemedialActions)
          {
-            item2.YesNoCorrectiveActions[loopStart++] = action;
+            checklistPacket.YesNoCorrectiveActions[loopStart++] = action;
          }
-         item2.RequestSourceID = (UInt32)System.Diagnostics.Process.GetCurrentProcess().Id;
-         item2.SpareLimitColumnPosition = -1;
+         checklistPacket.RequestSourceID = (UInt32)System.Diagnostics.Process.GetCurrentProcess().Id;
+         checklistPacket.SpareLimitColumnPosition = -1;
 
-         item2.Units = d.UnitsInF
+         checklistPacket.Units = d.UnitsInF
             ? SAFTconfigPacket.UnitsType.Farenheit
             : SAFTconfigPacket.UnitsType.Celsius;
 
-         item2.UserColumnPosition = d.UserColumnNo;
+         checklistPacket.UserColumnPosition = d.UserColumnNo;
          loopStart = 0;
          foreach (var user in d.Users)
          {
-            item2.Users[loopStart++] = user;
+            checklistPacket.Users[loopStart++] = user;
          }
 
          
@@ -1427,10 +1427,10 @@ namespace CyraNia.Synchronisation
          // the selected checklist, item and user are reset to 0.
          if (checklistNumber == 1)
          {
-            var trim = MouldTrim(oldTrim, item2.Units, oldUnits);
+            var trim = MouldTrim(oldTrim, checklistPacket.Units, oldUnits);
 
 
-            var item = new SaftInstrumentCoreConfig
+            var coreConfig = new SaftInstrumentCoreConfig
             {
                // This is actually now the Core Device Configuration
                DateFormat = d.DateFormatIsUS ? SAFTconfigPacket.DateFormat.US : SAFTconfigPacket.DateFormat.UK,
@@ -1455,7 +1455,7 @@ namespace CyraNia.Synchronisation
 
             
             // The core configuration is sent before the checklist packet.
-            port.UpdateDeviceWith(item);
+            port.UpdateDeviceWith(coreConfig);
                   
             progressNow += 1024;
             ReportProgress((int)(((double)progressNow / (double)progressMax) * 100.0));
@@ -1464,7 +1464,7 @@ namespace CyraNia.Synchronisation
 
 
 
-         port.UpdateDeviceWith(item2);
+         port.UpdateDeviceWith(checklistPacket);
 
          progressNow += 1024;
          ReportProgress((int)(((double)progressNow / (double)progressMax) * 100.0));
@@ -1571,7 +1571,7 @@ namespace CyraNia.Synchronisation
          int progressNow = 0;
          // Alarm and reading counts are sent as 0 in a configuration packet. The trim is rescaled
          // if the units change.
-         var item = new SAFTconfigPacket
+         var configPacket = new SAFTconfigPacket
                        {
                           Location = d.Location,
                           CompanyName = d.CompanyName,
@@ -1613,19 +1613,19 @@ namespace CyraNia.Synchronisation
                        };
 
          // Logic to auto renumber columns. Required to make any Configuration Work on a 301
-         if (item.ItemColumnPosition == null && item.DateColumnPosition == null
-             && item.ReadingColumnPosition == null
-             && item.HighLimitColumnPosition == null && item.LowLimitColumnPosition == null
-             && item.UserColumnPosition == null && item.NoteLimitColumnPosition == null)
+         if (configPacket.ItemColumnPosition == null && configPacket.DateColumnPosition == null
+             && configPacket.ReadingColumnPosition == null
+             && configPacket.HighLimitColumnPosition == null && configPacket.LowLimitColumnPosition == null
+             && configPacket.UserColumnPosition == null && configPacket.NoteLimitColumnPosition == null)
          {
             // The fixed layout is date, item, user, high, low, reading, notes in slots 0..6.
-            item.DateColumnPosition = 0;
-            item.ItemColumnPosition = 1;
-            item.UserColumnPosition = 2;
-            item.HighLimitColumnPosition = 3;
-            item.LowLimitColumnPosition = 4;
-            item.ReadingColumnPosition = 5;
-            item.NoteLimitColumnPosition = 6;
+            configPacket.DateColumnPosition = 0;
+            configPacket.ItemColumnPosition = 1;
+            configPacket.UserColumnPosition = 2;
+            configPacket.HighLimitColumnPosition = 3;
+            configPacket.LowLimitColumnPosition = 4;
+            configPacket.ReadingColumnPosition = 5;
+            configPacket.NoteLimitColumnPosition = 6;
          }
 
 
@@ -1638,8 +1638,8 @@ namespace CyraNia.Synchronisation
          // 128 + 128 + 256 + 1024 + 128 + 2000 = 3664.
          if (port != null)
          {
-            item.FirmwareSupport = SAFTconfigPacket.CyraNiaExtendedSupport.RemedialsAndItemDelay;
-            port.UpdateDeviceWith(item);
+            configPacket.FirmwareSupport = SAFTconfigPacket.CyraNiaExtendedSupport.RemedialsAndItemDelay;
+            port.UpdateDeviceWith(configPacket);
             progressNow += 128;
             ReportProgress((int) (((double) progressNow/(double) progressMax)*100.0));
          }
@@ -1679,7 +1679,7 @@ namespace CyraNia.Synchronisation
          while (iterator <=
                 d.Items.Count)
          {
-            if (iterator >= item.NumberOfItems) break;
+            if (iterator >= configPacket.NumberOfItems) break;
             int pointsInPacket = d.Items.Count - iterator;
             if (pointsInPacket > 5)
                pointsInPacket = 5;
@@ -2161,7 +2161,7 @@ namespace CyraNia.Synchronisation
 
          int i = 0;
          var docs = new List<KeyValuePair<string, Document>>();
-         var unsifInF = false;
+         var unitsInF = false;
          foreach (var item in list)
          {
             if (String.IsNullOrEmpty(item.FileName))
@@ -2174,11 +2174,11 @@ namespace CyraNia.Synchronisation
                // with a file.
                if (i++ == 0)
                {
-                  docs.Add(PrepareDocumentForMultipleChecklists(item.FileName, ref firstHash, true, ref unsifInF));
+                  docs.Add(PrepareDocumentForMultipleChecklists(item.FileName, ref firstHash, true, ref unitsInF));
                }
                else
                {
-                  docs.Add(PrepareDocumentForMultipleChecklists(item.FileName, ref nextHash, false, ref unsifInF));
+                  docs.Add(PrepareDocumentForMultipleChecklists(item.FileName, ref nextHash, false, ref unitsInF));
                }
             }
          }
