@@ -306,7 +306,7 @@ namespace CyraNia.Synchronisation
          // Question the device for Core Configuration and Checklist Configuration
          try
          {
-            var timeNow = DateTime.Now + new TimeSpan(0, 0, 30);
+            var deadline = DateTime.Now + new TimeSpan(0, 0, 30);
 
             // Handlers are attached before the request goes out, so replies that arrive
             // immediately are not lost.
@@ -326,7 +326,7 @@ namespace CyraNia.Synchronisation
             // request.
             while (!coreConfig || !result)
             {
-               if (DateTime.Now > timeNow)
+               if (DateTime.Now > deadline)
                {
                   timedOut = true;
                   return true;
@@ -395,7 +395,7 @@ namespace CyraNia.Synchronisation
             UpdateTextEvent(Resources.Synchronizing);
             ReportProgress(10);
             // One 30 s window covers all checklists together, not each one.
-            timeNow = DateTime.Now + new TimeSpan(0, 0, 30);
+            deadline = DateTime.Now + new TimeSpan(0, 0, 30);
             for (int x = 0; x < RetrievedInfo.NumberOfConfigurationsValid; x++)
             {
                ChecklistPosition cp = ChecklistPosition.One;
@@ -427,7 +427,7 @@ namespace CyraNia.Synchronisation
                // NumberItemsValid, which includes items from additional-item packets.
                while (RetrievedInfo.CheckLists[cp].Items.Count < RetrievedInfo.CheckLists[cp].NumberItemsValid || checklist[x] == false)
                {
-                  if (DateTime.Now > timeNow)
+                  if (DateTime.Now > deadline)
                   {
                      timedOut = true;
                      return true;
@@ -437,12 +437,12 @@ namespace CyraNia.Synchronisation
             }
 
             ReportProgress(30);
-            timeNow = DateTime.Now + new TimeSpan(0, 0, 30);
+            deadline = DateTime.Now + new TimeSpan(0, 0, 30);
             // This waits until non-null saved items reach the stored reading count, with a fresh
             // 30 s window.
             while (RetrievedInfo.CountNonNullSavedItems < RetrievedInfo.NumberOfReadingsStored)
             {
-               if (DateTime.Now > timeNow)
+               if (DateTime.Now > deadline)
                {
                   timedOut = true;
                   return true;
@@ -504,7 +504,7 @@ namespace CyraNia.Synchronisation
          // Question the device for Core Configuration and Extended configuration
          try
          {
-            var timeNow = DateTime.Now + new TimeSpan(0, 0, 30);
+            var deadline = DateTime.Now + new TimeSpan(0, 0, 30);
 
             port.LargeConfigurationReceived += configurationPacketHandler;
             port.LargeItemListReceived += itemPacketHandler;
@@ -519,7 +519,7 @@ namespace CyraNia.Synchronisation
             // so nothing proceeds until it arrives.
             while (configurationPacket == null)
             {
-               if (DateTime.Now > timeNow)
+               if (DateTime.Now > deadline)
                {
                   timedOut = true;
                   return true;
@@ -697,7 +697,7 @@ namespace CyraNia.Synchronisation
          {
             while (retryCount < 3)
             {
-               var timeNow = DateTime.Now + new TimeSpan(0, 0, 30);
+               var deadline = DateTime.Now + new TimeSpan(0, 0, 30);
                lastPacketReceived = DateTime.Now;
                RetrievedInfo.HeaderImage = new Byte[RetrievedInfo.ReportedImageSize];
                port.RequestPacket(
@@ -753,7 +753,7 @@ namespace CyraNia.Synchronisation
                      }
                   }
                }
-               while (DateTime.Now < timeNow);
+               while (DateTime.Now < deadline);
                // The 30 s window passed without every chunk arriving, so the whole image is
                // requested again. After three attempts the method returns without setting
                // headerImage.
@@ -1060,7 +1060,7 @@ namespace CyraNia.Synchronisation
       /// <summary>
       /// Path.GetRandomFileName gives 12 characters: 8, a dot, then 3.
       /// </summary>
-      private string GenerateRandom16CharacterPassword()
+      private string GenerateRandomPassword()
       {
          return Path.GetRandomFileName();
       }
@@ -1841,13 +1841,13 @@ namespace CyraNia.Synchronisation
       /// 14:05:09 becomes "2:05:09" plus the AM/PM designator. With split set, a new line follows
       /// the space between date and time.
       /// </summary>
-      internal static string MakeDateString(IProcessSAFT tis, DateTime dateTime,
+      internal static string MakeDateString(IProcessSAFT info, DateTime dateTime,
                                                   bool split = false)
       {
          var result = new StringBuilder();
          if (dateTime.Year < 2010) return Resources.Error;
 
-         if (tis.DateFormat == SAFTconfigPacket.DateFormat.UK)
+         if (info.DateFormat == SAFTconfigPacket.DateFormat.UK)
          {
             result.Append(dateTime.Day.ToString("00"));
             result.Append(Resources.DashDateSeperator);
@@ -1866,7 +1866,7 @@ namespace CyraNia.Synchronisation
          if (split)
             result.Append(Environment.NewLine);
 
-         if (tis.TimeFormat == SAFTconfigPacket.TimeFormat.Mode12)
+         if (info.TimeFormat == SAFTconfigPacket.TimeFormat.Mode12)
          {
             var hourValue = dateTime.Hour;
             if (hourValue > 12)
@@ -1887,7 +1887,7 @@ namespace CyraNia.Synchronisation
          result.Append(dateTime.Minute.ToString("00"));
          result.Append(Resources.ColonDateSeperator);
          result.Append(dateTime.Second.ToString("00"));
-         if (tis.TimeFormat == SAFTconfigPacket.TimeFormat.Mode12)
+         if (info.TimeFormat == SAFTconfigPacket.TimeFormat.Mode12)
          {
             result.Append(Resources.SingleSpace);
             // The AM/PM designator comes from the current culture.
@@ -1977,14 +1977,14 @@ namespace CyraNia.Synchronisation
                      CyraNiaPacketTypes.Request_Instrument_Core_Config, 0, 0, 0, UniqueID);
                   port.RequestPacket(
                      CyraNiaPacketTypes.Request_Checklist, 0, 0, 1, UniqueID);
-                  var timeNow = DateTime.Now + new TimeSpan(0, 0, 30);
+                  var deadline = DateTime.Now + new TimeSpan(0, 0, 30);
                   var loadingOthers = false;
-                  var configsGot = 0;
+                  var extraChecklistsExpected = 0;
                   // The wait ends when checklist 1 and the core have arrived and the extra
                   // checklists received match N - 1. Keying extras by number means a repeated
                   // packet is not counted twice.
                   while (!configGot || !coreGot || !another
-                         || configsGot != extraChecklists.Count)
+                         || extraChecklistsExpected != extraChecklists.Count)
                   {
                      if (coreGot)
                      {
@@ -1993,7 +1993,7 @@ namespace CyraNia.Synchronisation
                         if (core.NumberOfConfigurationsValid > 1 && !loadingOthers)
                         {
                            loadingOthers = true;
-                           configsGot = core.NumberOfConfigurationsValid - 1;
+                           extraChecklistsExpected = core.NumberOfConfigurationsValid - 1;
                            for (byte i = 2; i <= core.NumberOfConfigurationsValid; i++)
                            {
                               port.RequestPacket(CyraNiaPacketTypes.Request_Checklist, 0, 0, i, UniqueID);
@@ -2002,7 +2002,7 @@ namespace CyraNia.Synchronisation
 
                         another = true;
                      }
-                     if (DateTime.Now > timeNow)
+                     if (DateTime.Now > deadline)
                      {
                         timedOut = true;
                         return null;
@@ -2023,19 +2023,19 @@ namespace CyraNia.Synchronisation
             {
                var configGot = false;
                SAFTconfigPacket cp = null;
-               var bconfigHandler = new EventHandler<DataEventArgs<SAFTconfigPacket>>((s, e) =>
+               var configHandler = new EventHandler<DataEventArgs<SAFTconfigPacket>>((s, e) =>
                {
                   cp = e.Value;
                   configGot = true;
                });
-               port.ConfigurationPacketReceived += bconfigHandler;
+               port.ConfigurationPacketReceived += configHandler;
                try
                {
                   port.RequestPacket(CyraNiaPacketTypes.Request_Channel_RAM_Area, 0, 0, 0, UniqueID);
-                  var timeNow = DateTime.Now + new TimeSpan(0, 0, 30);
+                  var deadline = DateTime.Now + new TimeSpan(0, 0, 30);
                   while (!configGot)
                   {
-                     if (DateTime.Now > timeNow)
+                     if (DateTime.Now > deadline)
                      {
                         timedOut = true;
                         return null;
@@ -2046,7 +2046,7 @@ namespace CyraNia.Synchronisation
                }
                finally
                {
-                  port.ConfigurationPacketReceived -= bconfigHandler;
+                  port.ConfigurationPacketReceived -= configHandler;
                }
             }
 
@@ -2073,10 +2073,10 @@ namespace CyraNia.Synchronisation
          {
             port.InstrumentCoreReceived += coreConfigHandler;
             port.RequestPacket(CyraNiaPacketTypes.Request_Instrument_Core_Config, 0, 0, 0, UniqueID);
-            var timeNow = DateTime.Now + new TimeSpan(0, 0, 30);
+            var deadline = DateTime.Now + new TimeSpan(0, 0, 30);
             while (!coreGot)
             {
-               if (DateTime.Now > timeNow)
+               if (DateTime.Now > deadline)
                {
                   timedOut = true;
                   throw new TimeoutException();
