@@ -306,7 +306,7 @@ namespace CyraNia.Synchronisation
          // Question the device for Core Configuration and Checklist Configuration
          try
          {
-            var timeNow = DateTime.Now + new TimeSpan(0, 0, 30);
+            var deadline = DateTime.Now + new TimeSpan(0, 0, 30);
 
             // Handlers are attached before the request goes out, so replies that arrive
             // immediately are not lost.
@@ -326,7 +326,7 @@ namespace CyraNia.Synchronisation
             // request.
             while (!coreConfig || !result)
             {
-               if (DateTime.Now > timeNow)
+               if (DateTime.Now > deadline)
                {
                   timedOut = true;
                   return true;
@@ -395,7 +395,7 @@ namespace CyraNia.Synchronisation
             UpdateTextEvent(Resources.Synchronizing);
             ReportProgress(10);
             // One 30 s window covers all checklists together, not each one.
-            timeNow = DateTime.Now + new TimeSpan(0, 0, 30);
+            deadline = DateTime.Now + new TimeSpan(0, 0, 30);
             for (int x = 0; x < RetrievedInfo.NumberOfConfigurationsValid; x++)
             {
                ChecklistPosition cp = ChecklistPosition.One;
@@ -427,7 +427,7 @@ namespace CyraNia.Synchronisation
                // NumberItemsValid, which includes items from additional-item packets.
                while (RetrievedInfo.CheckLists[cp].Items.Count < RetrievedInfo.CheckLists[cp].NumberItemsValid || checklist[x] == false)
                {
-                  if (DateTime.Now > timeNow)
+                  if (DateTime.Now > deadline)
                   {
                      timedOut = true;
                      return true;
@@ -437,12 +437,12 @@ namespace CyraNia.Synchronisation
             }
 
             ReportProgress(30);
-            timeNow = DateTime.Now + new TimeSpan(0, 0, 30);
+            deadline = DateTime.Now + new TimeSpan(0, 0, 30);
             // This waits until non-null saved items reach the stored reading count, with a fresh
             // 30 s window.
             while (RetrievedInfo.CountNonNullSavedItems < RetrievedInfo.NumberOfReadingsStored)
             {
-               if (DateTime.Now > timeNow)
+               if (DateTime.Now > deadline)
                {
                   timedOut = true;
                   return true;
@@ -504,7 +504,7 @@ namespace CyraNia.Synchronisation
          // Question the device for Core Configuration and Extended configuration
          try
          {
-            var timeNow = DateTime.Now + new TimeSpan(0, 0, 30);
+            var deadline = DateTime.Now + new TimeSpan(0, 0, 30);
 
             port.LargeConfigurationReceived += configurationPacketHandler;
             port.LargeItemListReceived += itemPacketHandler;
@@ -519,7 +519,7 @@ namespace CyraNia.Synchronisation
             // so nothing proceeds until it arrives.
             while (configurationPacket == null)
             {
-               if (DateTime.Now > timeNow)
+               if (DateTime.Now > deadline)
                {
                   timedOut = true;
                   return true;
@@ -697,7 +697,7 @@ namespace CyraNia.Synchronisation
          {
             while (retryCount < 3)
             {
-               var timeNow = DateTime.Now + new TimeSpan(0, 0, 30);
+               var deadline = DateTime.Now + new TimeSpan(0, 0, 30);
                lastPacketReceived = DateTime.Now;
                RetrievedInfo.HeaderImage = new Byte[RetrievedInfo.ReportedImageSize];
                port.RequestPacket(
@@ -753,7 +753,7 @@ namespace CyraNia.Synchronisation
                      }
                   }
                }
-               while (DateTime.Now < timeNow);
+               while (DateTime.Now < deadline);
                // The 30 s window passed without every chunk arriving, so the whole image is
                // requested again. After three attempts the method returns without setting
                // headerImage.
@@ -907,10 +907,7 @@ namespace CyraNia.Synchronisation
          d["HeaderLine2"] = value.Checklists[checklist].HeaderLines[1];
          d["HeaderLine3"] = value.Checklists[checklist].HeaderLines[2];
          d["HeaderLine4"] = value.Checklists[checklist].HeaderLines[3];
-         using (var ms = new MemoryStream())
-         {
-            d["Image"] = Convert.ToBase64String(value.HeaderImage);
-         }
+         d["Image"] = Convert.ToBase64String(value.HeaderImage);
          d["BatteryLevel"] = value.BatteryLevelPercentage.ToString(CultureInfo.InvariantCulture);
          d["CompanyName"] = value.Checklists[checklist].Company.ToString(CultureInfo.InvariantCulture);
          d["ConfigurationName"] = value.Checklists[checklist].ChecklistName.ToString(CultureInfo.InvariantCulture);
@@ -1063,7 +1060,7 @@ namespace CyraNia.Synchronisation
       /// <summary>
       /// Path.GetRandomFileName gives 12 characters: 8, a dot, then 3.
       /// </summary>
-      private string GenerateRandom16CharacterPassword()
+      private string GenerateRandomPassword()
       {
          return Path.GetRandomFileName();
       }
@@ -1123,30 +1120,30 @@ namespace CyraNia.Synchronisation
       {
          var checker = new ST7032Encoding();
 
-         var NumberOfUnmappableCharacters = new List<char>();
-         NumberOfUnmappableCharacters.AddRange(checker.CheckCanMap(d.CompanyName));
-         NumberOfUnmappableCharacters.AddRange(checker.CheckCanMap(ChecklistName));
+         var unmappableCharacters = new List<char>();
+         unmappableCharacters.AddRange(checker.CheckCanMap(d.CompanyName));
+         unmappableCharacters.AddRange(checker.CheckCanMap(ChecklistName));
          foreach (var userName in d.Users)
          {
-            NumberOfUnmappableCharacters.AddRange(checker.CheckCanMap(userName));
+            unmappableCharacters.AddRange(checker.CheckCanMap(userName));
          }
-         foreach (var itemName in d.Items)
+         foreach (var item in d.Items)
          {
-            NumberOfUnmappableCharacters.AddRange(checker.CheckCanMap(itemName.Name));
+            unmappableCharacters.AddRange(checker.CheckCanMap(item.Name));
          }
-         foreach (var itemName in d.RemedialActions)
+         foreach (var action in d.RemedialActions)
          {
-            NumberOfUnmappableCharacters.AddRange(checker.CheckCanMap(itemName));
+            unmappableCharacters.AddRange(checker.CheckCanMap(action));
          }
          // Each unmappable character is listed once per occurrence. The dialog defaults to No, so
          // the abandon path is the default answer.
-         if (NumberOfUnmappableCharacters.Count > 0)
+         if (unmappableCharacters.Count > 0)
          {
             var stringBuilder = new StringBuilder();
             stringBuilder.AppendLine(Resources.ProcessSAFT_SendNewConfigurationToCyraNia_The_following_characters_are_not_supported_on_the_CyraNia_and_will_not_be_displayed_correctly_);
             stringBuilder.AppendLine(String.Empty);
             var first = true;
-            foreach (var item in NumberOfUnmappableCharacters)
+            foreach (var character in unmappableCharacters)
             {
                if (first)
                {
@@ -1156,7 +1153,7 @@ namespace CyraNia.Synchronisation
                {
                   stringBuilder.Append(Resources.CommaSpaceItemSeperator);
                }
-               stringBuilder.Append(item);
+               stringBuilder.Append(character);
             }
             stringBuilder.AppendLine(Resources.FullStop);
             stringBuilder.AppendLine(String.Empty);
@@ -1349,7 +1346,7 @@ namespace CyraNia.Synchronisation
 
          // The checklist packet carries only device items 0 and 1. Items from index 2 onward
          // follow in SAFTChecklistAdditionalItems packets.
-         var item2 = new SAFTChecklistPacket
+         var checklistPacket = new SAFTChecklistPacket
             {
                CompanyName = d.CompanyName,
                ChecklistName = fileNameWithoutExtension,
@@ -1371,56 +1368,56 @@ namespace CyraNia.Synchronisation
          // in dict.
          for (int i = 0; i < d.Items.Count; i++)
          {
-            item2.SetItemDelay(dict[i], d.Items[i].ApplyGlobalDelayFlag);
+            checklistPacket.SetItemDelay(dict[i], d.Items[i].ApplyGlobalDelayFlag);
          }
          if (outputList.Count > 0)
          {
-            if (item2.Item0 == null)
-               item2.Item0 = new SAFTitemList.Item();
-            item2.Item0 = outputList[0];
+            if (checklistPacket.Item0 == null)
+               checklistPacket.Item0 = new SAFTitemList.Item();
+            checklistPacket.Item0 = outputList[0];
          }
          if (outputList.Count > 1)
          {
-            if (item2.Item1 == null)
-               item2.Item1 = new SAFTitemList.Item();
-            item2.Item1 = outputList[1];
+            if (checklistPacket.Item1 == null)
+               checklistPacket.Item1 = new SAFTitemList.Item();
+            checklistPacket.Item1 = outputList[1];
          }
-         item2.ItemColumnPosition = d.ItemColumnNo;
+         checklistPacket.ItemColumnPosition = d.ItemColumnNo;
 
-         item2.Location = d.Location;
-         item2.LowLimitColumnPosition = d.LowLimitColumnNo;
+         checklistPacket.Location = d.Location;
+         checklistPacket.LowLimitColumnPosition = d.LowLimitColumnNo;
 
-         item2.NoteLimitColumnPosition = d.NotesColumnNo;
+         checklistPacket.NoteLimitColumnPosition = d.NotesColumnNo;
 
-         item2.NumberOfItems = (UInt32)(outputList.Count);
-         item2.NumberOfTemperatureCorrectiveActions = (UInt32) d.RemedialActions.Count;
-         item2.NumberOfYesNoCorrectiveActions = (UInt32) d.YesNoRemedialActions.Count;
-         item2.NumberOfUsers = (UInt32)d.Users.Count;
-         item2.ReadingColumnPosition = d.ReadingColumnNo;
+         checklistPacket.NumberOfItems = (UInt32)(outputList.Count);
+         checklistPacket.NumberOfTemperatureCorrectiveActions = (UInt32) d.RemedialActions.Count;
+         checklistPacket.NumberOfYesNoCorrectiveActions = (UInt32) d.YesNoRemedialActions.Count;
+         checklistPacket.NumberOfUsers = (UInt32)d.Users.Count;
+         checklistPacket.ReadingColumnPosition = d.ReadingColumnNo;
             
 
          var loopStart = 0;
          foreach (var action in d.RemedialActions)
          {
-            item2.TemperatureCorrectiveActions[loopStart++] = action;
+            checklistPacket.TemperatureCorrectiveActions[loopStart++] = action;
          }
          loopStart = 0;
          foreach (var action in d.YesNoRemedialActions)
          {
-            item2.YesNoCorrectiveActions[loopStart++] = action;
+            checklistPacket.YesNoCorrectiveActions[loopStart++] = action;
          }
-         item2.RequestSourceID = (UInt32)System.Diagnostics.Process.GetCurrentProcess().Id;
-         item2.SpareLimitColumnPosition = -1;
+         checklistPacket.RequestSourceID = (UInt32)System.Diagnostics.Process.GetCurrentProcess().Id;
+         checklistPacket.SpareLimitColumnPosition = -1;
 
-         item2.Units = d.UnitsInF
+         checklistPacket.Units = d.UnitsInF
             ? SAFTconfigPacket.UnitsType.Farenheit
             : SAFTconfigPacket.UnitsType.Celsius;
 
-         item2.UserColumnPosition = d.UserColumnNo;
+         checklistPacket.UserColumnPosition = d.UserColumnNo;
          loopStart = 0;
          foreach (var user in d.Users)
          {
-            item2.Users[loopStart++] = user;
+            checklistPacket.Users[loopStart++] = user;
          }
 
          
@@ -1430,10 +1427,10 @@ namespace CyraNia.Synchronisation
          // the selected checklist, item and user are reset to 0.
          if (checklistNumber == 1)
          {
-            var trim = MouldTrim(oldTrim, item2.Units, oldUnits);
+            var trim = MouldTrim(oldTrim, checklistPacket.Units, oldUnits);
 
 
-            var item = new SaftInstrumentCoreConfig
+            var coreConfig = new SaftInstrumentCoreConfig
             {
                // This is actually now the Core Device Configuration
                DateFormat = d.DateFormatIsUS ? SAFTconfigPacket.DateFormat.US : SAFTconfigPacket.DateFormat.UK,
@@ -1446,7 +1443,7 @@ namespace CyraNia.Synchronisation
                                      ? SAFTconfigPacket.UnitsType.Farenheit
                                      : SAFTconfigPacket.UnitsType.Celsius,
                NumberOfConfigurationsValid = (byte) totalNumberOfDocuments,
-               PCSoftwareVersion = (Version) Assembly.GetExecutingAssembly().GetName().Version,
+               PCSoftwareVersion = Assembly.GetExecutingAssembly().GetName().Version,
                RealTimeClock = DateTime.Now,
                RequestSourceID = (uint)System.Diagnostics.Process.GetCurrentProcess().Id,
                SelectedChecklist = 0,
@@ -1458,19 +1455,19 @@ namespace CyraNia.Synchronisation
 
             
             // The core configuration is sent before the checklist packet.
-            port.UpdateDeviceWith(item);
+            port.UpdateDeviceWith(coreConfig);
                   
             progressNow += 1024;
-            ReportProgress((int)(((double)progressNow / (double)progressMax) * (double)100.0));
+            ReportProgress((int)(((double)progressNow / (double)progressMax) * 100.0));
            
          }
 
 
 
-         port.UpdateDeviceWith(item2);
+         port.UpdateDeviceWith(checklistPacket);
 
          progressNow += 1024;
-         ReportProgress((int)(((double)progressNow / (double)progressMax) * (double)100.0));
+         ReportProgress((int)(((double)progressNow / (double)progressMax) * 100.0));
          var iterator = 2;
          // Additional items go in batches of at most 42, each tagged with its first item number.
          // For example, 100 device items give packets starting at 2 (42 items), 44 (42 items) and
@@ -1503,7 +1500,7 @@ namespace CyraNia.Synchronisation
 
             iterator += itemCount;
             progressNow += 1024;
-            ReportProgress((int)(((double)progressNow / (double)progressMax) * (double)100.0));
+            ReportProgress((int)(((double)progressNow / (double)progressMax) * 100.0));
          }
          // Caching the sent image under its hash lets a later sync that reads the same hash from
          // the device use the cached bytes instead of downloading them.
@@ -1535,7 +1532,7 @@ namespace CyraNia.Synchronisation
                   port.UpdateDeviceWith(imageSend);
 
                   progressNow += 1024;
-                  ReportProgress((int)(((double)progressNow / (double)progressMax) * (double)100.0));
+                  ReportProgress((int)(((double)progressNow / (double)progressMax) * 100.0));
                   i += length;
                }
             }
@@ -1554,8 +1551,7 @@ namespace CyraNia.Synchronisation
                return String.Empty;
             else
             {
-               var length2 = value.Length - start;
-               return value.Substring(start, length2);
+               return value.Substring(start, value.Length - start);
 
             }
          }
@@ -1575,7 +1571,7 @@ namespace CyraNia.Synchronisation
          int progressNow = 0;
          // Alarm and reading counts are sent as 0 in a configuration packet. The trim is rescaled
          // if the units change.
-         var item = new SAFTconfigPacket
+         var configPacket = new SAFTconfigPacket
                        {
                           Location = d.Location,
                           CompanyName = d.CompanyName,
@@ -1590,7 +1586,7 @@ namespace CyraNia.Synchronisation
                           GenerateExceptionReport = d.GenerateExceptionReport,
                           NumberOfItems = (uint)d.Items.Count,
                           NumberOfUsers = (uint) d.Users.Count,
-                          PCVersion = (Version) Assembly.GetExecutingAssembly().GetName().Version,
+                          PCVersion = Assembly.GetExecutingAssembly().GetName().Version,
                           Units = d.UnitsInF
                                      ? SAFTconfigPacket.UnitsType.Farenheit
                                      : SAFTconfigPacket.UnitsType.Celsius,
@@ -1617,19 +1613,19 @@ namespace CyraNia.Synchronisation
                        };
 
          // Logic to auto renumber columns. Required to make any Configuration Work on a 301
-         if (item.ItemColumnPosition == null && item.DateColumnPosition == null
-             && item.ReadingColumnPosition == null
-             && item.HighLimitColumnPosition == null && item.LowLimitColumnPosition == null
-             && item.UserColumnPosition == null && item.NoteLimitColumnPosition == null)
+         if (configPacket.ItemColumnPosition == null && configPacket.DateColumnPosition == null
+             && configPacket.ReadingColumnPosition == null
+             && configPacket.HighLimitColumnPosition == null && configPacket.LowLimitColumnPosition == null
+             && configPacket.UserColumnPosition == null && configPacket.NoteLimitColumnPosition == null)
          {
             // The fixed layout is date, item, user, high, low, reading, notes in slots 0..6.
-            item.DateColumnPosition = 0;
-            item.ItemColumnPosition = 1;
-            item.UserColumnPosition = 2;
-            item.HighLimitColumnPosition = 3;
-            item.LowLimitColumnPosition = 4;
-            item.ReadingColumnPosition = 5;
-            item.NoteLimitColumnPosition = 6;
+            configPacket.DateColumnPosition = 0;
+            configPacket.ItemColumnPosition = 1;
+            configPacket.UserColumnPosition = 2;
+            configPacket.HighLimitColumnPosition = 3;
+            configPacket.LowLimitColumnPosition = 4;
+            configPacket.ReadingColumnPosition = 5;
+            configPacket.NoteLimitColumnPosition = 6;
          }
 
 
@@ -1642,10 +1638,10 @@ namespace CyraNia.Synchronisation
          // 128 + 128 + 256 + 1024 + 128 + 2000 = 3664.
          if (port != null)
          {
-            item.FirmwareSupport = SAFTconfigPacket.CyraNiaExtendedSupport.RemedialsAndItemDelay;
-            port.UpdateDeviceWith(item);
+            configPacket.FirmwareSupport = SAFTconfigPacket.CyraNiaExtendedSupport.RemedialsAndItemDelay;
+            port.UpdateDeviceWith(configPacket);
             progressNow += 128;
-            ReportProgress((int) (((double) progressNow/(double) progressMax)*(double) 100.0));
+            ReportProgress((int) (((double) progressNow/(double) progressMax)*100.0));
          }
          Thread.Sleep(100);
 
@@ -1672,7 +1668,7 @@ namespace CyraNia.Synchronisation
                port.UpdateDeviceWith(newPacket);
                progressNow += 128;
                ReportProgress(
-                  (int) (((double) progressNow/(double) progressMax)*(double) 100.0));
+                  (int) (((double) progressNow/(double) progressMax)*100.0));
             }
             pointInList += newPacket.NumberOfUsersInPacket;
          }
@@ -1683,7 +1679,7 @@ namespace CyraNia.Synchronisation
          while (iterator <=
                 d.Items.Count)
          {
-            if (iterator >= item.NumberOfItems) break;
+            if (iterator >= configPacket.NumberOfItems) break;
             int pointsInPacket = d.Items.Count - iterator;
             if (pointsInPacket > 5)
                pointsInPacket = 5;
@@ -1692,7 +1688,7 @@ namespace CyraNia.Synchronisation
                             { 
                                CommandType = SAFTconfigPacket.WhatToDoWithPacket.Configuration,
                                IndexOfFirstItem = iterator,
-                               NumberOfItemsInPacket = (int)(byte)pointsInPacket
+                               NumberOfItemsInPacket = (byte)pointsInPacket
 
                             };
             for (int i = 0; i < newPacket.NumberOfItemsInPacket; i++)
@@ -1707,7 +1703,7 @@ namespace CyraNia.Synchronisation
 
                progressNow += 128;
                ReportProgress(
-                  (int) (((double) progressNow/(double) progressMax)*(double) 100.0));
+                  (int) (((double) progressNow/(double) progressMax)*100.0));
             }
             iterator += newPacket.NumberOfItemsInPacket;
          }
@@ -1724,7 +1720,7 @@ namespace CyraNia.Synchronisation
             port.UpdateDeviceWith(remedialAction);
             progressNow += 1024;
             ReportProgress(
-               (int) (((double) progressNow/(double) progressMax)*(double) 100.0));
+               (int) (((double) progressNow/(double) progressMax)*100.0));
          }
          Log.Debug("Sent Remedial Actions");
          Thread.Sleep(20);
@@ -1743,7 +1739,7 @@ namespace CyraNia.Synchronisation
             port.UpdateDeviceWith(packetHeaderInfoPacket);
             progressNow += 128;
             ReportProgress(
-               (int) (((double) progressNow/(double) progressMax)*(double) 100.0));
+               (int) (((double) progressNow/(double) progressMax)*100.0));
             Thread.Sleep(100);
          }
 
@@ -1769,7 +1765,7 @@ namespace CyraNia.Synchronisation
 
                progressNow += 1024;
                ReportProgress(
-                  (int) (((double) progressNow/(double) progressMax)*(double) 100.0));
+                  (int) (((double) progressNow/(double) progressMax)*100.0));
                imageOffset += length;
                // There is a 200 ms pause after each image chunk on this protocol.
                Thread.Sleep(200);
@@ -1845,13 +1841,13 @@ namespace CyraNia.Synchronisation
       /// 14:05:09 becomes "2:05:09" plus the AM/PM designator. With split set, a new line follows
       /// the space between date and time.
       /// </summary>
-      internal static string MakeDateString(IProcessSAFT tis, DateTime dateTime,
+      internal static string MakeDateString(IProcessSAFT info, DateTime dateTime,
                                                   bool split = false)
       {
          var result = new StringBuilder();
          if (dateTime.Year < 2010) return Resources.Error;
 
-         if (tis.DateFormat == SAFTconfigPacket.DateFormat.UK)
+         if (info.DateFormat == SAFTconfigPacket.DateFormat.UK)
          {
             result.Append(dateTime.Day.ToString("00"));
             result.Append(Resources.DashDateSeperator);
@@ -1870,7 +1866,7 @@ namespace CyraNia.Synchronisation
          if (split)
             result.Append(Environment.NewLine);
 
-         if (tis.TimeFormat == SAFTconfigPacket.TimeFormat.Mode12)
+         if (info.TimeFormat == SAFTconfigPacket.TimeFormat.Mode12)
          {
             var hourValue = dateTime.Hour;
             if (hourValue > 12)
@@ -1891,7 +1887,7 @@ namespace CyraNia.Synchronisation
          result.Append(dateTime.Minute.ToString("00"));
          result.Append(Resources.ColonDateSeperator);
          result.Append(dateTime.Second.ToString("00"));
-         if (tis.TimeFormat == SAFTconfigPacket.TimeFormat.Mode12)
+         if (info.TimeFormat == SAFTconfigPacket.TimeFormat.Mode12)
          {
             result.Append(Resources.SingleSpace);
             // The AM/PM designator comes from the current culture.
@@ -1981,14 +1977,14 @@ namespace CyraNia.Synchronisation
                      CyraNiaPacketTypes.Request_Instrument_Core_Config, 0, 0, 0, UniqueID);
                   port.RequestPacket(
                      CyraNiaPacketTypes.Request_Checklist, 0, 0, 1, UniqueID);
-                  var timeNow = DateTime.Now + new TimeSpan(0, 0, 30);
+                  var deadline = DateTime.Now + new TimeSpan(0, 0, 30);
                   var loadingOthers = false;
-                  var configsGot = 0;
+                  var extraChecklistsExpected = 0;
                   // The wait ends when checklist 1 and the core have arrived and the extra
                   // checklists received match N - 1. Keying extras by number means a repeated
                   // packet is not counted twice.
                   while (!configGot || !coreGot || !another
-                         || configsGot != extraChecklists.Count)
+                         || extraChecklistsExpected != extraChecklists.Count)
                   {
                      if (coreGot)
                      {
@@ -1997,7 +1993,7 @@ namespace CyraNia.Synchronisation
                         if (core.NumberOfConfigurationsValid > 1 && !loadingOthers)
                         {
                            loadingOthers = true;
-                           configsGot = core.NumberOfConfigurationsValid - 1;
+                           extraChecklistsExpected = core.NumberOfConfigurationsValid - 1;
                            for (byte i = 2; i <= core.NumberOfConfigurationsValid; i++)
                            {
                               port.RequestPacket(CyraNiaPacketTypes.Request_Checklist, 0, 0, i, UniqueID);
@@ -2006,7 +2002,7 @@ namespace CyraNia.Synchronisation
 
                         another = true;
                      }
-                     if (DateTime.Now > timeNow)
+                     if (DateTime.Now > deadline)
                      {
                         timedOut = true;
                         return null;
@@ -2027,19 +2023,19 @@ namespace CyraNia.Synchronisation
             {
                var configGot = false;
                SAFTconfigPacket cp = null;
-               var bconfigHandler = new EventHandler<DataEventArgs<SAFTconfigPacket>>((s, e) =>
+               var configHandler = new EventHandler<DataEventArgs<SAFTconfigPacket>>((s, e) =>
                {
                   cp = e.Value;
                   configGot = true;
                });
-               port.ConfigurationPacketReceived += bconfigHandler;
+               port.ConfigurationPacketReceived += configHandler;
                try
                {
                   port.RequestPacket(CyraNiaPacketTypes.Request_Channel_RAM_Area, 0, 0, 0, UniqueID);
-                  var timeNow = DateTime.Now + new TimeSpan(0, 0, 30);
+                  var deadline = DateTime.Now + new TimeSpan(0, 0, 30);
                   while (!configGot)
                   {
-                     if (DateTime.Now > timeNow)
+                     if (DateTime.Now > deadline)
                      {
                         timedOut = true;
                         return null;
@@ -2050,7 +2046,7 @@ namespace CyraNia.Synchronisation
                }
                finally
                {
-                  port.ConfigurationPacketReceived -= bconfigHandler;
+                  port.ConfigurationPacketReceived -= configHandler;
                }
             }
 
@@ -2077,10 +2073,10 @@ namespace CyraNia.Synchronisation
          {
             port.InstrumentCoreReceived += coreConfigHandler;
             port.RequestPacket(CyraNiaPacketTypes.Request_Instrument_Core_Config, 0, 0, 0, UniqueID);
-            var timeNow = DateTime.Now + new TimeSpan(0, 0, 30);
+            var deadline = DateTime.Now + new TimeSpan(0, 0, 30);
             while (!coreGot)
             {
-               if (DateTime.Now > timeNow)
+               if (DateTime.Now > deadline)
                {
                   timedOut = true;
                   throw new TimeoutException();
@@ -2165,7 +2161,7 @@ namespace CyraNia.Synchronisation
 
          int i = 0;
          var docs = new List<KeyValuePair<string, Document>>();
-         var unsifInF = false;
+         var unitsInF = false;
          foreach (var item in list)
          {
             if (String.IsNullOrEmpty(item.FileName))
@@ -2178,13 +2174,11 @@ namespace CyraNia.Synchronisation
                // with a file.
                if (i++ == 0)
                {
-                  var vlD = PrepareDocumentForMultipleChecklists(item.FileName, ref firstHash, true, ref unsifInF);
-                  docs.Add(vlD);
+                  docs.Add(PrepareDocumentForMultipleChecklists(item.FileName, ref firstHash, true, ref unitsInF));
                }
                else
                {
-                  var vlD = PrepareDocumentForMultipleChecklists(item.FileName, ref nextHash, false, ref unsifInF);
-                  docs.Add(vlD);
+                  docs.Add(PrepareDocumentForMultipleChecklists(item.FileName, ref nextHash, false, ref unitsInF));
                }
             }
          }
