@@ -106,12 +106,12 @@ namespace CyraNia
             b.SetSelected(newIndex, true);
         }
 
-        internal void PreloadFiles(List<string> filename)
+        internal void PreloadFiles(List<string> filenames)
         {
             listBox1.Items.Clear();
-            foreach (string c in filename)
+            foreach (string filename in filenames)
             {
-                listBox1.Items.Add(new DisplayPathItem(c));
+                listBox1.Items.Add(new DisplayPathItem(filename));
             }
         }
 
@@ -319,7 +319,7 @@ namespace CyraNia
         {
             listBox2.Items.Clear();
             // With the list empty, the lock set by a large checklist no longer applies.
-            added300itemChecklist = false;
+            addedLargeChecklist = false;
             listBox1_SelectedIndexChanged(listBox1, new EventArgs());
             SendButton.Enabled = false;
             RemoveAllButton.Enabled = false;
@@ -352,7 +352,7 @@ namespace CyraNia
             {
                 foreach (object selectedItem in listBox1.SelectedItems)
                 {
-                    if(added300itemChecklist)
+                    if(addedLargeChecklist)
                     {
                         return;
                     }
@@ -410,7 +410,7 @@ namespace CyraNia
                                 // next pass of the loop returns, so nothing else can be added.
                                 MessageBox.Show(possibleExistingName + " contains " + numberOfItems + " items, which is more than the 250 items supported by CyraNia in multiple-checklists mode. You will not be able to add additional checklists", "CyraNia many items warning", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                                 listBox2.Items.Add(selectedItem);
-                                added300itemChecklist = true;
+                                addedLargeChecklist = true;
                                 addItem.Enabled = false;
                                 continue;
                             }
@@ -530,7 +530,7 @@ namespace CyraNia
             if (listBox1.SelectedIndex >= 0)
             {
                 addItem.Enabled = listBox2.Items.Count < 7;
-                if (added300itemChecklist)
+                if (addedLargeChecklist)
                 {
                     addItem.Enabled = false;
                 }
@@ -582,7 +582,7 @@ namespace CyraNia
                 // the lock.
                 if(listBox2.Items.Count==0)
                 {
-                    added300itemChecklist = false;
+                    addedLargeChecklist = false;
                 }
             }
             SendButton.Enabled = listBox2.Items.Count > 0;
@@ -598,7 +598,7 @@ namespace CyraNia
         private Label label1;
         private Button MoveChecklistUp;
         private Button MoveChecklistDown;
-        private bool added300itemChecklist;
+        private bool addedLargeChecklist;
         private ComboBox comboBox1;
         /// <summary>
         /// Wraps either a .saft file path or an imported Document with its name, and the other
