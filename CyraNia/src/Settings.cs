@@ -506,10 +506,9 @@ namespace CyraNia
                 {
                     return false;
                 }
-                var obj = this[item.Key];
                 // Arrays compare by reference, so the stored and given bytes are compared by
                 // content.
-                var comparer = (System.Collections.IStructuralEquatable) obj;
+                var comparer = (System.Collections.IStructuralEquatable) this[item.Key];
                 return comparer.Equals(item.Value, System.Collections.StructuralComparisons.StructuralEqualityComparer);
             }
 
