@@ -11,7 +11,7 @@ namespace CyraNia
         /// <summary>
         /// Logs CyraNia version of exceptions
         /// </summary>
-        public static void LogSafTException(this NLog.Logger t, Exception exception)
+        public static void LogSafTException(this NLog.Logger logger, Exception exception)
         {
             // Covers the exception and at most one level of inner exception; anything nested
             // deeper is not listed.
@@ -32,7 +32,7 @@ namespace CyraNia
             }
             // Logged at Error level, the only level the error-tracker target in this program
             // reports.
-            t.ErrorException(exceptionStringBuilder.ToString(), exception);
+            logger.ErrorException(exceptionStringBuilder.ToString(), exception);
         }
 
         /// <summary>
