@@ -124,14 +124,14 @@ namespace CyraNia
             exceptionStringBuilder.AppendLine("    message: " + exception.Message);
             exceptionStringBuilder.AppendLine("    source:  " + exception.Source);
             exceptionStringBuilder.AppendLine("    target site:" + exception.TargetSite);
-            exceptionStringBuilder.AppendLine("    stack:   " + GetBackTraceDataX(exception));
+            exceptionStringBuilder.AppendLine("    stack:   " + GetBackTraceText(exception));
             if (exception.InnerException != null)
             {
                 exceptionStringBuilder.AppendLine("    inner exception of type:   " + exception.InnerException.GetType().ToString());
                 exceptionStringBuilder.AppendLine("        message: " + exception.InnerException.Message);
                 exceptionStringBuilder.AppendLine("        source:  " + exception.InnerException.Source);
                 exceptionStringBuilder.AppendLine("        target site:" + exception.InnerException.TargetSite);
-                exceptionStringBuilder.AppendLine("        stack:   " + GetBackTraceDataX(exception.InnerException));
+                exceptionStringBuilder.AppendLine("        stack:   " + GetBackTraceText(exception.InnerException));
             }
             return exceptionStringBuilder.ToString();
         }
@@ -139,7 +139,7 @@ namespace CyraNia
         /// <summary>
         /// Gets the backtrace from an exception, enough to locate the file it came from.
         /// </summary>
-        private static string GetBackTraceDataX(Exception ex)
+        private static string GetBackTraceText(Exception ex)
         {
             // Plain-text frame list, named apart from the XML GetBackTraceData below.
             var stringBuilder = new StringBuilder();
