@@ -104,14 +104,14 @@ namespace CyraNia
             // without its own handle being queried.
             if (maxBufferLength > 0)
                 return outputReport ? maxOutputLength : maxBufferLength;
-            var v = hidHandle();
-            if (v == null)
+            var handle = hidHandle();
+            if (handle == null)
                 return 0;
             try
             {
                 var myCapabilities = default(HIDP_CAPS);
                 IntPtr lpData = default(IntPtr);
-                HidD_GetPreparsedData(v, ref lpData);
+                HidD_GetPreparsedData(handle, ref lpData);
                 if (lpData != IntPtr.Zero)
                 {
                     HidP_GetCaps(lpData, ref myCapabilities);
