@@ -328,13 +328,13 @@ namespace TORLANOR.CyraNia.Packets
         /// <summary>
         /// Extracts the column position value from the high nibble of a byte
         /// </summary>
-        /// <param name="p0">The byte to extract the lower position from</param>
+        /// <param name="packed">The byte to extract the lower position from</param>
         /// <returns>The first nibble of the byte converted to a column value</returns>
-        private int? ConvertHighNibbleToColumnPosition(byte p0)
+        private int? ConvertHighNibbleToColumnPosition(byte packed)
         {
             // For example 0x3F gives a high column of 3 and a low nibble of 0xF, which reads as
             // null.
-            byte result = (byte)(p0 & 0xF0);    // We only want the top nibble
+            byte result = (byte)(packed & 0xF0);    // We only want the top nibble
             result = (byte)(result >> 4);       // First nibble => low nibble (upto 0x0F)
             if (result == 0x0F)
             {
@@ -348,11 +348,11 @@ namespace TORLANOR.CyraNia.Packets
         /// <summary>
         /// Extracts the column position value from the low nibble of a byte
         /// </summary>
-        /// <param name="p0">The byte to extract the lower position from</param>
+        /// <param name="packed">The byte to extract the lower position from</param>
         /// <returns>The first nibble of the byte converted to a column value</returns>
-        private int? ConvertLowNibbleToColumnPosition(byte p0)
+        private int? ConvertLowNibbleToColumnPosition(byte packed)
         {
-            byte result = (byte)(p0 & 0x0F);    // We only want the bottom nibble
+            byte result = (byte)(packed & 0x0F);    // We only want the bottom nibble
             if (result == 0x0F)
             {
                 return null;                    // if no column specfic return 0xF

@@ -553,18 +553,18 @@ namespace TORLANOR.CyraNia.Packets
             return toPacket;
         }
 
-        private decimal ConvertFromTrim(byte p)
+        private decimal ConvertFromTrim(byte value)
         {
-            decimal calcTrim = (decimal)p;
+            decimal calcTrim = (decimal)value;
             calcTrim /= 10.0m;
             calcTrim -= 6.0m;
 
             return calcTrim;
         }
 
-        private int? ConvertHighNibbleToColumnPosition(byte p0)
+        private int? ConvertHighNibbleToColumnPosition(byte packed)
         {
-            byte result = (byte)(p0 & 0xF0);
+            byte result = (byte)(packed & 0xF0);
             result >>= 4;
             if (result == 15)
             {
@@ -573,9 +573,9 @@ namespace TORLANOR.CyraNia.Packets
             return result;
         }
 
-        private int? ConvertLowNibbleToColumnPosition(byte p0)
+        private int? ConvertLowNibbleToColumnPosition(byte packed)
         {
-            byte result = (byte)(p0 & 0x0F);
+            byte result = (byte)(packed & 0x0F);
             if (result == 15)
             {
                 return null;
@@ -615,11 +615,11 @@ namespace TORLANOR.CyraNia.Packets
             return 0xF;
         }
 
-        private byte ConvertToTrim(decimal p)
+        private byte ConvertToTrim(decimal value)
         {
-            p += 6.0m;
-            p *= 10.0m;
-            return (byte)p;
+            value += 6.0m;
+            value *= 10.0m;
+            return (byte)value;
         }
 
         /// <summary>

@@ -434,9 +434,9 @@ namespace TORLANOR.CyraNia.Packets
         /// Offset encoding of one tenth of a degree around 6. For example, 75 gives 7.5 - 6 = 1.5
         /// and 60 gives 0. The full byte range decodes to -6.0 through 19.5.
         /// </summary>
-        internal static decimal ConvertFromTrim(byte p)
+        internal static decimal ConvertFromTrim(byte value)
         {
-            decimal t = (decimal)p;
+            decimal t = (decimal)value;
 
             t /= (decimal)10.0;
             t -= (decimal)6.0;
@@ -448,11 +448,11 @@ namespace TORLANOR.CyraNia.Packets
         /// Inverse of ConvertFromTrim: -1.5 gives (−1.5 + 6) × 10 = 45. The fraction beyond one
         /// tenth is truncated by the byte cast.
         /// </summary>
-        internal static byte ConvertToTrim(decimal p)
+        internal static byte ConvertToTrim(decimal value)
         {
-            p += (decimal)6.0;
-            p *= (decimal)10.0;
-            return (byte)p;
+            value += (decimal)6.0;
+            value *= (decimal)10.0;
+            return (byte)value;
         }
 
         internal byte[] ToBytes(CyraNiaExtendedSupport firmwareSupport)
@@ -592,19 +592,19 @@ namespace TORLANOR.CyraNia.Packets
             return result;
         }
 
-        private int? ConvertHighNibbleToColumnPosition(byte p0)
+        private int? ConvertHighNibbleToColumnPosition(byte packed)
         {
             // Nibble 0xF means the column is not shown and decodes to null. Positions 0-14 come
             // back as numbers.
-            byte value = (byte)(p0 & 0xF0);
+            byte value = (byte)(packed & 0xF0);
             value >>= 4;
             if (value == 0x0F) return null;
             return (int)value;
         }
 
-        private int? ConvertLowNibbleToColumnPosition(byte p0)
+        private int? ConvertLowNibbleToColumnPosition(byte packed)
         {
-            byte value = (byte)(p0 & 0x0F);
+            byte value = (byte)(packed & 0x0F);
             if (value == 0x0F) return null;
             return (int)value;
         }
