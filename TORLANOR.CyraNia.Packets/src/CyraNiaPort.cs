@@ -247,7 +247,7 @@ namespace TORLANOR.CyraNia.Packets
                 BitConverter.GetBytes(firstItem)[1],
                 BitConverter.GetBytes(numberOfItems)[0],
                 BitConverter.GetBytes(numberOfItems)[1],
-                (Byte)checklistNumber,
+                checklistNumber,
                 BitConverter.GetBytes(uniqueID)[0],
                 BitConverter.GetBytes(uniqueID)[1],
                 BitConverter.GetBytes(uniqueID)[2],

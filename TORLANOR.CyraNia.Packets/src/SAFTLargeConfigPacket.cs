@@ -278,7 +278,7 @@ namespace TORLANOR.CyraNia.Packets
                 // The clock is BCD coded, with month at 33, day at 34, two-digit year at 35, then
                 // hour, minute and second. An impossible date such as month 0 falls back to
                 // DateTime.MinValue.
-                RealTimeClock = new DateTime(2000 + value[35].FromBCD(), (int)value[33].FromBCD(), (int)value[34].FromBCD(), (int)value[36].FromBCD(), (int)value[37].FromBCD(), (int)value[38].FromBCD());
+                RealTimeClock = new DateTime(2000 + value[35].FromBCD(), value[33].FromBCD(), value[34].FromBCD(), value[36].FromBCD(), value[37].FromBCD(), value[38].FromBCD());
             }
             catch (Exception)
             {
@@ -555,7 +555,7 @@ namespace TORLANOR.CyraNia.Packets
 
         private decimal ConvertFromTrim(byte value)
         {
-            decimal calcTrim = (decimal)value;
+            decimal calcTrim = value;
             calcTrim /= 10.0m;
             calcTrim -= 6.0m;
 

@@ -311,12 +311,12 @@ namespace TORLANOR.CyraNia.Packets
             {
                 // BCD
                 this.RealTimeClock = new DateTime(
-                    2000 + ((byte)value[35]).FromBCD(), // BCD
-                    ((byte)value[33]).FromBCD(), // BCD
-                    ((byte)value[34]).FromBCD(), // BCD
-                    ((byte)value[36]).FromBCD(), // BCD
-                    ((byte)value[37]).FromBCD(), // BCD
-                    ((byte)value[38]).FromBCD()); // BCD
+                    2000 + value[35].FromBCD(), // BCD
+                    value[33].FromBCD(), // BCD
+                    value[34].FromBCD(), // BCD
+                    value[36].FromBCD(), // BCD
+                    value[37].FromBCD(), // BCD
+                    value[38].FromBCD()); // BCD
             }
             catch (Exception)
             {
@@ -334,27 +334,27 @@ namespace TORLANOR.CyraNia.Packets
             this.Units = value[41] == 0x01 ? UnitsType.DegreesF : UnitsType.DegreesC;
 
             // 42
-            this.NumberOfUsers = (uint)value[42];
+            this.NumberOfUsers = value[42];
 
             // 43
-            this.NumberOfItems = (uint)value[43];
+            this.NumberOfItems = value[43];
 
             // 44-47
-            this.PCVersion = new Version((int)value[44], (int)value[45],
-                (int)value[46], (int)value[47]);
+            this.PCVersion = new Version(value[44], value[45],
+                value[46], value[47]);
 
             // 48-51
-            this.DeviceVersion = new Version((int)value[48], (int)value[49],
-                (int)value[50], (int)value[51]);
+            this.DeviceVersion = new Version(value[48], value[49],
+                value[50], value[51]);
 
             // 52-53
-            this.NumberOfSavedReadings = (uint)BitConverter.ToUInt16(value, 52);
+            this.NumberOfSavedReadings = BitConverter.ToUInt16(value, 52);
 
             // 54-55
-            this.NumberOfHighAlarms = (uint)BitConverter.ToUInt16(value, 54);
+            this.NumberOfHighAlarms = BitConverter.ToUInt16(value, 54);
 
             // 56-57
-            this.NumberOfLowAlarms = (uint)BitConverter.ToUInt16(value, 56);
+            this.NumberOfLowAlarms = BitConverter.ToUInt16(value, 56);
 
             // 58-77
             this.CompanyName = StringChecks.MakeSafeString(
@@ -368,7 +368,7 @@ namespace TORLANOR.CyraNia.Packets
             this.FormatOfDate = value[98] == 0x01 ? DateFormat.MDY : DateFormat.DMY;
 
             // 99
-            this.BatteryLevel = (byte)value[99];
+            this.BatteryLevel = value[99];
 
             // 100
             this.FormatOfTime = value[100] == 0x01 ? TimeFormat.Hour24 : TimeFormat.Hour12;
@@ -383,23 +383,23 @@ namespace TORLANOR.CyraNia.Packets
             // 117-127
 
             // 117
-            this.ItemColumnPosition = ConvertHighNibbleToColumnPosition((byte)value[117]);
-            this.UserColumnPosition = ConvertLowNibbleToColumnPosition((byte)value[117]);
+            this.ItemColumnPosition = ConvertHighNibbleToColumnPosition(value[117]);
+            this.UserColumnPosition = ConvertLowNibbleToColumnPosition(value[117]);
 
             // 118
-            this.DateColumnPosition = ConvertHighNibbleToColumnPosition((byte)value[118]);
-            this.ReadingColumnPosition = ConvertLowNibbleToColumnPosition((byte)value[118]);
+            this.DateColumnPosition = ConvertHighNibbleToColumnPosition(value[118]);
+            this.ReadingColumnPosition = ConvertLowNibbleToColumnPosition(value[118]);
 
             // 119
-            this.HighLimitColumnPosition = ConvertHighNibbleToColumnPosition((byte)value[119]);
-            this.LowLimitColumnPosition = ConvertLowNibbleToColumnPosition((byte)value[119]);
+            this.HighLimitColumnPosition = ConvertHighNibbleToColumnPosition(value[119]);
+            this.LowLimitColumnPosition = ConvertLowNibbleToColumnPosition(value[119]);
 
             // 120
-            this.NoteLimitColumnPosition = ConvertHighNibbleToColumnPosition((byte)value[120]);
-            this.SpareLimitColumnPosition = ConvertLowNibbleToColumnPosition((byte)value[120]);
+            this.NoteLimitColumnPosition = ConvertHighNibbleToColumnPosition(value[120]);
+            this.SpareLimitColumnPosition = ConvertLowNibbleToColumnPosition(value[120]);
 
             // 121
-            this.Trim = ConvertFromTrim((byte)value[121]);
+            this.Trim = ConvertFromTrim(value[121]);
 
             this.GenerateExceptionReport = FirmwareSupport.HasFlag(CyraNiaExtendedSupport.GenerateExceptionReport);
 
@@ -407,22 +407,22 @@ namespace TORLANOR.CyraNia.Packets
 
             // 123 - only used when extended ranges are supported
             if (this.FirmwareSupport.HasFlag(CyraNiaExtendedSupport.ExtendedItemRange))
-                this.NumberOfItems += (uint)value[123];
+                this.NumberOfItems += value[123];
 
             // 124 - only used when remedial actions are supported
             if (this.FirmwareSupport.HasFlag(CyraNiaExtendedSupport.RemedialActions))
-                this.NumberOfRemedialItems = (byte)value[124];
+                this.NumberOfRemedialItems = value[124];
 
             // 125 - only used when multiple checklits are supported
             if (this.FirmwareSupport.HasFlag(CyraNiaExtendedSupport.MultipleChecklists))
-                NumberOfChecklists = (byte)value[125];
+                NumberOfChecklists = value[125];
 
             // 126 - only used when item delays are supported
             if (this.FirmwareSupport.HasFlag(CyraNiaExtendedSupport.DelayedItems))
             {
                 // One unit equals 10 seconds, so 3 gives 30 s and the largest value, 255, gives
                 // 2550 s.
-                ItemDelay = TimeSpan.FromSeconds(((byte)value[126]) * 10);
+                ItemDelay = TimeSpan.FromSeconds(value[126] * 10);
             }
         }
         public byte[] ToBytes()
@@ -436,7 +436,7 @@ namespace TORLANOR.CyraNia.Packets
         /// </summary>
         internal static decimal ConvertFromTrim(byte value)
         {
-            decimal t = (decimal)value;
+            decimal t = value;
 
             t /= (decimal)10.0;
             t -= (decimal)6.0;
@@ -599,14 +599,14 @@ namespace TORLANOR.CyraNia.Packets
             byte value = (byte)(packed & 0xF0);
             value >>= 4;
             if (value == 0x0F) return null;
-            return (int)value;
+            return value;
         }
 
         private int? ConvertLowNibbleToColumnPosition(byte packed)
         {
             byte value = (byte)(packed & 0x0F);
             if (value == 0x0F) return null;
-            return (int)value;
+            return value;
         }
 
         private byte ConvertToPacketHighNibble(int? value)

@@ -208,7 +208,7 @@ namespace TORLANOR.CyraNia.Packets
             // ToBCD accepts only 0-99, so the year must fall in 2000-2099. Example: 2023 becomes
             // 23, then 0x23.
             answer[32] = (byte)(this.RealTimeClock.Year - 2000);// This value is trustworthy until the year 2100 or so LOL
-            answer[32] = (byte)answer[32].ToBCD();
+            answer[32] = answer[32].ToBCD();
             answer[33] = ((byte)this.RealTimeClock.Hour).ToBCD();
             answer[34] = ((byte)this.RealTimeClock.Minute).ToBCD();
             answer[35] = ((byte)this.RealTimeClock.Second).ToBCD();
@@ -254,7 +254,7 @@ namespace TORLANOR.CyraNia.Packets
                 answer[119] = ((byte)this.InstrumentTrimmedAt.Month).ToBCD();
                 answer[120] = ((byte)this.InstrumentTrimmedAt.Day).ToBCD();
                 answer[121] = (byte)(this.InstrumentTrimmedAt.Year - 2000);// This value is trustworthy until the year 2100 or so LOL
-                answer[121] = (byte)answer[121].ToBCD();
+                answer[121] = answer[121].ToBCD();
                 answer[122] = ((byte)this.InstrumentTrimmedAt.Hour).ToBCD();
                 answer[123] = ((byte)this.InstrumentTrimmedAt.Minute).ToBCD();
                 answer[124] = ((byte)this.InstrumentTrimmedAt.Second).ToBCD();
