@@ -253,10 +253,9 @@ namespace TORLANOR.CyraNia.Packets
                 BitConverter.GetBytes(uniqueID)[2],
                 BitConverter.GetBytes(uniqueID)[3]
                 };
-            int Result = thePort.WriteReport(24u, toSend);
             // Success is judged only by the write count matching the 10-byte request; no reply
             // from the device is awaited here.
-            return (Result == 10);
+            return (thePort.WriteReport(24u, toSend) == 10);
         }
 
         /// <summary>

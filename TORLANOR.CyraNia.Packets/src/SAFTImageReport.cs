@@ -64,17 +64,15 @@ namespace TORLANOR.CyraNia.Packets
 
         public void Initialize(byte[] source, SAFTconfigPacket.UnitsType units, SAFTconfigPacket.CyraNiaExtendedSupport instrumentSupport)
         {
-            byte[] buffer = source;
-
             // First two bytes contain amount of data being sent
-            this.Length = BitConverter.ToUInt16(buffer, 0);
+            this.Length = BitConverter.ToUInt16(source, 0);
 
             // Last packet does not contain 1019 bytes of data; it keeps its own length
             if (this.Length != 1019)
             {
                 this.Length = Math.Min(this.Length, (ushort)1019);
 
-                this.Offset = BitConverter.ToUInt16(buffer, 2);
+                this.Offset = BitConverter.ToUInt16(source, 2);
 
                 this.RawBytes = new byte[this.Length];
 
@@ -83,7 +81,7 @@ namespace TORLANOR.CyraNia.Packets
             }
 
             // Next two bytes are the starting position of the data
-            this.Offset = BitConverter.ToUInt16(buffer, 2);
+            this.Offset = BitConverter.ToUInt16(source, 2);
             this.RawBytes = new byte[this.Length];
             Array.Copy(source, 4, this.RawBytes, 0, this.Length);
         }

@@ -354,8 +354,7 @@ namespace TORLANOR.CyraNia.Packets
             try
             {
                 // Reverse of the read scaling; the overflow catch writes the error marker.
-                var num = (long)((rawValue + 500.0m) * 100000.0m);
-                return BitConverter.GetBytes(num);
+                return BitConverter.GetBytes((long)((rawValue + 500.0m) * 100000.0m));
             }
             catch
             {
