@@ -49,7 +49,7 @@ namespace TORLANOR.CyraNia.Packets
             // past the array or into the trailer.
             if (NumberOfItemsInPacket > Items.Length)
             {
-                NumberOfItemsInPacket = (byte)Items.Length; ;
+                NumberOfItemsInPacket = (byte)Items.Length;
             }
 
             for (int c = 0; c < NumberOfItemsInPacket; c++)
