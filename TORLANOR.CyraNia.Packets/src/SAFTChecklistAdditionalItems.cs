@@ -90,7 +90,7 @@ namespace TORLANOR.CyraNia.Packets
         /// <returns>A byte array containing the data neccessary for communicating this index packet to an TORLANOR CyraNia instrument</returns>        
         public byte[] ToBytes()
         {
-            byte[] result = new byte[1023];
+            byte[] result = new byte[ExpectedNumberOfBytes];
 
             result[0] = ChecklistNumber;
             Array.Copy(BitConverter.GetBytes(FirstItemNumber), 0, result, 1, 2);

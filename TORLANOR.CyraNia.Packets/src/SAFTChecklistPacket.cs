@@ -451,7 +451,7 @@ namespace TORLANOR.CyraNia.Packets
         /// <returns>A byte array containing the data neccessary for communicating this index packet to an TORLANOR CyraNia instrument</returns>
         public byte[] ToBytes()
         {
-            byte[] result = new byte[1344];
+            byte[] result = new byte[ExpectedNumberOfBytes];
 
             result[0] = ChecklistNumber;
             SafeCopyStringToBytes(ChecklistName, result, 1, 30);

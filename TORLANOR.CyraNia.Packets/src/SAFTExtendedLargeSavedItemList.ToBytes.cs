@@ -12,7 +12,7 @@ namespace TORLANOR.CyraNia.Packets
         /// <returns>A byte array containing the data neccessary for communicating this index packet to an TORLANOR CyraNia instrument</returns>
         public byte[] ToBytes()
         {
-            var result = new byte[1023];
+            var result = new byte[ExpectedNumberOfBytes];
             result[0] = NumberOfItemsInPacket;
             Array.Copy(BitConverter.GetBytes(IndexOfFirstItem), 0, result, 1, 2);
             for (int c = 0; c < NumberOfItemsInPacket && c < ListOfItems.Length && c < 72; c++)

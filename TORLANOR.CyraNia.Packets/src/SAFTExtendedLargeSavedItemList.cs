@@ -59,7 +59,7 @@ namespace TORLANOR.CyraNia.Packets
         public void Initialize(byte[] value, SAFTconfigPacket.UnitsType units, SAFTconfigPacket.CyraNiaExtendedSupport instrumentSupport)
         {
             // 72 items of 14 bytes from offset 3 end at byte 1010, within the 1023 byte packet.
-            if (value.Length != 1023)
+            if (value.Length != ExpectedNumberOfBytes)
             {
                 throw new ArgumentException("SAFTSavedItemList should be 1023 bytes in length", "value");
             }

@@ -253,7 +253,7 @@ namespace TORLANOR.CyraNia.Packets
 
         public void Initialize(byte[] value, SAFTconfigPacket.UnitsType units, SAFTconfigPacket.CyraNiaExtendedSupport instrumentSupport)
         {
-            if (value.Length != 1023)
+            if (value.Length != ExpectedNumberOfBytes)
             {
                 throw new ArgumentException("Large Config Packet not 1023 bytes in size", "value");
             }

@@ -79,7 +79,7 @@ namespace TORLANOR.CyraNia.Packets
         internal byte[] ToBytes(SAFTconfigPacket.CyraNiaExtendedSupport loggerSupports)
         {
             int startIndex = this.IndexOfFirstItem;
-            byte[] returnValue = new byte[1024];
+            byte[] returnValue = new byte[ExpectedNumberOfBytes];
             returnValue[0] = (byte)this.NumberOfItemsInPacket;
             // Byte 1 is capped at 100. The excess goes to byte 1017 only when extended range is
             // supported; otherwise an index above 100 is sent as 100.

@@ -8,7 +8,7 @@ namespace TORLANOR.CyraNia.Packets
         /// </summary>
         public byte[] ToBytes()
         {
-            return SAFTSavedItemList.ToBytes(1023, 84, NumberOfItemsInPacket, IndexOfFirstItem, ListOfItems);
+            return SAFTSavedItemList.ToBytes(ExpectedNumberOfBytes, 84, NumberOfItemsInPacket, IndexOfFirstItem, ListOfItems);
         }
     }
 }

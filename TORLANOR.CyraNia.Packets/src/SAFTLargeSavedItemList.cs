@@ -63,7 +63,7 @@ namespace TORLANOR.CyraNia.Packets
         public void Initialize(byte[] value, SAFTconfigPacket.UnitsType units, SAFTconfigPacket.CyraNiaExtendedSupport instrumentSupport)
         {
             // The packet must be exactly 1023 bytes; shorter or longer input is rejected.
-            if (value.Length != 1023)
+            if (value.Length != ExpectedNumberOfBytes)
                 throw new ArgumentException("SAFTSavedItemList should be 1023 bytes in length", "value");
             // Byte 0 is the item count; bytes 1-2 are the absolute index of the first item.
             this.NumberOfItemsInPacket = value[0];

@@ -32,7 +32,7 @@ namespace TORLANOR.CyraNia.Packets
         public void Initialize(byte[] value, SAFTconfigPacket.UnitsType units, SAFTconfigPacket.CyraNiaExtendedSupport instrumentSupport)
         {
             // Any length other than 1023 throws ArgumentException before any field is changed.
-            if (value.Length != 1023)
+            if (value.Length != ExpectedNumberOfBytes)
                 throw new ArgumentException("SAFTRemedialActions must be 1023 bytes in length", "value");
             CheckListNumber = value[0];
             Items = new string[10];
@@ -48,7 +48,7 @@ namespace TORLANOR.CyraNia.Packets
 
         internal byte[] ToBytes()
         {
-            byte[] buffer = new byte[1023];
+            byte[] buffer = new byte[ExpectedNumberOfBytes];
             buffer[0] = CheckListNumber;
             for (int loop = 0; loop < 10; loop++)
             {

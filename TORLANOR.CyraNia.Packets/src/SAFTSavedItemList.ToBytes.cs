@@ -10,7 +10,7 @@ namespace TORLANOR.CyraNia.Packets
         /// </summary>
         public byte[] ToBytes()
         {
-            return ToBytes(127, 10, NumberOfItemsInPacket, IndexOfFirstItem, ListOfItems);
+            return ToBytes(ExpectedNumberOfBytes, 10, NumberOfItemsInPacket, IndexOfFirstItem, ListOfItems);
         }
 
         /// <summary>

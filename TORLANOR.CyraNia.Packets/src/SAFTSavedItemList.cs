@@ -27,7 +27,7 @@ namespace TORLANOR.CyraNia.Packets
 
         public void Initialize(byte[] value, SAFTconfigPacket.UnitsType units, SAFTconfigPacket.CyraNiaExtendedSupport instrumentSupport)
         {
-            if (value.Length != 127)
+            if (value.Length != ExpectedNumberOfBytes)
                 throw new ArgumentException("SAFTSavedItemList should be 127 bytes in length", "value");
             // The array is sized from this count byte, so it can hold fewer or more entries than
             // the default 12.

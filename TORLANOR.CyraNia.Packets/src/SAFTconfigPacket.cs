@@ -295,7 +295,7 @@ namespace TORLANOR.CyraNia.Packets
         {
             // Throws for any length other than 127. A null array throws NullReferenceException
             // here.
-            if (value.Length != 127)
+            if (value.Length != ExpectedNumberOfBytes)
                 throw new ArgumentException("SAFTconfigPacket is not 127 bytes in length", "value");
 
             // 00
@@ -457,7 +457,7 @@ namespace TORLANOR.CyraNia.Packets
 
         internal byte[] ToBytes(CyraNiaExtendedSupport firmwareSupport)
         {
-            byte[] result = new byte[127];
+            byte[] result = new byte[ExpectedNumberOfBytes];
 
             int ssIndex;
 

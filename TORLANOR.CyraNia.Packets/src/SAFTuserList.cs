@@ -32,7 +32,7 @@ namespace TORLANOR.CyraNia.Packets
 
         public void Initialize(byte[] value, SAFTconfigPacket.UnitsType units, SAFTconfigPacket.CyraNiaExtendedSupport instrumentSupport)
         {
-            if (value.Length != 127)
+            if (value.Length != ExpectedNumberOfBytes)
                 throw new ArgumentException("SAFTuserList must be 127 bytes in length", "value");
             Users = new string[7];
             NumberOfUsersInPacket = value[0];
@@ -54,7 +54,7 @@ namespace TORLANOR.CyraNia.Packets
 
         internal byte[] ToBytes()
         {
-            var returnValue = new byte[127];
+            var returnValue = new byte[ExpectedNumberOfBytes];
             returnValue[0] = NumberOfUsersInPacket;
             returnValue[1] = IndexOfFirstUser;
             int lengthOfCount = NumberOfUsersInPacket;
