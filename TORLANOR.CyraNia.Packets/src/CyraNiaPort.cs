@@ -237,7 +237,7 @@ namespace TORLANOR.CyraNia.Packets
                                      BitConverter.GetBytes(numberOfItems)[1]};
                     // Success means the port reports exactly the 5 bytes of this request as
                     // written.
-                    return (thePort.WriteReport(1u, toSend) == 5);
+                    return (thePort.WriteReport((UInt32)CyraNiaPacketTypes.OriginalRequestInformation, toSend) == 5);
             }
             // This is the same 5-byte prefix, then the checklist number, then uniqueID as four
             // bytes in BitConverter order, 10 bytes in all.
@@ -255,7 +255,7 @@ namespace TORLANOR.CyraNia.Packets
                 };
             // Success is judged only by the write count matching the 10-byte request; no reply
             // from the device is awaited here.
-            return (thePort.WriteReport(24u, toSend) == 10);
+            return (thePort.WriteReport((UInt32)CyraNiaPacketTypes.V2RequestInformation, toSend) == 10);
         }
 
         /// <summary>
@@ -283,7 +283,7 @@ namespace TORLANOR.CyraNia.Packets
             // past the ninth are dropped.
             byte[] serial = new ST7032Encoding().GetBytes(p);
             System.Array.Copy(serial, 0, setUnitSN, 0, Math.Min(serial.Length, 9));
-            thePort.WriteReport(11u, setUnitSN);
+            thePort.WriteReport((UInt32)CyraNiaPacketTypes.SetSerialNumberReport, setUnitSN);
         }
 
         /// <summary>
@@ -496,9 +496,9 @@ namespace TORLANOR.CyraNia.Packets
         {
             // The report ID picks the packet type to decode. Reports 6 and 16 both raise
             // LargeItemListReceived. Any ID not listed is ignored silently.
-            switch (e.Value.ReportID)
+            switch ((CyraNiaPacketTypes)e.Value.ReportID)
             {
-                case 2:
+                case CyraNiaPacketTypes.ConfigurationDeviceReport:
                     // The configuration handlers run inside this raise, as TriggerEvent invokes
                     // the whole delegate chain. Whether the cached Units are updated before or
                     // after user handlers see this packet depends on subscription order, and the
@@ -506,63 +506,63 @@ namespace TORLANOR.CyraNia.Packets
                     TriggerEvent(ConfigurationPacketReceived, e.Value.Value);
                     break;
 
-                case 3:
+                case CyraNiaPacketTypes.UserItemReport:
                     TriggerEvent(UserListReceived, e.Value.Value);
                     break;
 
-                case 5:
+                case CyraNiaPacketTypes.ItemPacket:
                     TriggerEvent(ItemListReceived, e.Value.Value);
                     break;
 
-                case 6:
+                case CyraNiaPacketTypes.ExtendedItemPacket:
                     TriggerEvent(LargeItemListReceived, e.Value.Value);
                     break;
 
-                case 7:
+                case CyraNiaPacketTypes.SavedItemReport:
                     TriggerEvent(SavedItemListReceived, e.Value.Value);
                     break;
 
-                case 9:
+                case CyraNiaPacketTypes.HeaderInformationReport:
                     TriggerEvent(HeaderInformationReceived, e.Value.Value);
                     break;
 
-                case 10:
+                case CyraNiaPacketTypes.ImageInformationReport:
                     TriggerEvent(ImageReportReceived, e.Value.Value);
                     break;
 
-                case 15:
+                case CyraNiaPacketTypes.LargeConfigurationPacket:
                     TriggerEvent(LargeConfigurationReceived, e.Value.Value);
                     break;
 
-                case 16:
+                case CyraNiaPacketTypes.LargeItemPacket:
                     TriggerEvent(LargeItemListReceived, e.Value.Value);
                     break;
 
-                case 17:
+                case CyraNiaPacketTypes.LargeSavedItemPacket:
                     TriggerEvent(LargeSavedItemReceived, e.Value.Value);
                     break;
 
-                case 19:
+                case CyraNiaPacketTypes.RemedialsPacket:
                     TriggerEvent(RemedialsReceived, e.Value.Value);
                     break;
 
-                case 20:
+                case CyraNiaPacketTypes.V2SavedReadingsPacket:
                     TriggerEvent(V2SavedReadingsReceived, e.Value.Value);
                     break;
 
-                case 21:
+                case CyraNiaPacketTypes.V2InstrumentCore:
                     TriggerEvent(InstrumentCoreReceived, e.Value.Value);
                     break;
 
-                case 22:
+                case CyraNiaPacketTypes.V2Checklist:
                     TriggerEvent(CheckListReceived, e.Value.Value);
                     break;
 
-                case 23:
+                case CyraNiaPacketTypes.V2AdditionalItems:
                     TriggerEvent(CheckListAdditionalItems, e.Value.Value);
                     break;
 
-                case 26:
+                case CyraNiaPacketTypes.V3SavedReadingsPacket:
                     TriggerEvent(Packet26SavedItemsReceived, e.Value.Value);
                     break;
             }
