@@ -286,7 +286,7 @@ namespace TORLANOR.CyraNia.Packets
             }
 
             // A wire value of 1 means Fahrenheit (enum value 2); any other byte maps to 1.
-            Units = (SAFTconfigPacket.UnitsType)(value[41] == 1 ? 2 : 1);
+            Units = value[41] == 1 ? SAFTconfigPacket.UnitsType.DegreesF : SAFTconfigPacket.UnitsType.DegreesC;
             NumberOfUsers = value[42];
             NumberOfItems = value[43];
             PCVersion = new Version(value[44], value[45], value[46], value[47]);
@@ -298,9 +298,9 @@ namespace TORLANOR.CyraNia.Packets
             NumberOfLowAlarms = BitConverter.ToUInt16(value, 56);
             CompanyName = StringChecks.MakeSafeString(EncodingExtensions.ST7032.GetString(value, 58, 20).Trim(new char[] { '\0' }));
             Location = StringChecks.MakeSafeString(EncodingExtensions.ST7032.GetString(value, 78, 20).Trim(new char[] { '\0' }));
-            FormatOfDate = (DateFormat)(value[98] == 1 ? 2 : 1);
+            FormatOfDate = value[98] == 1 ? DateFormat.MDY : DateFormat.DMY;
             BatteryLevel = value[99];
-            FormatOfTime = (TimeFormat)(value[100] == 1 ? 2 : 1);
+            FormatOfTime = value[100] == 1 ? TimeFormat.Hour24 : TimeFormat.Hour12;
             MD5Hash = new byte[16];
             System.Array.Copy(value, 101, MD5Hash, 0, 16);
             // Each byte holds two column positions, high nibble first; 15 means the column is not
