@@ -273,15 +273,15 @@ namespace TORLANOR.CyraNia.Packets
         /// <summary>
         /// Sets the serial number.
         /// </summary>
-        /// <param name="p">The value.</param>
-        public void SetSerialNumber(string p)
+        /// <param name="serialNumber">The value.</param>
+        public void SetSerialNumber(string serialNumber)
         {
             // The report body is always a fixed 127 bytes, and only the first 9 are filled from
             // the serial number.
             byte[] setUnitSN = new byte[127];
             // This copies at most 9 encoded bytes. A shorter serial leaves the rest zero, and bytes
             // past the ninth are dropped.
-            byte[] serial = new ST7032Encoding().GetBytes(p);
+            byte[] serial = new ST7032Encoding().GetBytes(serialNumber);
             System.Array.Copy(serial, 0, setUnitSN, 0, Math.Min(serial.Length, 9));
             thePort.WriteReport((UInt32)CyraNiaPacketTypes.SetSerialNumberReport, setUnitSN);
         }
@@ -593,15 +593,15 @@ namespace TORLANOR.CyraNia.Packets
             EventHandler<DataEventArgs<T>> temp = value;
             if (temp != null)
             {
-                T temp2 = new T();
+                T packet = new T();
                 // Decoding uses the units and firmware support cached from the most recent
                 // configuration packet, not the values current when the device produced these
                 // bytes.
-                temp2.Initialize(rawBytes,
+                packet.Initialize(rawBytes,
                             Units,
                             InstrumentSupport);
 
-                temp(this, new DataEventArgs<T>(temp2));
+                temp(this, new DataEventArgs<T>(packet));
             }
         }
 
