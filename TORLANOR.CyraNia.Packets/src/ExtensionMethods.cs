@@ -80,9 +80,9 @@ namespace TORLANOR.CyraNia.Packets
                 throw new ArgumentOutOfRangeException("value", "Can only convert values up to 99");
             // The variable holds the tens digit, which goes into the high nibble. Example: 47
             // becomes 0x47.
-            int lowOrder = value / 10;
-            int answerLowPart = value - (lowOrder * 10);
-            byte answer = (byte)(lowOrder << 4);
+            int tens = value / 10;
+            int answerLowPart = value - (tens * 10);
+            byte answer = (byte)(tens << 4);
             answer += (byte)answerLowPart;
             return answer;
         }
