@@ -459,21 +459,21 @@ namespace TORLANOR.CyraNia.Packets
         {
             byte[] result = new byte[ExpectedNumberOfBytes];
 
-            int ssIndex;
+            int byteCount;
 
             if (this.DeviceName != null)
             {
                 // Byte count, not character count, limits the copy so a name never spills into the
                 // next field. Shorter names leave zero padding, which Initialize trims off.
-                ssIndex = EncodingExtensions.ST7032.GetByteCount(StringChecks.MakeSafeString(this.DeviceName));
-                if (ssIndex > 16) ssIndex = 16;
-                Array.Copy(EncodingExtensions.ST7032.GetBytes(StringChecks.MakeSafeString(this.DeviceName)), 0, result, 0, ssIndex);
+                byteCount = EncodingExtensions.ST7032.GetByteCount(StringChecks.MakeSafeString(this.DeviceName));
+                if (byteCount > 16) byteCount = 16;
+                Array.Copy(EncodingExtensions.ST7032.GetBytes(StringChecks.MakeSafeString(this.DeviceName)), 0, result, 0, byteCount);
             }
             if (this.ConfigurationName != null)
             {
-                ssIndex = EncodingExtensions.ST7032.GetByteCount(StringChecks.MakeSafeString(this.ConfigurationName));
-                if (ssIndex > 16) ssIndex = 16;
-                Array.Copy(EncodingExtensions.ST7032.GetBytes(StringChecks.MakeSafeString(this.ConfigurationName)), 0, result, 16, ssIndex);
+                byteCount = EncodingExtensions.ST7032.GetByteCount(StringChecks.MakeSafeString(this.ConfigurationName));
+                if (byteCount > 16) byteCount = 16;
+                Array.Copy(EncodingExtensions.ST7032.GetBytes(StringChecks.MakeSafeString(this.ConfigurationName)), 0, result, 16, byteCount);
             }
 
             // 32-37
@@ -533,17 +533,17 @@ namespace TORLANOR.CyraNia.Packets
             // 58-77
             if (this.CompanyName != null)
             {
-                ssIndex = EncodingExtensions.ST7032.GetByteCount(this.CompanyName);
-                if (ssIndex > 20) ssIndex = 20;
-                Array.Copy(EncodingExtensions.ST7032.GetBytes(this.CompanyName), 0, result, 58, ssIndex);
+                byteCount = EncodingExtensions.ST7032.GetByteCount(this.CompanyName);
+                if (byteCount > 20) byteCount = 20;
+                Array.Copy(EncodingExtensions.ST7032.GetBytes(this.CompanyName), 0, result, 58, byteCount);
             }
 
             // 78-97
             if (this.Location != null)
             {
-                ssIndex = EncodingExtensions.ST7032.GetByteCount(this.Location);
-                if (ssIndex > 20) ssIndex = 20;
-                Array.Copy(EncodingExtensions.ST7032.GetBytes(this.Location), 0, result, 78, ssIndex);
+                byteCount = EncodingExtensions.ST7032.GetByteCount(this.Location);
+                if (byteCount > 20) byteCount = 20;
+                Array.Copy(EncodingExtensions.ST7032.GetBytes(this.Location), 0, result, 78, byteCount);
             }
 
             // 98
