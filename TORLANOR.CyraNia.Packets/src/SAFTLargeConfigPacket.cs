@@ -338,9 +338,9 @@ namespace TORLANOR.CyraNia.Packets
             // Items are read with the device's own Units, so their limits carry that unit.
             for (int i = 0; i < 15; i++)
             {
-                SAFTitemList.Item whatIsOn = new SAFTitemList.Item();
-                whatIsOn.FromBytes(value, 645 + (i * 24), Units);
-                Items[i] = whatIsOn;
+                SAFTitemList.Item item = new SAFTitemList.Item();
+                item.FromBytes(value, 645 + (i * 24), Units);
+                Items[i] = item;
             }
 
             if (FirmwareSupport.HasFlag(SAFTconfigPacket.CyraNiaExtendedSupport.ExtendedItemRange))
@@ -483,46 +483,46 @@ namespace TORLANOR.CyraNia.Packets
 
             if (!string.IsNullOrEmpty(HeaderLine1))
             {
-                byte[] bb = EncodingExtensions.ST7032.GetBytes(HeaderLine1);
-                int len = bb.Length;
+                byte[] lineBytes = EncodingExtensions.ST7032.GetBytes(HeaderLine1);
+                int len = lineBytes.Length;
                 if (len > 30)
                 {
                     len = 30;
                 }
-                Array.Copy(bb, 0, toPacket, 123, len);
+                Array.Copy(lineBytes, 0, toPacket, 123, len);
             }
 
             if (!string.IsNullOrEmpty(HeaderLine2))
             {
-                byte[] bb = EncodingExtensions.ST7032.GetBytes(HeaderLine2);
-                int len = bb.Length;
+                byte[] lineBytes = EncodingExtensions.ST7032.GetBytes(HeaderLine2);
+                int len = lineBytes.Length;
                 if (len > 30)
                 {
                     len = 30;
                 }
-                Array.Copy(bb, 0, toPacket, 153, len);
+                Array.Copy(lineBytes, 0, toPacket, 153, len);
             }
 
             if (!string.IsNullOrEmpty(HeaderLine3))
             {
-                byte[] bb = EncodingExtensions.ST7032.GetBytes(HeaderLine3);
-                int len = bb.Length;
+                byte[] lineBytes = EncodingExtensions.ST7032.GetBytes(HeaderLine3);
+                int len = lineBytes.Length;
                 if (len > 30)
                 {
                     len = 30;
                 }
-                Array.Copy(bb, 0, toPacket, 183, len);
+                Array.Copy(lineBytes, 0, toPacket, 183, len);
             }
 
             if (!string.IsNullOrEmpty(HeaderLine4))
             {
-                byte[] bb = EncodingExtensions.ST7032.GetBytes(HeaderLine4);
-                int len = bb.Length;
+                byte[] lineBytes = EncodingExtensions.ST7032.GetBytes(HeaderLine4);
+                int len = lineBytes.Length;
                 if (len > 30)
                 {
                     len = 30;
                 }
-                Array.Copy(bb, 0, toPacket, 213, len);
+                Array.Copy(lineBytes, 0, toPacket, 213, len);
             }
 
             Array.Copy(BitConverter.GetBytes(ImageSize), 0, toPacket, 243, 2);
