@@ -58,12 +58,12 @@ namespace TORLANOR.CyraNia.Packets
                     for (int loop2 = 0; loop2 < 30; loop2++)
                         buffer[2 + (loop * 30) + loop2] = 0;
                     var transfer = EncodingExtensions.ST7032.GetBytes(Items[loop]);
-                    int Length = transfer.Length;
+                    int length = transfer.Length;
                     // Text longer than 30 encoded bytes is cut to 30; shorter text stays
                     // zero-padded.
-                    if (Length > 30)
-                        Length = 30;
-                    Array.Copy(transfer, 0, buffer, (loop * 30) + 1, Length);
+                    if (length > 30)
+                        length = 30;
+                    Array.Copy(transfer, 0, buffer, (loop * 30) + 1, length);
                 }
             }
             return buffer;
