@@ -164,18 +164,18 @@ namespace TORLANOR.CyraNia.Packets
             set;
         }
 
-        public static bool operator ==(SAFTTemperature person1, SAFTTemperature person2)
+        public static bool operator ==(SAFTTemperature left, SAFTTemperature right)
         {
-            if (((object)person1 == null) || ((object)person2 == null))
-                return object.Equals(person1, person2);
-            return person1.Equals(person2);
+            if (((object)left == null) || ((object)right == null))
+                return object.Equals(left, right);
+            return left.Equals(right);
         }
 
-        public static bool operator !=(SAFTTemperature person1, SAFTTemperature person2)
+        public static bool operator !=(SAFTTemperature left, SAFTTemperature right)
         {
-            if (((object)person1 == null) || ((object)person2 == null))
-                return object.Equals(person1, person2) == false;
-            return person1.Equals(person2) == false;
+            if (((object)left == null) || ((object)right == null))
+                return object.Equals(left, right) == false;
+            return left.Equals(right) == false;
         }
 
         /// <summary>

@@ -171,26 +171,26 @@ namespace TORLANOR.CyraNia.Packets
 
             public string Name { get; set; }
 
-            public static bool operator ==(Item person1, Item person2)
+            public static bool operator ==(Item left, Item right)
             {
-                if (((object)person1 == null) || ((object)person2 == null))
+                if (((object)left == null) || ((object)right == null))
                 {
-                    return object.Equals(person1, person2);
+                    return object.Equals(left, right);
                 }
 
-                return person1.Equals(person2);
+                return left.Equals(right);
             }
 
-            public static bool operator !=(Item person1, Item person2)
+            public static bool operator !=(Item left, Item right)
             {
                 // The == here calls this type's operator ==, which handles null without recursing
                 // back into !=.
-                if (person1 == null || person2 == null)
+                if (left == null || right == null)
                 {
-                    return !object.Equals(person1, person2);
+                    return !object.Equals(left, right);
                 }
 
-                return !(person1.Equals(person2));
+                return !(left.Equals(right));
             }
 
             /// <summary>
