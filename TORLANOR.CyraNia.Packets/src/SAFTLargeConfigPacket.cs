@@ -253,7 +253,7 @@ namespace TORLANOR.CyraNia.Packets
 
         public void Initialize(byte[] value, SAFTconfigPacket.UnitsType units, SAFTconfigPacket.CyraNiaExtendedSupport instrumentSupport)
         {
-            if (value.Length != 1023)
+            if (value.Length != ExpectedNumberOfBytes)
             {
                 throw new ArgumentException("Large Config Packet not 1023 bytes in size", "value");
             }
@@ -278,7 +278,7 @@ namespace TORLANOR.CyraNia.Packets
                 // The clock is BCD coded, with month at 33, day at 34, two-digit year at 35, then
                 // hour, minute and second. An impossible date such as month 0 falls back to
                 // DateTime.MinValue.
-                RealTimeClock = new DateTime(2000 + value[35].FromBCD(), (int)value[33].FromBCD(), (int)value[34].FromBCD(), (int)value[36].FromBCD(), (int)value[37].FromBCD(), (int)value[38].FromBCD());
+                RealTimeClock = new DateTime(2000 + value[35].FromBCD(), value[33].FromBCD(), value[34].FromBCD(), value[36].FromBCD(), value[37].FromBCD(), value[38].FromBCD());
             }
             catch (Exception)
             {
@@ -286,7 +286,7 @@ namespace TORLANOR.CyraNia.Packets
             }
 
             // A wire value of 1 means Fahrenheit (enum value 2); any other byte maps to 1.
-            Units = (SAFTconfigPacket.UnitsType)(value[41] == 1 ? 2 : 1);
+            Units = value[41] == 1 ? SAFTconfigPacket.UnitsType.DegreesF : SAFTconfigPacket.UnitsType.DegreesC;
             NumberOfUsers = value[42];
             NumberOfItems = value[43];
             PCVersion = new Version(value[44], value[45], value[46], value[47]);
@@ -298,9 +298,9 @@ namespace TORLANOR.CyraNia.Packets
             NumberOfLowAlarms = BitConverter.ToUInt16(value, 56);
             CompanyName = StringChecks.MakeSafeString(EncodingExtensions.ST7032.GetString(value, 58, 20).Trim(new char[] { '\0' }));
             Location = StringChecks.MakeSafeString(EncodingExtensions.ST7032.GetString(value, 78, 20).Trim(new char[] { '\0' }));
-            FormatOfDate = (DateFormat)(value[98] == 1 ? 2 : 1);
+            FormatOfDate = value[98] == 1 ? DateFormat.MDY : DateFormat.DMY;
             BatteryLevel = value[99];
-            FormatOfTime = (TimeFormat)(value[100] == 1 ? 2 : 1);
+            FormatOfTime = value[100] == 1 ? TimeFormat.Hour24 : TimeFormat.Hour12;
             MD5Hash = new byte[16];
             System.Array.Copy(value, 101, MD5Hash, 0, 16);
             // Each byte holds two column positions, high nibble first; 15 means the column is not
@@ -338,9 +338,9 @@ namespace TORLANOR.CyraNia.Packets
             // Items are read with the device's own Units, so their limits carry that unit.
             for (int i = 0; i < 15; i++)
             {
-                SAFTitemList.Item whatIsOn = new SAFTitemList.Item();
-                whatIsOn.FromBytes(value, 645 + (i * 24), Units);
-                Items[i] = whatIsOn;
+                SAFTitemList.Item item = new SAFTitemList.Item();
+                item.FromBytes(value, 645 + (i * 24), Units);
+                Items[i] = item;
             }
 
             if (FirmwareSupport.HasFlag(SAFTconfigPacket.CyraNiaExtendedSupport.ExtendedItemRange))
@@ -483,46 +483,46 @@ namespace TORLANOR.CyraNia.Packets
 
             if (!string.IsNullOrEmpty(HeaderLine1))
             {
-                byte[] bb = EncodingExtensions.ST7032.GetBytes(HeaderLine1);
-                int len = bb.Length;
+                byte[] lineBytes = EncodingExtensions.ST7032.GetBytes(HeaderLine1);
+                int len = lineBytes.Length;
                 if (len > 30)
                 {
                     len = 30;
                 }
-                Array.Copy(bb, 0, toPacket, 123, len);
+                Array.Copy(lineBytes, 0, toPacket, 123, len);
             }
 
             if (!string.IsNullOrEmpty(HeaderLine2))
             {
-                byte[] bb = EncodingExtensions.ST7032.GetBytes(HeaderLine2);
-                int len = bb.Length;
+                byte[] lineBytes = EncodingExtensions.ST7032.GetBytes(HeaderLine2);
+                int len = lineBytes.Length;
                 if (len > 30)
                 {
                     len = 30;
                 }
-                Array.Copy(bb, 0, toPacket, 153, len);
+                Array.Copy(lineBytes, 0, toPacket, 153, len);
             }
 
             if (!string.IsNullOrEmpty(HeaderLine3))
             {
-                byte[] bb = EncodingExtensions.ST7032.GetBytes(HeaderLine3);
-                int len = bb.Length;
+                byte[] lineBytes = EncodingExtensions.ST7032.GetBytes(HeaderLine3);
+                int len = lineBytes.Length;
                 if (len > 30)
                 {
                     len = 30;
                 }
-                Array.Copy(bb, 0, toPacket, 183, len);
+                Array.Copy(lineBytes, 0, toPacket, 183, len);
             }
 
             if (!string.IsNullOrEmpty(HeaderLine4))
             {
-                byte[] bb = EncodingExtensions.ST7032.GetBytes(HeaderLine4);
-                int len = bb.Length;
+                byte[] lineBytes = EncodingExtensions.ST7032.GetBytes(HeaderLine4);
+                int len = lineBytes.Length;
                 if (len > 30)
                 {
                     len = 30;
                 }
-                Array.Copy(bb, 0, toPacket, 213, len);
+                Array.Copy(lineBytes, 0, toPacket, 213, len);
             }
 
             Array.Copy(BitConverter.GetBytes(ImageSize), 0, toPacket, 243, 2);
@@ -553,18 +553,18 @@ namespace TORLANOR.CyraNia.Packets
             return toPacket;
         }
 
-        private decimal ConvertFromTrim(byte p)
+        private decimal ConvertFromTrim(byte value)
         {
-            decimal calcTrim = (decimal)p;
+            decimal calcTrim = value;
             calcTrim /= 10.0m;
             calcTrim -= 6.0m;
 
             return calcTrim;
         }
 
-        private int? ConvertHighNibbleToColumnPosition(byte p0)
+        private int? ConvertHighNibbleToColumnPosition(byte packed)
         {
-            byte result = (byte)(p0 & 0xF0);
+            byte result = (byte)(packed & 0xF0);
             result >>= 4;
             if (result == 15)
             {
@@ -573,9 +573,9 @@ namespace TORLANOR.CyraNia.Packets
             return result;
         }
 
-        private int? ConvertLowNibbleToColumnPosition(byte p0)
+        private int? ConvertLowNibbleToColumnPosition(byte packed)
         {
-            byte result = (byte)(p0 & 0x0F);
+            byte result = (byte)(packed & 0x0F);
             if (result == 15)
             {
                 return null;
@@ -615,11 +615,11 @@ namespace TORLANOR.CyraNia.Packets
             return 0xF;
         }
 
-        private byte ConvertToTrim(decimal p)
+        private byte ConvertToTrim(decimal value)
         {
-            p += 6.0m;
-            p *= 10.0m;
-            return (byte)p;
+            value += 6.0m;
+            value *= 10.0m;
+            return (byte)value;
         }
 
         /// <summary>

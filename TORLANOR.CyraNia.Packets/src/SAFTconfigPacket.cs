@@ -295,7 +295,7 @@ namespace TORLANOR.CyraNia.Packets
         {
             // Throws for any length other than 127. A null array throws NullReferenceException
             // here.
-            if (value.Length != 127)
+            if (value.Length != ExpectedNumberOfBytes)
                 throw new ArgumentException("SAFTconfigPacket is not 127 bytes in length", "value");
 
             // 00
@@ -311,12 +311,12 @@ namespace TORLANOR.CyraNia.Packets
             {
                 // BCD
                 this.RealTimeClock = new DateTime(
-                    2000 + ((byte)value[35]).FromBCD(), // BCD
-                    ((byte)value[33]).FromBCD(), // BCD
-                    ((byte)value[34]).FromBCD(), // BCD
-                    ((byte)value[36]).FromBCD(), // BCD
-                    ((byte)value[37]).FromBCD(), // BCD
-                    ((byte)value[38]).FromBCD()); // BCD
+                    2000 + value[35].FromBCD(), // BCD
+                    value[33].FromBCD(), // BCD
+                    value[34].FromBCD(), // BCD
+                    value[36].FromBCD(), // BCD
+                    value[37].FromBCD(), // BCD
+                    value[38].FromBCD()); // BCD
             }
             catch (Exception)
             {
@@ -334,27 +334,27 @@ namespace TORLANOR.CyraNia.Packets
             this.Units = value[41] == 0x01 ? UnitsType.DegreesF : UnitsType.DegreesC;
 
             // 42
-            this.NumberOfUsers = (uint)value[42];
+            this.NumberOfUsers = value[42];
 
             // 43
-            this.NumberOfItems = (uint)value[43];
+            this.NumberOfItems = value[43];
 
             // 44-47
-            this.PCVersion = new Version((int)value[44], (int)value[45],
-                (int)value[46], (int)value[47]);
+            this.PCVersion = new Version(value[44], value[45],
+                value[46], value[47]);
 
             // 48-51
-            this.DeviceVersion = new Version((int)value[48], (int)value[49],
-                (int)value[50], (int)value[51]);
+            this.DeviceVersion = new Version(value[48], value[49],
+                value[50], value[51]);
 
             // 52-53
-            this.NumberOfSavedReadings = (uint)BitConverter.ToUInt16(value, 52);
+            this.NumberOfSavedReadings = BitConverter.ToUInt16(value, 52);
 
             // 54-55
-            this.NumberOfHighAlarms = (uint)BitConverter.ToUInt16(value, 54);
+            this.NumberOfHighAlarms = BitConverter.ToUInt16(value, 54);
 
             // 56-57
-            this.NumberOfLowAlarms = (uint)BitConverter.ToUInt16(value, 56);
+            this.NumberOfLowAlarms = BitConverter.ToUInt16(value, 56);
 
             // 58-77
             this.CompanyName = StringChecks.MakeSafeString(
@@ -368,7 +368,7 @@ namespace TORLANOR.CyraNia.Packets
             this.FormatOfDate = value[98] == 0x01 ? DateFormat.MDY : DateFormat.DMY;
 
             // 99
-            this.BatteryLevel = (byte)value[99];
+            this.BatteryLevel = value[99];
 
             // 100
             this.FormatOfTime = value[100] == 0x01 ? TimeFormat.Hour24 : TimeFormat.Hour12;
@@ -383,23 +383,23 @@ namespace TORLANOR.CyraNia.Packets
             // 117-127
 
             // 117
-            this.ItemColumnPosition = ConvertHighNibbleToColumnPosition((byte)value[117]);
-            this.UserColumnPosition = ConvertLowNibbleToColumnPosition((byte)value[117]);
+            this.ItemColumnPosition = ConvertHighNibbleToColumnPosition(value[117]);
+            this.UserColumnPosition = ConvertLowNibbleToColumnPosition(value[117]);
 
             // 118
-            this.DateColumnPosition = ConvertHighNibbleToColumnPosition((byte)value[118]);
-            this.ReadingColumnPosition = ConvertLowNibbleToColumnPosition((byte)value[118]);
+            this.DateColumnPosition = ConvertHighNibbleToColumnPosition(value[118]);
+            this.ReadingColumnPosition = ConvertLowNibbleToColumnPosition(value[118]);
 
             // 119
-            this.HighLimitColumnPosition = ConvertHighNibbleToColumnPosition((byte)value[119]);
-            this.LowLimitColumnPosition = ConvertLowNibbleToColumnPosition((byte)value[119]);
+            this.HighLimitColumnPosition = ConvertHighNibbleToColumnPosition(value[119]);
+            this.LowLimitColumnPosition = ConvertLowNibbleToColumnPosition(value[119]);
 
             // 120
-            this.NoteLimitColumnPosition = ConvertHighNibbleToColumnPosition((byte)value[120]);
-            this.SpareLimitColumnPosition = ConvertLowNibbleToColumnPosition((byte)value[120]);
+            this.NoteLimitColumnPosition = ConvertHighNibbleToColumnPosition(value[120]);
+            this.SpareLimitColumnPosition = ConvertLowNibbleToColumnPosition(value[120]);
 
             // 121
-            this.Trim = ConvertFromTrim((byte)value[121]);
+            this.Trim = ConvertFromTrim(value[121]);
 
             this.GenerateExceptionReport = FirmwareSupport.HasFlag(CyraNiaExtendedSupport.GenerateExceptionReport);
 
@@ -407,22 +407,22 @@ namespace TORLANOR.CyraNia.Packets
 
             // 123 - only used when extended ranges are supported
             if (this.FirmwareSupport.HasFlag(CyraNiaExtendedSupport.ExtendedItemRange))
-                this.NumberOfItems += (uint)value[123];
+                this.NumberOfItems += value[123];
 
             // 124 - only used when remedial actions are supported
             if (this.FirmwareSupport.HasFlag(CyraNiaExtendedSupport.RemedialActions))
-                this.NumberOfRemedialItems = (byte)value[124];
+                this.NumberOfRemedialItems = value[124];
 
             // 125 - only used when multiple checklits are supported
             if (this.FirmwareSupport.HasFlag(CyraNiaExtendedSupport.MultipleChecklists))
-                NumberOfChecklists = (byte)value[125];
+                NumberOfChecklists = value[125];
 
             // 126 - only used when item delays are supported
             if (this.FirmwareSupport.HasFlag(CyraNiaExtendedSupport.DelayedItems))
             {
                 // One unit equals 10 seconds, so 3 gives 30 s and the largest value, 255, gives
                 // 2550 s.
-                ItemDelay = TimeSpan.FromSeconds(((byte)value[126]) * 10);
+                ItemDelay = TimeSpan.FromSeconds(value[126] * 10);
             }
         }
         public byte[] ToBytes()
@@ -434,9 +434,9 @@ namespace TORLANOR.CyraNia.Packets
         /// Offset encoding of one tenth of a degree around 6. For example, 75 gives 7.5 - 6 = 1.5
         /// and 60 gives 0. The full byte range decodes to -6.0 through 19.5.
         /// </summary>
-        internal static decimal ConvertFromTrim(byte p)
+        internal static decimal ConvertFromTrim(byte value)
         {
-            decimal t = (decimal)p;
+            decimal t = value;
 
             t /= (decimal)10.0;
             t -= (decimal)6.0;
@@ -448,32 +448,32 @@ namespace TORLANOR.CyraNia.Packets
         /// Inverse of ConvertFromTrim: -1.5 gives (−1.5 + 6) × 10 = 45. The fraction beyond one
         /// tenth is truncated by the byte cast.
         /// </summary>
-        internal static byte ConvertToTrim(decimal p)
+        internal static byte ConvertToTrim(decimal value)
         {
-            p += (decimal)6.0;
-            p *= (decimal)10.0;
-            return (byte)p;
+            value += (decimal)6.0;
+            value *= (decimal)10.0;
+            return (byte)value;
         }
 
         internal byte[] ToBytes(CyraNiaExtendedSupport firmwareSupport)
         {
-            byte[] result = new byte[127];
+            byte[] result = new byte[ExpectedNumberOfBytes];
 
-            int ssIndex;
+            int byteCount;
 
             if (this.DeviceName != null)
             {
                 // Byte count, not character count, limits the copy so a name never spills into the
                 // next field. Shorter names leave zero padding, which Initialize trims off.
-                ssIndex = EncodingExtensions.ST7032.GetByteCount(StringChecks.MakeSafeString(this.DeviceName));
-                if (ssIndex > 16) ssIndex = 16;
-                Array.Copy(EncodingExtensions.ST7032.GetBytes(StringChecks.MakeSafeString(this.DeviceName)), 0, result, 0, ssIndex);
+                byteCount = EncodingExtensions.ST7032.GetByteCount(StringChecks.MakeSafeString(this.DeviceName));
+                if (byteCount > 16) byteCount = 16;
+                Array.Copy(EncodingExtensions.ST7032.GetBytes(StringChecks.MakeSafeString(this.DeviceName)), 0, result, 0, byteCount);
             }
             if (this.ConfigurationName != null)
             {
-                ssIndex = EncodingExtensions.ST7032.GetByteCount(StringChecks.MakeSafeString(this.ConfigurationName));
-                if (ssIndex > 16) ssIndex = 16;
-                Array.Copy(EncodingExtensions.ST7032.GetBytes(StringChecks.MakeSafeString(this.ConfigurationName)), 0, result, 16, ssIndex);
+                byteCount = EncodingExtensions.ST7032.GetByteCount(StringChecks.MakeSafeString(this.ConfigurationName));
+                if (byteCount > 16) byteCount = 16;
+                Array.Copy(EncodingExtensions.ST7032.GetBytes(StringChecks.MakeSafeString(this.ConfigurationName)), 0, result, 16, byteCount);
             }
 
             // 32-37
@@ -533,17 +533,17 @@ namespace TORLANOR.CyraNia.Packets
             // 58-77
             if (this.CompanyName != null)
             {
-                ssIndex = EncodingExtensions.ST7032.GetByteCount(this.CompanyName);
-                if (ssIndex > 20) ssIndex = 20;
-                Array.Copy(EncodingExtensions.ST7032.GetBytes(this.CompanyName), 0, result, 58, ssIndex);
+                byteCount = EncodingExtensions.ST7032.GetByteCount(this.CompanyName);
+                if (byteCount > 20) byteCount = 20;
+                Array.Copy(EncodingExtensions.ST7032.GetBytes(this.CompanyName), 0, result, 58, byteCount);
             }
 
             // 78-97
             if (this.Location != null)
             {
-                ssIndex = EncodingExtensions.ST7032.GetByteCount(this.Location);
-                if (ssIndex > 20) ssIndex = 20;
-                Array.Copy(EncodingExtensions.ST7032.GetBytes(this.Location), 0, result, 78, ssIndex);
+                byteCount = EncodingExtensions.ST7032.GetByteCount(this.Location);
+                if (byteCount > 20) byteCount = 20;
+                Array.Copy(EncodingExtensions.ST7032.GetBytes(this.Location), 0, result, 78, byteCount);
             }
 
             // 98
@@ -592,21 +592,21 @@ namespace TORLANOR.CyraNia.Packets
             return result;
         }
 
-        private int? ConvertHighNibbleToColumnPosition(byte p0)
+        private int? ConvertHighNibbleToColumnPosition(byte packed)
         {
             // Nibble 0xF means the column is not shown and decodes to null. Positions 0-14 come
             // back as numbers.
-            byte value = (byte)(p0 & 0xF0);
+            byte value = (byte)(packed & 0xF0);
             value >>= 4;
             if (value == 0x0F) return null;
-            return (int)value;
+            return value;
         }
 
-        private int? ConvertLowNibbleToColumnPosition(byte p0)
+        private int? ConvertLowNibbleToColumnPosition(byte packed)
         {
-            byte value = (byte)(p0 & 0x0F);
+            byte value = (byte)(packed & 0x0F);
             if (value == 0x0F) return null;
-            return (int)value;
+            return value;
         }
 
         private byte ConvertToPacketHighNibble(int? value)
