@@ -265,7 +265,7 @@ namespace TORLANOR.CyraNia.Packets
         {
             // The reset goes on report 13 with the same three-byte body as the bootloader command.
             // It returns true whether or not the write succeeded.
-            thePort.WriteReport(13u,
+            thePort.WriteReport((UInt32)CyraNiaPacketTypes.ClearSavedReadings,
                                 new byte[] { ((byte)'E'), ((byte)'T'), ((byte)'I') });
             return (true);
         }
