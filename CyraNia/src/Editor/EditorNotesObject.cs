@@ -13,15 +13,15 @@ namespace CyraNia.Editor
 
 		private string fileNote;
 
-		private List<string> listOfChecklists1 = new List<string>();
+		private List<string> checklists = new List<string>();
 
-		private List<TORLANOR.CyraNia.Packets.SAFTitemList.Item> listOfItems1 = new List<TORLANOR.CyraNia.Packets.SAFTitemList.Item>();
+		private List<TORLANOR.CyraNia.Packets.SAFTitemList.Item> items = new List<TORLANOR.CyraNia.Packets.SAFTitemList.Item>();
 
-		private List<string> listOfLocations1 = new List<string>();
+		private List<string> locations = new List<string>();
 
-		private List<Export.ExportForm.ReadInRow> listOfRows1 = new List<Export.ExportForm.ReadInRow>();
+		private List<Export.ExportForm.ReadInRow> rows = new List<Export.ExportForm.ReadInRow>();
 
-		private List<string> listOfUsers1 = new List<string>();
+		private List<string> users = new List<string>();
 
 		/// <summary>
 		/// Sets metric units and a default column order of date, item, user, high limit, low limit,
@@ -31,13 +31,13 @@ namespace CyraNia.Editor
 		{
 			this.configuration = new TORLANOR.CyraNia.Packets.SAFTconfigPacket();
 			this.configuration.Units = TORLANOR.CyraNia.Packets.SAFTconfigPacket.UnitsType.Metric;
-			this.configuration.DateColumnPosition = new int?(0);
-			this.configuration.ItemColumnPosition = new int?(1);
-			this.configuration.UserColumnPosition = new int?(2);
-			this.configuration.HighLimitColumnPosition = new int?(3);
-			this.configuration.LowLimitColumnPosition = new int?(4);
-			this.configuration.ReadingColumnPosition = new int?(5);
-			this.configuration.NoteLimitColumnPosition = new int?(6);
+			this.configuration.DateColumnPosition = 0;
+			this.configuration.ItemColumnPosition = 1;
+			this.configuration.UserColumnPosition = 2;
+			this.configuration.HighLimitColumnPosition = 3;
+			this.configuration.LowLimitColumnPosition = 4;
+			this.configuration.ReadingColumnPosition = 5;
+			this.configuration.NoteLimitColumnPosition = 6;
 			this.MapOfSavedItems = new List<Synchronisation.ProcessSAFT.SavedItem>();
 		}
 
@@ -55,7 +55,7 @@ namespace CyraNia.Editor
 		{
       get
 			{
-				return this.listOfItems1;
+				return this.items;
 			}
 		}
 
@@ -127,11 +127,11 @@ namespace CyraNia.Editor
 		{
       get
 			{
-				return this.listOfChecklists1;
+				return this.checklists;
 			}
 			set
 			{
-				this.listOfChecklists1 = value;
+				this.checklists = value;
 			}
 		}
 
@@ -139,11 +139,11 @@ namespace CyraNia.Editor
 		{
       get
 			{
-				return this.listOfItems1;
+				return this.items;
 			}
 			set
 			{
-				this.listOfItems1 = value;
+				this.items = value;
 			}
 		}
 
@@ -151,11 +151,11 @@ namespace CyraNia.Editor
 		{
       get
 			{
-				return this.listOfLocations1;
+				return this.locations;
 			}
 			set
 			{
-				this.listOfLocations1 = value;
+				this.locations = value;
 			}
 		}
 
@@ -163,11 +163,11 @@ namespace CyraNia.Editor
 		{
       get
 			{
-				return this.listOfRows1;
+				return this.rows;
 			}
 			set
 			{
-				this.listOfRows1 = value;
+				this.rows = value;
 			}
 		}
 
@@ -175,11 +175,11 @@ namespace CyraNia.Editor
 		{
       get
 			{
-				return this.listOfUsers1;
+				return this.users;
 			}
 			set
 			{
-				this.listOfUsers1 = value;
+				this.users = value;
 			}
 		}
 
@@ -200,18 +200,18 @@ namespace CyraNia.Editor
 		internal void GenerateSavedReadings()
 		{
 			int i = 0;
-			foreach (Export.ExportForm.ReadInRow b in this.listOfRows)
+			foreach (Export.ExportForm.ReadInRow row in this.listOfRows)
 			{
 				Synchronisation.ProcessSAFT.SavedItem item = new Synchronisation.ProcessSAFT.SavedItem();
-				item.HighLimit = b.HighLimit;
-				item.LowLimit = b.LowLimit;
-				item.Item = b.Item;
-				item.Notes = b.Note;
-				item.Reading = b.Reading;
+				item.HighLimit = row.HighLimit;
+				item.LowLimit = row.LowLimit;
+				item.Item = row.Item;
+				item.Notes = row.Note;
+				item.Reading = row.Reading;
 				// Numbers are zero-based in row order and restart at 0 on every call.
 				item.ReadingNo = i++;
-				item.TakenAt = b.TakenAt;
-				item.User = b.User;
+				item.TakenAt = row.TakenAt;
+				item.User = row.User;
 				// Must follow the TakenAt assignment because the string is formatted from
 				// item.TakenAt.
 				item.TakenAtString = Synchronisation.ProcessSAFT.MakeDateString(this, item.TakenAt, false);
